@@ -1,0 +1,5 @@
+using Random = UnityEngine.Random;
+
+public class CurveBezie
+{
+}
