@@ -26,7 +26,7 @@ public class BoostToUseButton : MonoBehaviour {
         {
             parent.GetComponent<userBoostForSelected>().DeleteBoost();
         }
-        else if (parent.GetComponent<userBoostForSelected>().elementStatus == userBoostForSelected.BoostStatus.empty)
+        else if (parent.GetComponent<userBoostForSelected>().elementStatus == userBoostForSelected.BoostStatus.open)
         {
             parent.GetComponent<userBoostForSelected>().OpenSlotForBoost();
         }

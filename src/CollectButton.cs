@@ -1,5 +1,5 @@
 using UnityEngine;
-using UI;
+using ui;
 
 /// <summary>
 /// The click handler is empty, so this button has no effect yet.

@@ -77,7 +77,7 @@ public class GiftWindowController : UIWindow
     /// </summary>
     void DestroyWindow()
     {
-        if (ObjectsManager.UiManager.GameStateNow != UIManager.GameState.startMenu && _giftWindowType==GiftWindowType.ask)
+        if (ObjectsManager.UiManager.GameStateNow != UIManager.GameState.InMainMap && _giftWindowType==GiftWindowType.ask)
         {
             Messenger.Broadcast("BackToMenu");
         }

@@ -11,6 +11,7 @@ using ui;
 using AddScore;
 using System;
 using FUE;
+using Core.Effects;
 
 public class GridController : MonoBehaviour
 {

@@ -199,9 +199,8 @@ public class ZalrizoSDKController : MonoBehaviour
         canShowUI = true;
 		Mlog.Log("pending display");
 
-        // Compares with lower-case "true", while the handlers above store bool.ToString(), which
-        // is "True".
-        if (PlayerPrefs.GetString("termsShowed") == "true")
+        // The handlers above and preloadController store bool.ToString(), which is "True".
+        if (PlayerPrefs.GetString("termsShowed") == bool.TrueString)
         {
             bool.TryParse(PlayerPrefs.GetString(TERMS_RESULT_KEY), out ParamsManager.CriteriaMet);
             SceneManager.LoadScene("loadSaves");

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Core.Managers;
+using ui;
 
 /// <summary>
 /// Popup for buying extra lives with coins, a rewarded video or a request to friends; in the menu
@@ -95,7 +96,7 @@ public class livespopp : UIWindow
 		_byComleted = false;
 		// During a level the pause panel and level-failed window are hidden so they do not stack
 		// under this popup.
-		if (ObjectsManager.UiManager.GameStateNow != UIManager.GameState.Menu)
+		if (ObjectsManager.UiManager.GameStateNow != UIManager.GameState.InMainMap)
 		{
 			if (ObjectsManager.UiManager.pausePanel != null)
 			{
@@ -131,7 +132,7 @@ public class livespopp : UIWindow
 		ObjectsManager.SocialNetManager.ActionKeyAfterGetUsers = string.Empty;
 		// DestroyWindow runs only after the base close finishes.
 		WindowClosedCallBack = DestroyWindow;
-		if (ObjectsManager.UiManager.GameStateNow != UIManager.GameState.Menu)
+		if (ObjectsManager.UiManager.GameStateNow != UIManager.GameState.InMainMap)
 		{
 			GameObject pausePanel = ObjectsManager.UiManager.pausePanel;
 			UIWindow lvlFailedController = LevelFailedController.Instance;
@@ -157,7 +158,7 @@ public class livespopp : UIWindow
 		if(GettedLiveFromRew)
 		{
 			ParamsManager.NeedLevelLoad = ParamsManager.NeedLevelLoadAfterLives;
-			if (ObjectsManager.UiManager.GameStateNow != UIManager.GameState.Menu)
+			if (ObjectsManager.UiManager.GameStateNow != UIManager.GameState.InMainMap)
 			{
 
 				ObjectsManager.UiManager.Retry();
@@ -169,7 +170,7 @@ public class livespopp : UIWindow
 			// Static flag, so it must be reset here or the next close would reload again.
 			GettedLiveFromRew = false;
 		}
-		if(ObjectsManager.UiManager.GameStateNow == UIManager.GameState.Menu)
+		if(ObjectsManager.UiManager.GameStateNow == UIManager.GameState.InMainMap)
 		{
 			Destroy(Parent);
 		}

@@ -85,7 +85,7 @@ namespace Controllers
         /// </summary>
         public static GridData LoadGridbyNameGridData(string name)
         {
-            if(GameDataManager.GetInstance().PredefinedLevelsData.ContainsKey(name))
+            if(GameDataManager.GetInstance().PredefinedLevelsData?.ContainsKey(name) == true)
                 return GameDataManager.GetInstance().PredefinedLevelsData[name];
             return null;
         }

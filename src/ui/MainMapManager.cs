@@ -11,7 +11,7 @@ using Core.Managers;
 using DG.Tweening;
 using GameAnalyticsSDK.Events;
 using JetBrains.Annotations;
-using Offers;
+using static Offers;
 using ui;
 using Object = UnityEngine.Object;
 using GameDataEditor;

@@ -194,7 +194,7 @@ namespace Core.Data
         {
             // Round 3 of marker 4 with exactly 16 tiles gets the fixed tutorial layout, and only
             // when needClear is set. Otherwise its types are left as they are.
-            if(ParamsManager.ActualLevelData.markerId == 4 && ObjectsManager.GridController.roundIndex == 3 && data.Count == 16)
+            if(ParamsManager.ActualLevelData?.markerId == 4 && ObjectsManager.GridController.roundIndex == 3 && data.Count == 16)
             {
                 Mlog.Log("grid for zoom in lev 4: "+name);
                 int i = 0;
@@ -504,7 +504,7 @@ namespace Core.Data
         /// Удаляем карту
         /// </summary>
         /// <param name="cube">карта</param>
-        public void RemoveCube(CubeData cube, bool fix)
+        public void RemoveCube(CubeData cube, bool fix = false)
         {
             // The dictionary entry must go before the neighbours are rechecked, because
             // selectability reads the dictionary.

@@ -4,6 +4,7 @@ using Core.Data;
 using System;
 using SimpleJSON;
 using Core.Managers;
+using FUEData = fue.FUEEvent;
 
 namespace Core.Managers
 {

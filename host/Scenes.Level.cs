@@ -1,0 +1,19 @@
+// The scene table's level part (see Scenes.cs): a level scene loads its logic and UI from
+// Prefabs/GameLogicAndUIPrefab (GameAssetLoader) and its location (Location1/Location2) by marker.
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static Obj[] Level(string scene)
+        {
+            return new[]
+            {
+                O("UI Root", "UIPanel").Kids(O("Camera", "Camera")),
+                O("UI Root Settings", "UIPanel"),
+                O("GameAssetLoader", "GameAssetLoader"),
+            };
+        }
+    }
+}

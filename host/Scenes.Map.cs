@@ -1,0 +1,93 @@
+// The scene table's map part (see Scenes.cs): the map (MapResizer places a marker from the marker
+// prefab on each spot; the spots stand where params/mom puts them), the top panel with coins, stars
+// and lives, and the map's controllers; the comic shown before the first level.
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static Obj[] MainMap()
+        {
+            var mapKids = new List<Obj>
+            {
+                O("map1", "UITexture"), O("map2", "UITexture"), O("map3", "UITexture"), O("map4", "UITexture"),
+                O("Water").Inactive(),
+                O("Markers"),
+                O("MapCamera", "Camera", "UIDraggableCamera"),
+            };
+            mapKids.AddRange(MarkerSpots());
+            return new[]
+            {
+                O("UI Root", "UIPanel", "FUEHelperUIRoot").Set("FUEHelperUIRoot", "_UIRootType", "UIRootMainMap").Kids(
+                    O("Camera", "Camera"),
+                    O("Map", "MapResizer", "mainMapUI")
+                        .Set("MapResizer", "mapsPaths", "find:map1,map2,map3,map4")
+                        .Set("MapResizer", "_markers", SpotNames())
+                        .Set("MapResizer", "markerPrefab", "prefab:Prefabs/LevelMarker")
+                        .Set("MapResizer", "Parent", "find:Markers")
+                        .Set("MapResizer", "DraggableCamera", "find:MapCamera")
+                        .Set("MapResizer", "_scrollCamera", "find:MapCamera")
+                        .Set("MapResizer", "_mainUiCamera", "find:Camera")
+                        .Set("MapResizer", "allCoef", 0.5625f)
+                        .Set("mainMapUI", "BoostUnlockPrefab", "prefab:Prefabs/BoostUnlockWindow")
+                        .Set("mainMapUI", "BoostUpRangPrefab", "prefab:Prefabs/BoostUpRangWindow")
+                        .Kids(mapKids.ToArray()),
+                    O("TopPanel").Kids(
+                        O("CoinsCounter", "UILabel", "labelCoins").Set("labelCoins", "IsCounterOnMap", true),
+                        O("StarsCounter", "UILabel", "labelStars"),
+                        O("LivesCounter", "UILabel", "UIAnchor", "LivesLabel"),
+                        O("LivesTimer", "UILabel", "LiveslLabelTimer")),
+                    O("DailyBonus", "DailyBonusController"),
+                    O("DailyDeal", "DailyDealController")),
+                O("UI Root Settings", "UIPanel"),
+            };
+        }
+
+        // The marker spots on the first map image, one per marker position of params/mom.
+        static Obj[] MarkerSpots()
+        {
+            var spots = new List<Obj>();
+            TextAsset mom = Resources.Load<TextAsset>("params/mom");
+            foreach (JsonElement p in JsonDocument.Parse(mom.text).RootElement.GetProperty("poss").EnumerateArray())
+            {
+                var at = new Vector3(p.GetProperty("x").GetSingle(), p.GetProperty("y").GetSingle(), 0f);
+                spots.Add(O("Spot" + (spots.Count + 1)).Inactive().Set("Transform", "localPosition", at));
+            }
+            return spots.ToArray();
+        }
+
+        static string SpotNames()
+        {
+            var names = new List<string>();
+            for (int i = 1; i <= MarkerSpots().Length; i++) names.Add("Spot" + i);
+            return "find:" + string.Join(",", names);
+        }
+
+        // The comic: three pages over the last one, a text back per page, and the Next button that
+        // turns them and then starts the first level.
+        static Obj[] Comix()
+        {
+            return new[]
+            {
+                O("UI Root", "UIPanel").Kids(
+                    O("Camera", "Camera"),
+                    O("Page4", "UISprite").Set("UISprite", "spriteName", "comix_4"),
+                    O("Page3", "UISprite", "ComixAtlasAnimation").Set("UISprite", "spriteName", "comix_3"),
+                    O("Page2", "UISprite", "ComixAtlasAnimation").Set("UISprite", "spriteName", "comix_2"),
+                    O("Page1", "UISprite", "ComixAtlasAnimation").Set("UISprite", "spriteName", "comix_1"),
+                    O("TextBack1", "UISprite", "ComixAnimateAlpha").Set("UISprite", "spriteName", "comix_text_1"),
+                    O("TextBack2", "UISprite", "ComixAnimateAlpha").Set("UISprite", "spriteName", "comix_text_2").Inactive(),
+                    O("TextBack3", "UISprite", "ComixAnimateAlpha").Set("UISprite", "spriteName", "comix_text_3").Inactive(),
+                    O("TextBack4", "UISprite", "ComixAnimateAlpha").Set("UISprite", "spriteName", "comix_text_4").Inactive(),
+                    O("ComixNextButton", "UISprite", "UIButton", "ComixNextButton")
+                        .Set("UISprite", "spriteName", "comix_next")
+                        .Set("ComixNextButton", "Sprites", "find:Page1,Page2,Page3")
+                        .Set("ComixNextButton", "ComixsTextBacks", "find:TextBack1,TextBack2,TextBack3,TextBack4")),
+                O("UI Root Settings", "UIPanel"),
+            };
+        }
+    }
+}

@@ -1,0 +1,113 @@
+// Stand-in for Google Play Games for Unity (GooglePlayGames): sign-in as the setting "gp.user" (empty: fails);
+// saved games, achievements and scores kept per player in googleplay.json.
+using System;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
+using SdkStandIns;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform : ISocialPlatform
+    {
+        internal const string Prefix = "[GPG]";
+        private static PlayGamesPlatform _instance;
+        private readonly StoredLocalUser _user = new StoredLocalUser(Prefix);
+        private readonly StoredSavedGameClient _savedGames;
+
+        private PlayGamesPlatform()
+        {
+            _savedGames = new StoredSavedGameClient(_user);
+        }
+
+        public static bool DebugLogEnabled { get; set; }
+
+        public static PlayGamesPlatform Instance
+        {
+            get { return _instance ?? (_instance = new PlayGamesPlatform()); }
+        }
+
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration)
+        {
+            Debug.Log(Prefix + " InitializeInstance");
+            if (_instance == null)
+            {
+                _instance = new PlayGamesPlatform();
+            }
+        }
+
+        public static PlayGamesPlatform Activate()
+        {
+            Debug.Log(Prefix + " Activate");
+            Social.Active = Instance;
+            return Instance;
+        }
+
+        public ILocalUser localUser
+        {
+            get { return _user; }
+        }
+
+        public ISavedGameClient SavedGame
+        {
+            get { return _savedGames; }
+        }
+
+        public void SignOut()
+        {
+            Debug.Log(Prefix + " SignOut");
+            _user.SignOut();
+        }
+
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            SocialStore.ReportProgress(Prefix, _user, achievementID, progress, callback);
+        }
+
+        public void ReportScore(long score, string board, Action<bool> callback)
+        {
+            SocialStore.ReportScore(Prefix, _user, score, board, callback);
+        }
+
+        public void LoadAchievements(Action<IAchievement[]> callback)
+        {
+            SocialStore.LoadAchievements(Prefix, _user, callback);
+        }
+
+        public void ShowAchievementsUI()
+        {
+            Debug.Log(Prefix + " ShowAchievementsUI");
+        }
+    }
+}
+
+namespace GooglePlayGames.BasicApi
+{
+    public enum DataSource
+    {
+        ReadCacheOrNetwork,
+        ReadNetworkOnly
+    }
+
+    public struct PlayGamesClientConfiguration
+    {
+        public class Builder
+        {
+            public Builder EnableSavedGames()
+            {
+                return this;
+            }
+
+            public Builder RequireGooglePlus()
+            {
+                return this;
+            }
+
+            public PlayGamesClientConfiguration Build()
+            {
+                return new PlayGamesClientConfiguration();
+            }
+        }
+    }
+}

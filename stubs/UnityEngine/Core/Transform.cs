@@ -1,0 +1,230 @@
+// Stand-in for Unity's Transform (UnityEngine): the hierarchy and plain-math positions, rotations and scales.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World = 0, Self = 1 }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentT;
+        internal List<Transform> children = new List<Transform>();
+        Vector3 localPos = Vector3.zero;
+        Quaternion localRot = Quaternion.identity;
+        Vector3 localScl = Vector3.one;
+
+        internal Transform() { }
+
+        public bool hasChanged { get; set; }
+
+        public Transform parent
+        {
+            get { return parentT; }
+            set { SetParent(value, true); }
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t.parentT != null) t = t.parentT;
+                return t;
+            }
+        }
+
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+
+        public void SetParent(Transform newParent) { SetParent(newParent, true); }
+
+        public void SetParent(Transform newParent, bool worldPositionStays)
+        {
+            if (newParent == parentT) return;
+            for (Transform t = newParent; t != null; t = t.parentT)
+                if (t == this) return;
+            Vector3 pos = position;
+            Quaternion rot = rotation;
+            Vector3 scl = lossyScale;
+            bool wasActive = owner.activeInHierarchy;
+            if (parentT != null) parentT.children.Remove(this);
+            parentT = newParent;
+            if (newParent != null) newParent.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                Vector3 ps = newParent != null ? newParent.lossyScale : Vector3.one;
+                localScale = new Vector3(Div(scl.x, ps.x), Div(scl.y, ps.y), Div(scl.z, ps.z));
+            }
+            hasChanged = true;
+            if (newParent != null && newParent.owner.inScene && !owner.inScene) Engine.AddTreeToScene(owner);
+            bool nowActive = owner.activeInHierarchy;
+            if (!wasActive && nowActive) Lifecycle.Activate(owner);
+            else if (wasActive && !nowActive) Lifecycle.Deactivate(owner);
+        }
+
+        static float Div(float a, float b) { return b == 0f ? a : a / b; }
+
+        public Vector3 localPosition
+        {
+            get { return localPos; }
+            set { localPos = value; hasChanged = true; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return localRot; }
+            set { localRot = value; hasChanged = true; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return localScl; }
+            set { localScl = value; hasChanged = true; }
+        }
+
+        public Vector3 position
+        {
+            get { return parentT != null ? parentT.TransformPoint(localPos) : localPos; }
+            set { localPosition = parentT != null ? parentT.InverseTransformPoint(value) : value; }
+        }
+
+        public Quaternion rotation
+        {
+            get { return parentT != null ? parentT.rotation * localRot : localRot; }
+            set { localRotation = parentT != null ? Quaternion.Inverse(parentT.rotation) * value : value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return localRot.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return parentT != null ? Vector3.Scale(parentT.lossyScale, localScl) : localScl; }
+        }
+
+        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 v = localPos + localRot * Vector3.Scale(localScl, p);
+            return parentT != null ? parentT.TransformPoint(v) : v;
+        }
+
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 v = parentT != null ? parentT.InverseTransformPoint(p) : p;
+            v = Quaternion.Inverse(localRot) * (v - localPos);
+            return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
+        }
+
+        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
+        public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
+
+        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+        }
+
+        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = localRot * q;
+            else rotation = q * rotation;
+        }
+
+        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRotation = localRot * q;
+            else rotation = q * rotation;
+        }
+
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+
+        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 dir = worldPosition - position;
+            if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
+        }
+
+        public Transform Find(string name)
+        {
+            if (name == null) return null;
+            Transform t = this;
+            foreach (string part in name.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = null;
+                foreach (Transform c in t.children)
+                    if (c.owner.name == part) { next = c; break; }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        public Transform FindChild(string name) { return Find(name); }
+
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.parentT)
+                if (t == parent) return true;
+            return false;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
+        }
+
+        public int GetSiblingIndex() { return parentT != null ? parentT.children.IndexOf(this) : 0; }
+
+        public void SetSiblingIndex(int index)
+        {
+            if (parentT == null) return;
+            List<Transform> list = parentT.children;
+            list.Remove(this);
+            list.Insert(System.Math.Max(0, System.Math.Min(index, list.Count)), this);
+        }
+
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+    }
+}
