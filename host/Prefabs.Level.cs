@@ -256,7 +256,7 @@ namespace Host
                         Fx("WonStar1").Inactive(), Fx("WonStar2").Inactive(), Fx("WonStar3").Inactive(),
                         O("WonNoStar1", "UISprite"), O("WonNoStar2", "UISprite"), O("WonNoStar3", "UISprite"),
                         Counter("YourScore"), Counter("BonusScore"), Counter("TotalScore"), Counter("Coins"),
-                        Fx("CoinsFx").Inactive(), Fx("StarsFx").Inactive(),
+                        Fx("CoinsFx").Inactive(), Fx("StarsFx", "ParticleSystem").Inactive(),
                         O("FbButton", "UISprite").Inactive(),
                         O("LeaderBoard", "UIPanel").Inactive(),
                         O("Continue", "UISprite", "UIAnchor", "UIButton", "ChangeAllElementsDepth")

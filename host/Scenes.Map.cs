@@ -11,6 +11,7 @@ namespace Host
     {
         static Obj[] MainMap()
         {
+            Obj[] spots = MarkerSpots();
             var mapKids = new List<Obj>
             {
                 O("map1", "UITexture"), O("map2", "UITexture"), O("map3", "UITexture"), O("map4", "UITexture"),
@@ -18,14 +19,14 @@ namespace Host
                 O("Markers"),
                 O("MapCamera", "Camera", "UIDraggableCamera"),
             };
-            mapKids.AddRange(MarkerSpots());
+            mapKids.AddRange(spots);
             return new[]
             {
                 O("UI Root", "UIPanel", "FUEHelperUIRoot").Set("FUEHelperUIRoot", "_UIRootType", "UIRootMainMap").Kids(
                     O("Camera", "Camera"),
                     O("Map", "MapResizer", "mainMapUI")
                         .Set("MapResizer", "mapsPaths", "find:map1,map2,map3,map4")
-                        .Set("MapResizer", "_markers", SpotNames())
+                        .Set("MapResizer", "_markers", "find:" + string.Join(",", System.Array.ConvertAll(spots, spot => spot.Name)))
                         .Set("MapResizer", "markerPrefab", "prefab:Prefabs/LevelMarker")
                         .Set("MapResizer", "Parent", "find:Markers")
                         .Set("MapResizer", "DraggableCamera", "find:MapCamera")
@@ -40,8 +41,13 @@ namespace Host
                         O("StarsCounter", "UILabel", "labelStars"),
                         O("LivesCounter", "UILabel", "UIAnchor", "LivesLabel"),
                         O("LivesTimer", "UILabel", "LiveslLabelTimer")),
+                    // Started by MapResizer past level 1; their windows belong to the daily bonus and deal.
                     O("DailyBonus", "DailyBonusController"),
-                    O("DailyDeal", "DailyDealController")),
+                    O("DailyDeal", "DailyDealController")
+                        .Set("DailyDealController", "Window", "find:DealWindow")
+                        .Set("DailyDealController", "BlackBack", "find:DealBlackBack")
+                        .Set("DailyDealController", "NewsButton", "find:DealNewsButton")
+                        .Kids(O("DealWindow").Inactive(), O("DealBlackBack").Inactive(), O("DealNewsButton").Inactive())),
                 O("UI Root Settings", "UIPanel"),
             };
         }
@@ -57,13 +63,6 @@ namespace Host
                 spots.Add(O("Spot" + (spots.Count + 1)).Inactive().Set("Transform", "localPosition", at));
             }
             return spots.ToArray();
-        }
-
-        static string SpotNames()
-        {
-            var names = new List<string>();
-            for (int i = 1; i <= MarkerSpots().Length; i++) names.Add("Spot" + i);
-            return "find:" + string.Join(",", names);
         }
 
         // The comic: three pages over the last one, a text back per page, and the Next button that

@@ -53,7 +53,7 @@ namespace Host
                     .Set("ui.UIManager", "NotMoneyPrefab", "prefab:Prefabs/NotMoneyWindow"),
                 O("UserDataManager", "UserDataManager"),
                 O("FUEMANAGER", "FUEMANAGER").Set("FUEMANAGER", "FUEPrefab", "prefab:Prefabs/FUE"),
-                O("AdsManager", "AdsManager"),
+                O("AdsManager", "AdsManager").Set("AdsManager", "_RaltaRixController", "find:RaltaRixController"),
                 O("IapManager", "IapManager", "IAPItemsManager"),
                 O("LocalNotificationController", "LocalNotificationController"),
                 O("BoostsRecoveryManager", "BoostsRecoveryManager"),
