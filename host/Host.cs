@@ -2,9 +2,10 @@
 // Usage: dotnet run --project host -- [--platform NAME] [--data DIR] [--set key=value]... [--scene NAME]
 //   --platform  a RuntimePlatform name (default WindowsPlayer); Android / IPhonePlayer run the device paths.
 //   --data      the data folder (PlayerPrefs, saves); default $HOME/.game-data.
-//   --set       a setting for the stand-ins (Engine.Settings), repeatable.
+//   --set       a setting for the stand-ins (Engine.Settings), repeatable; server.url defaults to the in-process
+//               game-server stand-in (stubs/GameServer, store server.json in the data folder).
 //   --scene     the scene to start at (default the first, "Start"), e.g. gridsEditor.
-// Commands on stdin, one a line: wait SECONDS | click NAME | key KEYCODE | screen | quit (EOF = quit).
+// Commands on stdin, one a line: wait SECONDS | click NAME | key KEYCODE | screen | pause [off] | quit (EOF = quit).
 // click NAME#N clicks the N-th active object of that name (e.g. the map's markers, all "Marker(Clone)").
 // The log (Debug.Log and the host's lines) goes to stdout.
 using System;
@@ -55,6 +56,7 @@ namespace Host
             Engine.SceneBuilder = Scenes.Build;
             Engine.PrefabProvider = Prefabs.Build;
             Engine.PrefabPaths = Prefabs.Table.Keys;
+            SdkStandIns.GameServer.Start();
             Engine.LoadScene(scene);
 
             string line;
@@ -97,6 +99,9 @@ namespace Host
                     break;
                 case "screen":
                     foreach (GameObject root in Engine.RootObjects) Print(root, 0);
+                    break;
+                case "pause":
+                    Engine.Pause(arg != "off");
                     break;
                 case "quit":
                     Engine.Quit();

@@ -43,20 +43,12 @@ namespace Host
             return goal.Kids(count);
         }
 
-        // Pools of score labels and trails for flyingEffectsController.
-        static Obj[] ScorePopups(string prefix, int count)
+        // A pool for flyingEffectsController (score labels, trails): its objects' last component points at itself.
+        static Obj[] Pool(string prefix, int count, string selfField, params string[] components)
         {
             var pool = new Obj[count];
             for (int i = 0; i < count; i++)
-                pool[i] = O(prefix + (i + 1), "UILabel", "AddScoreController").Set("AddScoreController", "ScoreLabel", "find:" + prefix + (i + 1));
-            return pool;
-        }
-
-        static Obj[] Trails(string prefix, int count)
-        {
-            var pool = new Obj[count];
-            for (int i = 0; i < count; i++)
-                pool[i] = O(prefix + (i + 1), "TrailFXController").Set("TrailFXController", "targetObj", "find:" + prefix + (i + 1));
+                pool[i] = O(prefix + (i + 1), components).Set(components[components.Length - 1], selfField, "find:" + prefix + (i + 1));
             return pool;
         }
 
@@ -65,11 +57,6 @@ namespace Host
             var names = new List<string>();
             for (int i = 1; i <= count; i++) names.Add(prefix + i);
             return "find:" + string.Join(",", names);
-        }
-
-        static Obj Location(string name)
-        {
-            return O(name, "LocationAmbientController");
         }
 
         // The failed window; the additive one (markers from 5 with a task of chains or matches left) says which.
@@ -122,22 +109,26 @@ namespace Host
                             .Set("flyingEffectsController", "_unlockTilesScoreLabel", Names("UnlocksPopup", 2))
                             .Set("flyingEffectsController", "SpeedMatchTrailsPool", Names("SpeedMatchTrail", 4))
                             .Set("flyingEffectsController", "MultyMatchTrailsPool", Names("MultiMatchTrail", 4))
-                            .Kids(ScorePopups("ScorePopup", 4))
-                            .Kids(ScorePopups("SpeedMatchPopup", 4))
-                            .Kids(ScorePopups("MultiMatchPopup", 4))
-                            .Kids(ScorePopups("SpeedMultiMatchPopup", 4))
-                            .Kids(ScorePopups("BoostScorePopup", 2))
-                            .Kids(ScorePopups("UnlockPopup", 2))
-                            .Kids(ScorePopups("UnlocksPopup", 2))
-                            .Kids(Trails("SpeedMatchTrail", 4))
-                            .Kids(Trails("MultiMatchTrail", 4)),
+                            .Kids(Pool("ScorePopup", 4, "ScoreLabel", "UILabel", "AddScoreController"))
+                            .Kids(Pool("SpeedMatchPopup", 4, "ScoreLabel", "UILabel", "AddScoreController"))
+                            .Kids(Pool("MultiMatchPopup", 4, "ScoreLabel", "UILabel", "AddScoreController"))
+                            .Kids(Pool("SpeedMultiMatchPopup", 4, "ScoreLabel", "UILabel", "AddScoreController"))
+                            .Kids(Pool("BoostScorePopup", 2, "ScoreLabel", "UILabel", "AddScoreController"))
+                            .Kids(Pool("UnlockPopup", 2, "ScoreLabel", "UILabel", "AddScoreController"))
+                            .Kids(Pool("UnlocksPopup", 2, "ScoreLabel", "UILabel", "AddScoreController"))
+                            .Kids(Pool("SpeedMatchTrail", 4, "targetObj", "TrailFXController"))
+                            .Kids(Pool("MultiMatchTrail", 4, "targetObj", "TrailFXController")),
                         O("GameUI", "UIPanel").Kids(
                             O("UiGame", "UIPanel", "GamePanel").Set("GamePanel", "goaslTab", "find:GamePanel").Kids(
                                 O("GamePanel", "UIWidget").Kids(
                                     Counter("Scores", "scoreLabelSmooth", "startScoreFinishAnim")
                                         .Set("scoreLabelSmooth", "FxControllerScore", "find:ScoresFx")
                                         .Kids(Fx("ScoresFx").Inactive()),
-                                    O("TargetScore", "UILabel"),
+                                    O("TargetScore", "UILabel", "TaskAnimationController")
+                                        .Set("TaskAnimationController", "TypeOfAnimation", "GetScore")
+                                        .Set("TaskAnimationController", "CheckMark", "find:TargetScoreCheck")
+                                        .Set("TaskAnimationController", "CheckMarkFinal", "find:TargetScoreDone")
+                                        .Kids(O("TargetScoreCheck", "UISprite").Inactive(), O("TargetScoreDone", "UISprite").Inactive()),
                                     O("MovesOrTime", "UISprite").Kids(
                                         O("MovesOrTimeIcon", "UISprite"),
                                         O("StepsTag", "UILabel").Set("UILabel", "text", "Moves"),
@@ -150,7 +141,7 @@ namespace Host
                                         .Set("taskPanelController", "needScorePanel", "find:TargetScore")
                                         .Set("taskPanelController", "positionsForIcons", new[] { new Vector3(-60f, 0f, 0f), Vector3.zero, new Vector3(60f, 0f, 0f), new Vector3(120f, 0f, 0f) })
                                         .Set("taskPanelController", "targetScore", "find:TargetScore")
-                                        .Set("taskPanelController", "taskElementPrefab", "find:Goals")
+                                        .Set("taskPanelController", "taskElementPrefab", null)
                                         .Set("taskPanelController", "counterFirstGridSolvedTimer", "find:SolveFirstGridByNTimeCount")
                                         .Set("taskPanelController", "counterNGridSolvedTimer", "find:SolveNGridsCount")
                                         .Set("taskPanelController", "counterNGridSolvedCounter", "find:SolveNGridsCount")
@@ -172,8 +163,8 @@ namespace Host
                                         .Set("taskPanelController", "goNforUnlock", "find:UnlockNLocked")
                                         .Set("taskPanelController", "goChainMatch", "find:Chain")
                                         .Set("taskPanelController", "goMultyMatch", "find:MultyMatch")
-                                        .Set("taskPanelController", "TasksGlowAnimations", "find:SolveFirstGridByNTime,GetScore,SpeedMatch,AllLocked,AllAssoc,SolveNGrids,RemoveNAssoc,ChainAssoc,UnlockNLocked,Chain,MultyMatch")
-                                        .Kids(Goal("SolveFirstGridByNTime"), Goal("GetScore"), Goal("SpeedMatch", "SpeedMatch"),
+                                        .Set("taskPanelController", "TasksGlowAnimations", "find:SolveFirstGridByNTime,TargetScore,SpeedMatch,AllLocked,AllAssoc,SolveNGrids,RemoveNAssoc,ChainAssoc,UnlockNLocked,Chain,MultyMatch")
+                                        .Kids(Goal("SolveFirstGridByNTime"), Goal("SpeedMatch", "SpeedMatch"),
                                             Goal("AllLocked", "unlockAllTiles"), Goal("AllAssoc", "matchAllAssociate"), Goal("SolveNGrids"),
                                             Goal("RemoveNAssoc", "matchNAssociate"), Goal("ChainAssoc", "ChainAssociateToN"),
                                             Goal("UnlockNLocked", "unlockNTiles"), Goal("Chain", "ChainToN"), Goal("MultyMatch", "MultyMatch")),
@@ -211,8 +202,8 @@ namespace Host
                     .Set("Cube", "TapEffectPrefab", "prefab:Prefabs/TileHint"),
                 ["Prefabs/TileSelected"] = O("Selected", "UISprite"),
                 ["Prefabs/TileHint"] = O("Hint", "UISprite"),
-                ["Location1"] = Location("Location1"),
-                ["Location2"] = Location("Location2"),
+                ["Location1"] = O("Location1", "LocationAmbientController"),
+                ["Location2"] = O("Location2", "LocationAmbientController"),
                 ["Prefabs/LevelInfoWindow"] = O("levelInfoWin", "UIPanel", "levelInfoWin")
                     .Set("levelInfoWin", "levelNumber", "find:LevelNumber")
                     .Set("levelInfoWin", "tasks", "find:Task1,Task2,Task3,Task4")
@@ -257,8 +248,8 @@ namespace Host
                         O("WonNoStar1", "UISprite"), O("WonNoStar2", "UISprite"), O("WonNoStar3", "UISprite"),
                         Counter("YourScore"), Counter("BonusScore"), Counter("TotalScore"), Counter("Coins"),
                         Fx("CoinsFx").Inactive(), Fx("StarsFx", "ParticleSystem").Inactive(),
-                        O("FbButton", "UISprite").Inactive(),
-                        O("LeaderBoard", "UIPanel").Inactive(),
+                        FbButtonOnWin().Inactive(),
+                        LeaderBoardOnWin().Inactive(),
                         O("Continue", "UISprite", "UIAnchor", "UIButton", "ChangeAllElementsDepth")
                             .Set("UIButton", "onClick", "call:LevelCompletedWind.ClickContinue")),
                 ["Prefabs/LevelFailedPrefab"] = LevelFailed("LevelFailed"),

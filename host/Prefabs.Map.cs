@@ -73,13 +73,15 @@ namespace Host
                     .Set("livespopp", "BuyAnchor", "find:BuyButton")
                     .Set("livespopp", "AskAnchor", "find:AskButton")
                     .Set("livespopp", "_askFiendsButton", "find:AskButton")
+                    .Set("livespopp", "AskWindowPrefab", "prefab:Prefabs/AskGiftWindow")
                     .Kids(
                         O("Price", "UILabel"),
                         O("BuyButton", "UISprite", "UIAnchor", "UIButton").Set("UIButton", "onClick", "call:AddLiveWindow.ByLivesButtonClick"),
                         O("AskButton", "UISprite", "UIAnchor", "UIButton").Set("UIButton", "onClick", "call:AddLiveWindow.AskLivesButtonClick"),
                         O("CloseButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:AddLiveWindow.CloseUiWindow")),
                 // The window shown when coins are short (UIManager.NotMoneyPrefab): to the shop or close.
-                ["Prefabs/NotMoneyWindow"] = O("NotMoneyWindow", "UIPanel", "NoMoneyWindowController", "openShopButton").Kids(
+                ["Prefabs/NotMoneyWindow"] = O("NotMoneyWindow", "UIPanel", "NoMoneyWindowController", "openShopButton")
+                    .Set("openShopButton", "ShopPrefab", "prefab:Prefabs/ShopWindow").Kids(
                     O("ToShopButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:NotMoneyWindow.ClickBuyButton"),
                     O("CloseButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:NotMoneyWindow.CloseNoMoney")),
                 ["Prefabs/DarkBack"] = O("DarkBack", "UISprite").Set("UISprite", "spriteName", "dark"),

@@ -39,7 +39,8 @@ namespace Host
             ["SoundPrefabs/SoundsOnLevelComleted/ScoreLoop"] = Sound("ScoreLoop", "LevelCompleted"),
         };
 
-        public static readonly Dictionary<string, Obj> Table = Merge(Common, MapPrefabs(), LevelPrefabs(), EditorPrefabs());
+        public static readonly Dictionary<string, Obj> Table = Merge(Common, MapPrefabs(), LevelPrefabs(), EditorPrefabs(),
+            ShopPrefabs(), DailyPrefabs(), SocialPrefabs(), BoostsPrefabs(), LivesPrefabs(), TutorialPrefabs(), DevicePrefabs());
 
         static Dictionary<string, Obj> Merge(params Dictionary<string, Obj>[] parts)
         {

@@ -13,6 +13,9 @@ namespace Host
                 O("UI Root", "UIPanel").Kids(O("Camera", "Camera")),
                 O("UI Root Settings", "UIPanel"),
                 O("GameAssetLoader", "GameAssetLoader"),
+                O("ShowFBLoginWindow", "ShowFBLoginWindowController")
+                    .Set("ShowFBLoginWindowController", "needUIRoot", "find:UI Root")
+                    .Set("ShowFBLoginWindowController", "prefab", "prefab:Prefabs/ConnectToFBWindow"),
             };
         }
     }

@@ -24,6 +24,18 @@ namespace Host
             {
                 O("UI Root", "UIPanel", "FUEHelperUIRoot").Set("FUEHelperUIRoot", "_UIRootType", "UIRootMainMap").Kids(
                     O("Camera", "Camera"),
+                    // Facebook: the login button, the gift button (shown while the server allows a gift) and the inbox.
+                    O("FBLoginButton", "UISprite", "buttonFBLogin"),
+                    O("Gifts", "GiftsavailabilityController").Set("GiftsavailabilityController", "GiftsButton", "find:GiftsButton").Kids(
+                        O("GiftsButton", "UISprite", "OpenGiftWindowButton")
+                            .Set("OpenGiftWindowButton", "GiftWindow", "prefab:Prefabs/GiftWindow").Set("OpenGiftWindowButton", "_UIRoot", "find:UI Root")),
+                    O("Messenges", "MessengesController")
+                        .Set("MessengesController", "UIRootForMessengesWindow", "find:UI Root")
+                        .Set("MessengesController", "MessengesPrefab", "prefab:Prefabs/MessengesWindow")
+                        .Set("MessengesController", "MessengesButton", "find:MessengesButton")
+                        .Set("MessengesController", "MessengesCount", "find:MessengesCount")
+                        .Kids(O("MessengesButton", "UISprite", "UIButton").Inactive().Set("UIButton", "onClick", "call:Messenges.InputMessengesButton")
+                            .Kids(O("MessengesCount", "UILabel"))),
                     O("Map", "MapResizer", "mainMapUI")
                         .Set("MapResizer", "mapsPaths", "find:map1,map2,map3,map4")
                         .Set("MapResizer", "_markers", "find:" + string.Join(",", System.Array.ConvertAll(spots, spot => spot.Name)))
@@ -40,14 +52,15 @@ namespace Host
                         O("CoinsCounter", "UILabel", "labelCoins").Set("labelCoins", "IsCounterOnMap", true),
                         O("StarsCounter", "UILabel", "labelStars"),
                         O("LivesCounter", "UILabel", "UIAnchor", "LivesLabel"),
-                        O("LivesTimer", "UILabel", "LiveslLabelTimer")),
-                    // Started by MapResizer past level 1; their windows belong to the daily bonus and deal.
-                    O("DailyBonus", "DailyBonusController"),
-                    O("DailyDeal", "DailyDealController")
-                        .Set("DailyDealController", "Window", "find:DealWindow")
-                        .Set("DailyDealController", "BlackBack", "find:DealBlackBack")
-                        .Set("DailyDealController", "NewsButton", "find:DealNewsButton")
-                        .Kids(O("DealWindow").Inactive(), O("DealBlackBack").Inactive(), O("DealNewsButton").Inactive())),
+                        O("LivesTimer", "UILabel", "LiveslLabelTimer"),
+                        O("OpenShopButton", "UISprite", "openShopButton").Set("openShopButton", "ShopPrefab", "prefab:Prefabs/ShopWindow"),
+                        O("OptionsButton", "UISprite", "ShowOptionsButton").Set("ShowOptionsButton", "_options", null)),
+                    // Daily bonus and deal (Prefabs.Daily.cs), started by MapResizer past level 1; the reward for a start from a notification.
+                    Prefabs.DailyBonus(),
+                    Prefabs.DailyDeal(),
+                    O("RewardFromNotification", "RewardFromNotificationManager")
+                        .Set("RewardFromNotificationManager", "WindowPrefab", "prefab:Prefabs/NotificationBonusWindow")
+                        .Set("RewardFromNotificationManager", "Parent", "find:UI Root")),
                 O("UI Root Settings", "UIPanel"),
             };
         }

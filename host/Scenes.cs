@@ -21,7 +21,7 @@ namespace Host
             ["Start"] = new[]
             {
                 O("ZalrizoSDKController", "ZalrizoSDKController"),
-                O("AudioManager", "AudioManager"),
+                O("AudioManager", "AudioManager").Set("AudioManager", "StartVolumeMusik", 0.5f),
                 O("SplashScreen", "ZalrizoSplashScreenController"),
                 O("HasOffersController", "HasOffersController"),
             },
@@ -40,7 +40,7 @@ namespace Host
             ["preloadMain"] = new[]
             {
                 O("UI Root", "UIPanel").Kids(O("Camera", "Camera")),
-                O("UI Root Settings", "UIPanel"),
+                O("UI Root Settings", "UIPanel", "SettingsPanel").Set("SettingsPanel", "QuitWindow", "prefab:Prefabs/QuitWindow"),
                 O("preloadController", "preloadController"),
                 O("SkipFBButton", "SkipFBButton").Set("SkipFBButton", "itIsPreloadScene", true),
                 O("NetworkManager", "SocialNetManager", "LANTELIN_OpenGraphStories"),
@@ -53,9 +53,13 @@ namespace Host
                     .Set("ui.UIManager", "NotMoneyPrefab", "prefab:Prefabs/NotMoneyWindow"),
                 O("UserDataManager", "UserDataManager"),
                 O("FUEMANAGER", "FUEMANAGER").Set("FUEMANAGER", "FUEPrefab", "prefab:Prefabs/FUE"),
-                O("AdsManager", "AdsManager").Set("AdsManager", "_RaltaRixController", "find:RaltaRixController"),
+                O("AdsManager", "AdsManager").Set("AdsManager", "_RaltaRixController", "find:RaltaRixController")
+                    .Set("AdsManager", "AdsControllWindow", "prefab:Prefabs/AdsSelectedWindowPrefab"),
                 O("IapManager", "IapManager", "IAPItemsManager"),
-                O("LocalNotificationController", "LocalNotificationController"),
+                O("LocalNotificationController", "LocalNotificationController")
+                    .Set("LocalNotificationController", "KeyForTextDay3", "notification_day_3")
+                    .Set("LocalNotificationController", "KeyForTextDay7", "notification_day_7")
+                    .Set("LocalNotificationController", "KeyForTextDay14", "notification_day_14"),
                 O("BoostsRecoveryManager", "BoostsRecoveryManager"),
                 O("RaltaRixController", "RaltaRixController").Set("RaltaRixController", "fuseApiPrefab", "prefab:Prefabs/FuseSDK"),
             },

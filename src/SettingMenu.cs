@@ -203,7 +203,7 @@ public class SettingMenu : UIWindow
         }else
         {
             LogOutButton.SetActive(false);
-            LogInButton.SetActive(false);
+            LogInButton.SetActive(true);
         }
 
         // Makes this window the target of the back action.

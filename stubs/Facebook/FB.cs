@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): sign-in as the user the setting "fb.user" names,
-// Graph answers for "/me", app requests, shares and Graph posts recorded in facebook.json.
+// Graph answers for "/me", app requests, shares and Graph posts (with their form fields) recorded in facebook.json.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -145,7 +145,12 @@ namespace Facebook.Unity
             else if (method == HttpMethod.POST)
             {
                 raw["id"] = NextId();
-                SdkStore.Append(File, "posts", new JsonObject { ["from"] = user, ["path"] = query, ["id"] = raw["id"].GetValue<string>() });
+                var form = new JsonObject();
+                foreach (var field in formData == null ? new KeyValuePair<string, string>[0] : formData.Fields)
+                {
+                    form[field.Key] = field.Value;
+                }
+                SdkStore.Append(File, "posts", new JsonObject { ["from"] = user, ["path"] = query, ["id"] = raw["id"].GetValue<string>(), ["form"] = form });
             }
             Answer(callback, raw);
         }

@@ -1,6 +1,7 @@
 // Stand-in for the Fuse Powered SDK (FuseSDK, FuseMisc): sessions, ads, remote config and analytics.
 // It logs what it is asked ("[Fuse] ...") and calls back on later frames as the service would. Remote config
-// has no values (""), so the game's defaults apply. Setting "fuse.session" = ok (default) | error.
+// answers from fuse.json in the data folder ({"config":{"key":"value"}}); with none set ("") the game's
+// defaults apply. Setting "fuse.session" = ok (default) | error.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,10 +72,12 @@ public static class FuseSDK
         return _connected;
     }
 
+    // The values set for the game on the service: "config" of fuse.json in the data folder (none by default).
     public static string GetGameConfigurationValue(string key)
     {
-        Debug.Log("[Fuse] GetGameConfigurationValue " + key + " = (none)");
-        return string.Empty;
+        string value = SdkStore.Load("fuse.json")["config"]?[key]?.ToString() ?? string.Empty;
+        Debug.Log("[Fuse] GetGameConfigurationValue " + key + " = " + (value.Length > 0 ? value : "(none)"));
+        return value;
     }
 
     private static bool IsRewardedZone(string zoneId)

@@ -98,12 +98,16 @@ namespace SimpleJSON
             return d == null ? null : d.Value;
         }
 
-        // As in SimpleJSON: a missing entry equals null; otherwise reference equality.
+        // A missing entry equals null; a node equals a string holding its value (a missing entry's is "").
         public static bool operator ==(JSONNode a, object b)
         {
             if (b == null && a is JSONLazyCreator)
             {
                 return true;
+            }
+            if (b is string s)
+            {
+                return (ReferenceEquals(a, null) ? null : a.Value) == s;
             }
             return ReferenceEquals(a, b);
         }

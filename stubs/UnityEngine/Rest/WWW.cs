@@ -1,4 +1,5 @@
-// Stand-in for Unity's WWW, WWWForm and AssetBundle (UnityEngine): real HTTP(S) through HttpClient, run as a task the coroutines wait on.
+// Stand-in for Unity's WWW, WWWForm and AssetBundle (UnityEngine): real HTTP(S) through HttpClient, run as a task the coroutines wait on;
+// "inproc:" URLs (the setting "server.url" the game-server stand-in sets) are answered by that stand-in in-process.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +18,9 @@ namespace UnityEngine
         {
             fields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
+
+        // For the SDK stand-ins that record what they are sent (the Facebook Graph posts).
+        internal IEnumerable<KeyValuePair<string, string>> Fields => fields;
     }
 
     public class AssetBundle : Object
@@ -33,6 +37,9 @@ namespace UnityEngine
         // The game's own server as written in the code; the "server.url" setting points it elsewhere.
         const string GameServer = "https://game-server.example";
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
+
+        // The server stand-in (stubs/GameServer) for "inproc:" URLs: path and body in, HTTP status and body out.
+        public static Func<string, byte[], (int status, byte[] body)> InProcess;
 
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         readonly Task task;
@@ -74,6 +81,13 @@ namespace UnityEngine
             {
                 if (target == null || !Uri.TryCreate(target, UriKind.Absolute, out Uri uri))
                     throw new ArgumentException("Invalid URL");
+                if (uri.Scheme == "inproc" && InProcess != null)
+                {
+                    var (status, body) = InProcess(uri.AbsolutePath, postData);
+                    result = body;
+                    if (status != 200) failure = status + " " + (System.Net.HttpStatusCode)status;
+                    return;
+                }
                 if (uri.IsFile)
                 {
                     result = await File.ReadAllBytesAsync(uri.LocalPath, cancel.Token);
