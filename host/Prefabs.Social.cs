@@ -1,6 +1,6 @@
-// The prefab table's social part (see Prefabs.cs): the Facebook sign-in prompt, the friend's picture on a
-// map marker, the gift windows (send a boost, ask
-// for a life) with their rows, and the inbox with its gift and request rows.
+// The prefab table's social part (see Prefabs.cs): the Facebook sign-in prompts, the friend's picture on a
+// map marker, the gift windows (send a boost, ask for a life) with their rows, the inbox with its gift and
+// request rows, and the win screen's Facebook button, friends leaderboard and "friend passed" popup.
 using System;
 using System.Collections.Generic;
 
