@@ -1,6 +1,7 @@
 // The prefab table's daily part (see Prefabs.cs): the daily deal's item, the window of the reward
-// from a notification and the settings panel with its help and about pages; and the map's daily
-// bonus and daily deal windows (scene objects of MainMap, built here beside their prefabs).
+// from a notification, the settings panel with its help and about pages and the level's quit and
+// restart questions; and the map's daily bonus and daily deal windows (scene objects of MainMap) and
+// the level's pause panel (part of the level's UI prefab), built here beside their prefabs.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -99,10 +100,41 @@ namespace Host
                 Button("DealNewsButton", "DailyDeal.ClickOpenWindowButton").Inactive().Set("UISprite", "spriteName", "daily_deal_news"));
         }
 
+        // The level's pause panel (in Prefabs/GameLogicAndUIPrefab; it registers with UIManager and hides
+        // itself): continue; replay and back to the map, which ask first; and the settings.
+        public static Obj PausePanel()
+        {
+            return O("PausePanel", "UIPanel", "PausePanel")
+                .Set("PausePanel", "fueElement", null)
+                .Set("PausePanel", "buttonContinue", "find:PauseContinue")
+                .Set("PausePanel", "buttonReplay", "find:PauseReplay")
+                .Set("PausePanel", "buttonBackToMenu", "find:PauseToMap")
+                .Set("PausePanel", "buttonSettings", "find:PauseSettings")
+                .Kids(
+                    O("PauseTitle", "UILabel").Set("UILabel", "text", "Pause"),
+                    O("PauseContinue", "UISprite", "UIAnchor", "PauseBack", "UIButton")
+                        .Set("PauseBack", "fueElement", null)
+                        .Set("UIButton", "onClick", "call:PausePanel.CloseUiWindow"),
+                    O("PauseReplay", "UISprite", "UIAnchor", "retryButton"),
+                    O("PauseToMap", "UISprite", "UIAnchor", "pauseAskMenu"),
+                    O("PauseSettings", "UISprite", "UIAnchor", "ShowOptionsButton").Set("ShowOptionsButton", "_options", null));
+        }
+
+        // The question before leaving (or restarting) a level, which costs a life: yes or go on playing.
+        static Obj LevelQuitPopUp(string name, string question)
+        {
+            return O(name, "UIPanel", "LevelQuitController").Kids(
+                O(name + "Text", "UILabel").Set("UILabel", "text", question),
+                Button(name + "Yes", name + ".GoToMenu"),
+                Button(name + "No", name + ".Continue"));
+        }
+
         static Dictionary<string, Obj> DailyPrefabs()
         {
             return new Dictionary<string, Obj>(StringComparer.OrdinalIgnoreCase)
             {
+                ["Prefabs/LevelQuitPopUp"] = LevelQuitPopUp("LevelQuitPopUp", "Leave the level? You will lose a life."),
+                ["Prefabs/LevelRetryPopUp"] = LevelQuitPopUp("LevelRetryPopUp", "Restart the level? You will lose a life."),
                 // One boost (or the life) of the daily deal: its icon and count; the name and text
                 // show when the bundle has none of its own.
                 ["Prefabs/ItemDailyDeal"] = O("ItemDailyDeal", "UISprite", "DailyDealItem")

@@ -83,7 +83,7 @@ namespace Host
                     .Set("GameController", "boundsSize", new Vector3(7f, 7f, 7f))
                     .Kids(
                         O("SpawnPoint"),
-                        O("Grid", "GridController")
+                        BoostEffects(O("Grid", "GridController"))
                             .Set("GridController", "maxDim", 4)
                             .Set("GridController", "stepsLabel", "find:Steps")
                             .Set("GridController", "stepsLabelTag", "find:StepsTag")
@@ -169,6 +169,7 @@ namespace Host
                                             Goal("RemoveNAssoc", "matchNAssociate"), Goal("ChainAssoc", "ChainAssociateToN"),
                                             Goal("UnlockNLocked", "unlockNTiles"), Goal("Chain", "ChainToN"), Goal("MultyMatch", "MultyMatch")),
                                     O("Pause", "UISprite", "Pause").Set("Pause", "_Sprite", "find:Pause"),
+                                    BoostsPanel(),
                                     O("SpeedMatchScale", "UISprite", "TweenAlpha", "BonusMatchScaleController")
                                         .Set("BonusMatchScaleController", "isSpeedMatch", true)
                                         .Set("BonusMatchScaleController", "TweenAlpha", "find:SpeedMatchScale")
@@ -188,13 +189,14 @@ namespace Host
                                         .Set("BonusMatchScaleController", "labelNumber", "find:ChainLevel")
                                         .Set("BonusMatchScaleController", "_otheElements", new List<GameObject>())
                                         .Kids(O("ChainLevel", "UILabel")),
-                                    O("TwoMatchTime", "UISprite"))),
+                                    O("TwoMatchTime", "UISprite").Kids(O("FreezeTimer", "UILabel")))),
                             O("LevelEndPopups", "UIPanel"),
+                            PausePanel(),
                             O("LevelCompleted", "UIPanel", "levelCompletedController")
                                 .Set("levelCompletedController", "_allScoreCounterInGame", "find:Scores")
                                 .Set("levelCompletedController", "_stepsLabel", "find:Steps")
                                 .Set("levelCompletedController", "_DecreaseTime", "find:Timer"),
-                            O("UIEffects", "UIEffectsController")),
+                            BoostUiEffects()),
                         O("SpiralCubs", "spiralCubsManager").Kids(
                             O("SpiralCube1", "MeshRenderer").Inactive(), O("SpiralCube2", "MeshRenderer").Inactive(), O("SpiralCube3", "MeshRenderer").Inactive())),
                 ["Prefabs/Tile"] = O("Tile", "MeshRenderer", "BoxCollider", "Cube")
@@ -251,6 +253,7 @@ namespace Host
                         FbButtonOnWin().Inactive(),
                         LeaderBoardOnWin().Inactive(),
                         O("Continue", "UISprite", "UIAnchor", "UIButton", "ChangeAllElementsDepth")
+                            .Set("ChangeAllElementsDepth", "_otheElements", new List<GameObject>())
                             .Set("UIButton", "onClick", "call:LevelCompletedWind.ClickContinue")),
                 ["Prefabs/LevelFailedPrefab"] = LevelFailed("LevelFailed"),
                 ["Prefabs/LevelFailedAdditivePrefab"] = LevelFailed("LevelFailedAdditive"),

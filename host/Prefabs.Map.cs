@@ -66,7 +66,8 @@ namespace Host
                     .Kids(
                         O("RateButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:RateAppWindow.Rate"),
                         O("NotNowButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:RateAppWindow.CloseUiWindow")),
-                // The no-lives window (LivesController.AddLiveWindow): buy lives for coins or close.
+                // The no-lives window (LivesController.AddLiveWindow): buy lives for coins, watch a video
+                // (its variant shows once an ad is there), ask friends or close.
                 ["Prefabs/AddLiveWindow"] = O("AddLiveWindow", "UIPanel", "livespopp")
                     .Set("livespopp", "Parent", "find:AddLiveWindow")
                     .Set("livespopp", "labelPrice", "find:Price")
@@ -74,11 +75,14 @@ namespace Host
                     .Set("livespopp", "AskAnchor", "find:AskButton")
                     .Set("livespopp", "_askFiendsButton", "find:AskButton")
                     .Set("livespopp", "AskWindowPrefab", "prefab:Prefabs/AskGiftWindow")
+                    .Set("livespopp", "VariantWithRewarded", "find:VariantWithRewarded")
                     .Kids(
                         O("Price", "UILabel"),
                         O("BuyButton", "UISprite", "UIAnchor", "UIButton").Set("UIButton", "onClick", "call:AddLiveWindow.ByLivesButtonClick"),
                         O("AskButton", "UISprite", "UIAnchor", "UIButton").Set("UIButton", "onClick", "call:AddLiveWindow.AskLivesButtonClick"),
-                        O("CloseButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:AddLiveWindow.CloseUiWindow")),
+                        O("CloseButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:AddLiveWindow.CloseUiWindow"),
+                        O("VariantWithRewarded").Kids(
+                            O("WatchVideoButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:AddLiveWindow.WatchVideo"))),
                 // The window shown when coins are short (UIManager.NotMoneyPrefab): to the shop or close.
                 ["Prefabs/NotMoneyWindow"] = O("NotMoneyWindow", "UIPanel", "NoMoneyWindowController", "openShopButton")
                     .Set("openShopButton", "ShopPrefab", "prefab:Prefabs/ShopWindow").Kids(
@@ -110,7 +114,7 @@ namespace Host
                             O("DialogBox", "UISprite", "UIAnchor", "TweenAlpha")
                                 .Set("TweenAlpha", "onFinished", "call:FueController.DialogBoxAnimationOnFinish")
                                 .Kids(O("DialogText", "UILabel")),
-                            O("TapButton", "UISprite", "UIButton").Inactive(),
+                            O("TapButton", "UISprite", "UIButton").Inactive().Set("UIButton", "onClick", "call:FueController.ClickNextButton"),
                             O("TapLabel", "UILabel", "TweenAlpha").Inactive(),
                             O("SpiritFx", "FxController").Set("FxController", "FxList", new List<ParticleSystem>()))),
             };

@@ -10,7 +10,7 @@ namespace Host
         {
             return new[]
             {
-                O("UI Root", "UIPanel").Kids(O("Camera", "Camera")),
+                O("UI Root", "UIPanel", "FUEHelperUIRoot").Set("FUEHelperUIRoot", "_UIRootType", "UIRootInGame").Kids(O("Camera", "Camera")),
                 O("UI Root Settings", "UIPanel"),
                 O("GameAssetLoader", "GameAssetLoader"),
                 O("ShowFBLoginWindow", "ShowFBLoginWindowController")

@@ -114,7 +114,7 @@ public class LivesController : MonoBehaviour {
                         var timerGamePlayTime = timeFromLastLife - seconds;
                         if (timerGamePlayTime <= 0) //вдруг он был настолько долго
                         {
-                            Lives = Lives + livesNeedRepair;
+                            Lives = lives + livesNeedRepair;
                             livesNeedRepair = 0;
                             needTimer = false;
                         }
@@ -125,6 +125,7 @@ public class LivesController : MonoBehaviour {
                                 // Adds the whole refill periods that passed while away. For
                                 // example, 4000 s away at 1800 s each adds 2 lives.
                                 Lives = lives + (int)seconds / RecreateLiveTimeInSeconds;
+                                livesNeedRepair -= (int)seconds / RecreateLiveTimeInSeconds;
                             }
                             else
                                 Lives = lives;

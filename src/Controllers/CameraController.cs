@@ -6,7 +6,8 @@ namespace Controllers
     /// <summary>
     /// Orbit camera of a level: looks at target from Distance. While ControllEnabled, dragging
     /// turns it around the grid and the wheel or a pinch zooms. GridController sets Distance from
-    /// the grid size and calls ZoomToDefault between rounds.
+    /// the grid size and calls ZoomToDefault between rounds. Like GridController it stays registered
+    /// once its level closes: a tutorial hint closed on the map turns ControllEnabled back on.
     /// </summary>
     public class CameraController : MonoBehaviour
     {
@@ -40,14 +41,6 @@ namespace Controllers
             }
             _yaw = DefaultYaw;
             _pitch = DefaultPitch;
-        }
-
-        void OnDestroy()
-        {
-            if (ObjectsManager.CameraController == this)
-            {
-                ObjectsManager.CameraController = null;
-            }
         }
 
         void LateUpdate()
