@@ -114,10 +114,13 @@ namespace Host
                 .Set("boostItemController", "priceLabel", "find:BoostPriceLabel")
                 .Set("boostItemController", "LabelCount", "find:BoostCount")
                 .Set("boostItemController", "_iconAnimationsControllers", new BoostIconAnimationsController[0])
+                .Set("boostItemController", "labelFree", "find:BoostFree")
+                .Set("boostItemController", "_ThisButton", "find:BoostItem")
                 .Kids(
                     O("BoostIcon", "UISprite").Inactive(),
                     O("BoostCover", "UISprite"),
                     O("BoostLocked", "UISprite").Inactive(),
+                    O("BoostFree", "UILabel").Inactive(),
                     O("BoostInfo").Inactive().Kids(
                         O("BoostName", "UILabel"),
                         O("BoostDescription", "UILabel"),
@@ -137,13 +140,15 @@ namespace Host
                     .Set("ByBoostsControllerInGame", "shopItemPrefab", "prefab:Prefabs/BoostShopItem")
                     .Set("ByBoostsControllerInGame", "grid", "find:BoostItems")
                     .Set("ByBoostsControllerInGame", "_UserCoinsLabel", "find:BoostsShopCoins")
+                    .Set("ByBoostsControllerInGame", "_ScrollView", "find:BoostItems")
+                    .Set("ByBoostsControllerInGame", "_UiGrid", "find:BoostItems")
                     .Set("ByBoostsControllerInGame", "dialogObject", "find:ShopFueDialog")
                     .Set("ByBoostsControllerInGame", "dialog", "find:ShopFueText")
                     .Set("ByBoostsControllerInGame", "firstItemPos", new Vector3(-120f, 150f, 0f))
                     .Set("ByBoostsControllerInGame", "gap", new Vector3(240f, -110f, 0f))
                     .Kids(
                         O("BoostsShopCoins", "UILabel"),
-                        O("BoostItems", "UIGrid"),
+                        O("BoostItems", "UIScrollView", "UIGrid"),
                         O("BoostsShopClose", "UISprite", "UIButton").Set("UIButton", "onClick", "call:BuyBoostsWindow.CloseUiWindow"),
                         // The tutorial's spirit: once it has faded in, the hint FUEMANAGER chose shows its first dialog here.
                         O("ShopSpirit", "UITexture", "TweenAlpha").Set("TweenAlpha", "onFinished", "call:BuyBoostsWindow.CompletedSpiritAnimation"),

@@ -23,8 +23,6 @@ namespace Facebook.Unity
 
     public interface IResult
     {
-        string RawResult { get; }
-        bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult

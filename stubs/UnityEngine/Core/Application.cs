@@ -18,8 +18,6 @@ namespace UnityEngine
         Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
     public static class Application
     {
         public static readonly List<string> OpenedUrls = new List<string>();
@@ -34,15 +32,6 @@ namespace UnityEngine
             }
         }
 
-        public static NetworkReachability internetReachability
-        {
-            get
-            {
-                return Enum.TryParse(Engine.Setting("reachability", "ReachableViaLocalAreaNetwork"), true, out NetworkReachability r)
-                    ? r : NetworkReachability.ReachableViaLocalAreaNetwork;
-            }
-        }
-
         public static bool isEditor
         {
             get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; }
@@ -51,21 +40,10 @@ namespace UnityEngine
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string persistentDataPath { get { return Engine.DataFolder; } }
-        public static string temporaryCachePath { get { return Engine.DataFolder; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string version { get { return Engine.Setting("version", "1.0"); } }
-        public static string bundleIdentifier { get { return Engine.Setting("bundleIdentifier", "com.game.cubes"); } }
-        public static string identifier { get { return bundleIdentifier; } }
-        public static string loadedLevelName { get { return Engine.CurrentScene; } }
-        public static int loadedLevel { get { return Engine.SceneNames.IndexOf(Engine.CurrentScene); } }
-        public static int levelCount { get { return Engine.SceneNames.Count; } }
 
         public static void LoadLevel(string name) { Engine.LoadScene(name); }
         public static void LoadLevel(int index) { Engine.LoadScene(index); }
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadScene(name); }
-        public static AsyncOperation LoadLevelAsync(int index) { return Engine.LoadScene(index); }
 
         public static void OpenURL(string url)
         {

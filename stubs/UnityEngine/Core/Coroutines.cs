@@ -15,15 +15,11 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {
         internal bool done;
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -36,8 +32,6 @@ namespace UnityEngine
         internal float waitUntil;
         internal int suspendFrame, suspendTick;
         internal bool done, stopped;
-
-        internal void Stop() { stopped = true; }
     }
 
     internal static class Scheduler
@@ -188,13 +182,6 @@ namespace UnityEngine
             foreach (Invocation i in invocations)
                 if (ReferenceEquals(i.owner, owner) && (method == null || i.method == method)) i.cancelled = true;
             invocations.RemoveAll(i => i.cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (Invocation i in invocations)
-                if (!i.cancelled && ReferenceEquals(i.owner, owner) && (method == null || i.method == method)) return true;
-            return false;
         }
 
         internal static void RunInvokes()

@@ -19,20 +19,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            Lifecycle.suspend++;
-            try
-            {
-                foreach (Type t in components) AddComponent(t);
-            }
-            finally
-            {
-                Lifecycle.suspend--;
-            }
-            Lifecycle.Activate(this);
-        }
-
         internal GameObject(string name, bool register)
         {
             this.name = name;
@@ -67,7 +53,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
         public int layer { get; set; }
 
         public string tag
@@ -75,8 +60,6 @@ namespace UnityEngine
             get { return tagValue; }
             set { tagValue = value ?? "Untagged"; }
         }
-
-        public bool CompareTag(string tag) { return tagValue == tag; }
 
         public void SetActive(bool value)
         {
@@ -120,26 +103,11 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
             foreach (Component c in components)
                 if (c is T t && !c.destroyed) list.Add(t);
-            return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c) && !c.destroyed) list.Add(c);
             return list.ToArray();
         }
 
@@ -149,13 +117,6 @@ namespace UnityEngine
         {
             foreach (T t in Descend<T>(this, includeInactive)) return t;
             return default(T);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            foreach (Component c in Descend<Component>(this, false))
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
         }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -170,33 +131,6 @@ namespace UnityEngine
                 foreach (T t in Descend<T>(child.owner, includeInactive)) yield return t;
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tr; t != null; t = t.parentT)
-            {
-                T c = t.owner.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = tr; t != null; t = t.parentT)
-            {
-                Component c = t.owner.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> list = new List<T>();
-            for (Transform t = tr; t != null; t = t.parentT) list.AddRange(t.owner.GetComponents<T>());
-            return list.ToArray();
-        }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
@@ -209,15 +143,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.destroyed) any |= Messages.Send(mb, methodName, value, true);
             if (!any && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            foreach (Component c in Descend<Component>(this, false))
-                if (c is MonoBehaviour mb) Messages.Send(mb, methodName, value, true);
         }
 
         public static GameObject Find(string name)
@@ -241,8 +166,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

@@ -40,10 +40,6 @@ namespace UnityEngine
         static int targetFrames;
 
         public static Vector3 mousePosition { get; set; }
-        public static bool touchSupported { get { return Application.isMobilePlatform; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey { get { return keysDown.Count > 0 || mouseHeld; } }
-        public static bool anyKeyDown { get { return keysDown.Count > 0 || mouseDown; } }
         public static int touchCount { get { return currentTouches.Length; } }
         public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
 
@@ -53,20 +49,12 @@ namespace UnityEngine
             return currentTouches[index];
         }
 
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static bool GetKeyDown(string name) { return Enum.TryParse(name, true, out KeyCode k) && GetKeyDown(k); }
-        public static bool GetKey(string name) { return Enum.TryParse(name, true, out KeyCode k) && GetKey(k); }
-        public static bool GetKeyUp(string name) { return Enum.TryParse(name, true, out KeyCode k) && GetKeyUp(k); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
         public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
-        public static bool GetButton(string buttonName) { return false; }
-        public static bool GetButtonDown(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
 
         internal static void QueueKey(KeyCode key) { pendingKeys.Add(key); }
         internal static void QueueClick(GameObject go) { pendingClick = go; }

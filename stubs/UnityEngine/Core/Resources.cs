@@ -119,7 +119,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
 
         public static Object[] LoadAll(string path, Type type)
@@ -152,7 +151,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
     }
 }

@@ -1,0 +1,129 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The tutorial: the comic of a fresh start, the tutorial level (marker 0) with its hints, and the
+    /// hints of later moments. The tutorial's grids are lines of tiles (params/leveldata, Levels/grids):
+    /// only the two end tiles are free and the grid is fixed so that they match, so every move is known.
+    /// </summary>
+    public class TutorialTests
+    {
+        const string Comic = "wait 8; click ComixNextButton; wait 2; click ComixNextButton; wait 2; click ComixNextButton; wait 2";
+
+        static string Match(string first, string second) => "click " + first + "; wait 0.1; click " + second + "; wait 1.5";
+
+        static string Screen(string output, int n) => output.Split("> screen")[n + 1];
+
+        static string Shown(string screen, string name, string member = "text")
+        {
+            Match m = Regex.Match(screen, "^ *" + Regex.Escape(name) + " .*?\\[" + member + "=([^\\]]*)\\]", RegexOptions.Multiline);
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        static bool Has(string screen, string name) => Regex.IsMatch(screen, "^ *" + Regex.Escape(name) + "( |$)", RegexOptions.Multiline);
+
+        [Fact]
+        public void TheComicsFourthPageGoesOnToTheTutorialLevelWithItsFirstHint()
+        {
+            using var run = new GameRun();
+            var output = run.Play(Comic + "; screen; click ComixNextButton; wait 4; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            string lastPage = Screen(output, 0), level = Screen(output, 1);
+            Assert.Equal("comix_text_4", Shown(lastPage, "TextBack4", "spriteName"));
+            Assert.False(Has(lastPage, "Page3"), lastPage);
+            Assert.DoesNotContain("[scene] loading loc1", output.Substring(0, output.IndexOf("> screen")));
+            Assert.Contains("[scene] loading loc1", output.Substring(output.LastIndexOf("> click ComixNextButton")));
+            // Round 1, "tut_row4": four tiles of the level's four types (b1..b4), the two free ends alike.
+            var tiles = Regex.Matches(level, "^ *(x\\dy\\dz\\d) \\[texture=(\\w+)\\]", RegexOptions.Multiline);
+            Assert.Equal(new[] { "x0y0z0", "x1y0z0", "x2y0z0", "x3y0z0" }, tiles.Select(t => t.Groups[1].Value));
+            Assert.All(tiles, t => Assert.Matches("^b[1-4]$", t.Groups[2].Value));
+            Assert.Equal(Shown(level, "x0y0z0", "texture"), Shown(level, "x3y0z0", "texture"));
+            Assert.Equal("Tap two free tiles of the same kind to match them.", Shown(level, "DialogText"));
+            // Nothing is saved before the tutorial is done.
+            Assert.False(run.Prefs.GetProperty("strings").TryGetProperty("AllSavesTitle", out _));
+        }
+
+        [Fact]
+        public void TheTutorialLevelsHintsStopAndRestartTheControlsAndItsEndGoesToTheMapAndStartsTheSaves()
+        {
+            using var run = new GameRun();
+            var output = run.Play(Comic + "; click ComixNextButton; wait 4; " + Match("x0y0z0", "x3y0z0") + "; screen; "
+                + Match("x1y0z0", "x2y0z0") + "; wait 2; " + Match("x0y0z0", "x5y0z0") + "; screen; "
+                + "click TapButton; wait 2.5; click TapButton; wait 2; "
+                + Match("x0y0z0", "x5y0z0") + "; " + Match("x1y0z0", "x4y0z0") + "; " + Match("x2y0z0", "x3y0z0") + "; wait 2; "
+                + Match("x0y0z0", "x0y0z3") + "; " + Match("x0y0z1", "x0y0z2") + "; wait 3; screen; "
+                + "click BoostsShopButton; wait 3; screen; click BoostsShopClose; wait 2; click BoostSlot1; wait 3; screen; "
+                + "click TapButton; wait 2; " + Match("x0y0z0", "x3y0z0") + "; " + Match("x1y0z0", "x2y0z0") + "; wait 12; screen; "
+                + "click Continue; wait 8; screen; click FueController; wait 3; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            // Round 1: the first match takes the hint away. Round 2: its hint waits for taps, the tiles don't answer.
+            Assert.False(Has(Screen(output, 0), "FUE(Clone)") || Has(Screen(output, 0), "x0y0z0"), Screen(output, 0));
+            string waiting = Screen(output, 1);
+            Assert.Equal("Well done! A tile is free when nothing covers its sides.", Shown(waiting, "DialogText"));
+            Assert.True(Has(waiting, "x0y0z0") && Has(waiting, "x5y0z0") && Has(waiting, "TapButton"), waiting);
+            Assert.Equal("boost-btn-inactive", Shown(waiting, "BoostsShopButton", "spriteName"));
+            // Round 4: the boosts button comes on for the hint, the shop shows its own, the hint power is pointed at.
+            string round4 = Screen(output, 2), shop = Screen(output, 3), hint = Screen(output, 4);
+            Assert.Equal("Powers help you. Tap the powers button to see them.", Shown(round4, "DialogText"));
+            Assert.Equal("boost-btn", Shown(round4, "BoostsShopButton", "spriteName"));
+            Assert.Equal("Here you can buy powers. Here is the hint: you got two for free!", Shown(shop, "ShopFueText"));
+            Assert.Equal("Now tap the hint power: it shows a pair.", Shown(shop, "DialogText"));
+            Assert.Equal("Match the pair to finish the level.", Shown(hint, "DialogText"));
+            Assert.Equal(2, Regex.Matches(hint, "^ *Hint\\(Clone\\)", RegexOptions.Multiline).Count);
+            Assert.Equal("You finished the tutorial! Tap Continue to see the map.", Shown(Screen(output, 5), "DialogText"));
+            // Continue: the map with its hint, which a tap closes.
+            Assert.Contains("[scene] loading MainMap", output.Substring(output.IndexOf("> click Continue")));
+            Assert.Equal("This is the map. Tap a level to play it.", Shown(Screen(output, 6), "DialogText"));
+            Assert.False(Has(Screen(output, 7), "FUE(Clone)"), Screen(output, 7));
+
+            Assert.Equal(1, run.Prefs.GetProperty("ints").GetProperty("ZeroFueLevelIsCompleted").GetInt32());
+            var saves = run.Saves;
+            Assert.Equal("True", saves.GetProperty("level0:completed:").GetString());
+            Assert.All(new[] { 1, 2, 3, 4, 5 }, id => Assert.Equal("true", saves.GetProperty("fuealreadyshow" + id).GetString()));
+            // The next start goes to the map, whose hint was shown once.
+            output = run.Play("wait 8; screen");
+            Assert.Contains("[scene] loading MainMap", output);
+            Assert.False(Has(Screen(output, 0), "FUE(Clone)"), Screen(output, 0));
+        }
+
+        [Fact]
+        public void LaterHintsShowAtANewLevelOnTheMapAtALevelsStartAndForItsTasksEachOnce()
+        {
+            using var run = new GameRun();
+            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"fuealreadyshow5\":\"true\","
+                + "\"level1:completed:\":\"True\",\"level1:stars:\":\"3\"}", 1);
+            const string level2 = "click Marker(Clone)#2; wait 3; click levelInfoPlay; wait 5; screen";
+            var output = run.Play("wait 8; screen; click OkButton; wait 1; " + level2 + "; wait 2; screen; "
+                + "click TapButton; wait 2.5; click TapButton; wait 3; screen; wait 90; click Quit; wait 4; screen; "
+                + "click FueController; wait 3; click Marker(Clone)#1; wait 3; click levelInfoPlay; wait 3; "
+                + "click x0y0z0; wait 0.1; click x1y0z0; wait 1; screen; click TapButton; wait 3; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            // Level 2 is new: the map says so. Its start stops the time while its two dialogs wait for taps.
+            Assert.Equal("A new level is open. Let's go on!", Shown(Screen(output, 0), "DialogText"));
+            string start = Screen(output, 1), later = Screen(output, 2), closed = Screen(output, 3);
+            Assert.Equal("Solve the first grid quickly to complete this task.", Shown(start, "DialogText"));
+            Assert.Equal(Shown(start, "Timer"), Shown(later, "Timer"));
+            Assert.False(Has(closed, "FUE(Clone)"), closed);
+            Assert.NotEqual(Shown(start, "Timer"), Shown(closed, "Timer"));
+            // Back on the map after the lost level the new-level hint closes on a tap; level 1's goals hint
+            // (a completed-task event of its first grid) keeps the tiles from answering until its tap.
+            Assert.Equal("A new level is open. Let's go on!", Shown(Screen(output, 4), "DialogText"));
+            string goals = Screen(output, 5);
+            Assert.Equal("These are the goals of the level. Complete them to win!", Shown(goals, "DialogText"));
+            Assert.True(Has(goals, "x0y0z0") && Has(goals, "x1y0z0"), goals);
+            Assert.False(Has(Screen(output, 6), "FUE(Clone)"), Screen(output, 6));
+            Assert.All(new[] { 6, 10, 12 }, id => Assert.Equal("true", run.Saves.GetProperty("fuealreadyshow" + id).GetString()));
+
+            // Each was shown once: the next start has none on the map nor at level 2's start.
+            output = run.Play("wait 8; screen; " + level2 + "; wait 1");
+            Assert.DoesNotContain("[exception]", output);
+            Assert.False(Has(Screen(output, 0), "FUE(Clone)") || Has(Screen(output, 1), "FUE(Clone)"), output);
+        }
+    }
+}
