@@ -5,6 +5,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -30,18 +31,6 @@ namespace Game.Tests
 
         // Starts the level of a marker from the map.
         static string Play(int markerId) => "wait 8; click Marker(Clone)#" + markerId + "; wait 3; click levelInfoPlay; wait 2";
-
-        static string Match(string first, string second) => "click " + first + "; wait 0.1; click " + second + "; wait 0.5";
-
-        static string Screen(string output, int n) => output.Split("> screen")[n + 1];
-
-        static string Shown(string screen, string name, string member = "text")
-        {
-            Match m = Regex.Match(screen, "^ *" + Regex.Escape(name) + " .*?\\[" + member + "=([^\\]]*)\\]", RegexOptions.Multiline);
-            return m.Success ? m.Groups[1].Value : null;
-        }
-
-        static bool Has(string screen, string name) => Regex.IsMatch(screen, "^ *" + Regex.Escape(name) + "( |$)", RegexOptions.Multiline);
 
         // The tiles on a screen by name, and how many types their textures show (a locked tile's has no "b").
         static string[] Tiles(string screen) => Regex.Matches(screen, "^ *(x\\dy\\dz\\d) \\[texture=", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();

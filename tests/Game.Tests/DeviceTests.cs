@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Text.Json;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -10,9 +11,27 @@ namespace Game.Tests
     public class DeviceTests
     {
         const string Android = "Android";
+        const string IPhone = "IPhonePlayer";
         const string SaveFile = "mahjongfairytiles_user_saves_228";
 
         static string Pref(GameRun run, string key) => run.Prefs.GetProperty("strings").GetProperty(key).GetString();
+
+        static JsonElement Store(GameRun run, string file) => JsonDocument.Parse(File.ReadAllText(Path.Combine(run.DataFolder, file))).RootElement;
+
+        // Levels 1..8 done with three stars (24 stars); then level 9 won with five quick matches (speed match 5).
+        static string EightLevelsDone()
+        {
+            var saves = new StringBuilder("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userStars\":\"24\"");
+            for (int level = 1; level <= 8; level++)
+            {
+                saves.Append(",\"level" + level + ":completed:\":\"True\",\"level" + level + ":stars:\":\"3\"");
+            }
+            return saves.Append('}').ToString();
+        }
+
+        static readonly string WinLevel9 = "wait 8; click Marker(Clone)#9; wait 3; click levelInfoPlay; wait 2; "
+            + Match("x0y0z0", "x3y0z0") + "; " + Match("x1y0z0", "x2y0z0") + "; wait 1; "
+            + Match("x0y0z0", "x5y0z0") + "; " + Match("x1y0z0", "x4y0z0") + "; " + Match("x2y0z0", "x3y0z0") + "; wait 2";
 
         static JsonElement GooglePlay(GameRun run) =>
             JsonDocument.Parse(File.ReadAllText(Path.Combine(run.DataFolder, "googleplay.json"))).RootElement.GetProperty("players").GetProperty("player1");
@@ -96,18 +115,10 @@ namespace Game.Tests
         public void AWinReportsTheTotalStarsToTheLeaderboardAndTheSpeedMatchAchievement()
         {
             using var run = new GameRun();
-            var saves = new StringBuilder("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userStars\":\"24\"");
-            for (int level = 1; level <= 8; level++)
-            {
-                saves.Append(",\"level" + level + ":completed:\":\"True\",\"level" + level + ":stars:\":\"3\"");
-            }
-            run.Seed(saves.Append('}').ToString(), 1);
+            run.Seed(EightLevelsDone(), 1);
             File.WriteAllText(Path.Combine(run.DataFolder, "googleplay.json"), "{\"achievements\":[\"ACHIEVEMENT_ID_SPEEDMATCH_MASTER\"]}");
 
-            var output = run.Play("wait 8; click Marker(Clone)#9; wait 3; click levelInfoPlay; wait 2; "
-                + Match("x0y0z0", "x3y0z0") + "; " + Match("x1y0z0", "x2y0z0") + "; wait 1; "
-                + Match("x0y0z0", "x5y0z0") + "; " + Match("x1y0z0", "x4y0z0") + "; " + Match("x2y0z0", "x3y0z0") + "; wait 2",
-                "--platform", Android);
+            var output = run.Play(WinLevel9, "--platform", Android);
 
             int stars = int.Parse(run.Saves.GetProperty("level9:stars:").GetString());
             Assert.Contains("[GPG] ReportScore YOUR_ANDROID_STARS_LEADERBOARD_ID " + (24 + stars), output);
@@ -135,6 +146,84 @@ namespace Game.Tests
             Assert.Matches("GpButton\\n *GpSignOut\\n", screens[2]);
         }
 
-        static string Match(string first, string second) => "click " + first + "; wait 0.1; click " + second + "; wait 0.5";
+        // The map's achievements button (shown while signed in to Play Games) opens the service's list; a power
+        // used in a level (not the tutorial) unlocks "use_power_outside_tutor", reported to Play Games.
+        [Fact]
+        public void TheMapsAchievementsButtonOpensPlayGamesAndAUsedPowerReportsItsAchievement()
+        {
+            using var run = new GameRun();
+            var saves = new StringBuilder("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"freeze_boost\":\"2\"");
+            for (int level = 1; level <= 10; level++)
+            {
+                saves.Append(",\"level" + level + ":completed:\":\"True\",\"level" + level + ":stars:\":\"2\"");
+            }
+            run.Seed(saves.Append('}').ToString(), 1);
+            File.WriteAllText(Path.Combine(run.DataFolder, "googleplay.json"), "{\"achievements\":[\"ACHIEVEMENT_ID_UNLOCKING_THE_SECRET\"]}");
+
+            var output = run.Play("wait 8; click AchievementsButton; wait 1; click Marker(Clone)#11; wait 3; click levelInfoPlay; wait 2; "
+                + "click BoostSlot2; wait 1", "--platform", Android);
+
+            Assert.True(output.IndexOf("[GPG] ShowAchievementsUI") > output.IndexOf("> click AchievementsButton"), output);
+            Assert.True(output.IndexOf("[GPG] ReportProgress ACHIEVEMENT_ID_UNLOCKING_THE_SECRET 100") > output.IndexOf("> click BoostSlot2"), output);
+            Assert.Equal(100, GooglePlay(run).GetProperty("achievements").GetProperty("ACHIEVEMENT_ID_UNLOCKING_THE_SECRET").GetDouble());
+            Assert.Equal("True", run.Saves.GetProperty("use_power_outside_tutorachievcomplt543").GetString());
+        }
+
+        // iPhone: the iCloud copy of the saves (when it shows more progress) or else the local saves start the map, and
+        // saving writes the iCloud copy. The Play Games achievements button is not shown.
+        [Theory]
+        [InlineData(true, "1234")]
+        [InlineData(false, "777")]
+        public void TheIPhoneStartLoadsTheICloudSavesAndSavingWritesThem(bool inICloud, string money)
+        {
+            using var run = new GameRun();
+            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"777\",\"KEY_FOR_LAST_NEW_LEVEL\":\"3\"}", 1);
+            if (inICloud)
+            {
+                string cloud = "{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"1234\",\"KEY_FOR_LAST_NEW_LEVEL\":\"7\"}";
+                File.WriteAllText(Path.Combine(run.DataFolder, "icloud.json"), JsonSerializer.Serialize(new { mahjongfairytiles_usersaves = cloud }));
+            }
+
+            var output = run.Play("wait 8; screen", "--platform", IPhone);
+
+            Assert.Contains("[scene] loading MainMap", output);
+            Assert.Equal(inICloud, output.Contains("saves loaded from cloud"));
+            Assert.True(Has(Screen(output, 0), "Marker(Clone)") && !Has(Screen(output, 0), "AchievementsButton"), output);
+            Assert.Equal(money, run.Saves.GetProperty("userMoney").GetString());
+            var written = JsonDocument.Parse(Store(run, "icloud.json").GetProperty("mahjongfairytiles_usersaves").GetString()).RootElement;
+            Assert.Equal(money, written.GetProperty("userMoney").GetString());
+            Assert.Equal("1", written.GetProperty("Total Sessions Played").GetString());
+        }
+
+        // iPhone: a win submits the total stars to the Game Center leaderboard and completes the speed match achievement.
+        [Fact]
+        public void AWinOnIPhoneSubmitsTheTotalStarsToGameCenterAndCompletesTheSpeedMatchAchievement()
+        {
+            using var run = new GameRun();
+            run.Seed(EightLevelsDone(), 1);
+
+            var output = run.Play(WinLevel9, "--platform", IPhone);
+
+            int stars = int.Parse(run.Saves.GetProperty("level9:stars:").GetString());
+            Assert.Contains("[GameCenter] LeaderboardSubmission YOUR_IOS_STARS_LEADERBOARD_ID " + (24 + stars), output);
+            var player = Store(run, "gamecenter.json").GetProperty("players").GetProperty("player1");
+            Assert.Equal(24 + stars, player.GetProperty("scores").GetProperty("YOUR_IOS_STARS_LEADERBOARD_ID").GetInt32());
+            Assert.Equal(100, player.GetProperty("achievements").GetProperty("com.example.fairytiles.reach_sm_to_5").GetDouble());
+        }
+
+        // iPhone: the settings on the map show Restore, which asks the App Store to restore the purchases while the
+        // wait panel is up.
+        [Fact]
+        public void RestoreInTheIPhoneSettingsAsksTheAppStoreToRestorePurchases()
+        {
+            using var run = new GameRun();
+            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\"}", 1);
+
+            var output = run.Play("wait 8; click OptionsButton; wait 1; click RestoreButton; screen; wait 1; screen", "--platform", IPhone);
+
+            Assert.True(output.IndexOf("[IAP] RestoreTransactions") > output.IndexOf("> click RestoreButton"), output);
+            Assert.True(Has(Screen(output, 0), "SettingsWaitForStorePanel"), Screen(output, 0));
+            Assert.False(Has(Screen(output, 1), "SettingsWaitForStorePanel"), Screen(output, 1));
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 
 namespace Game.Tests
 {
@@ -82,6 +83,22 @@ namespace Game.Tests
             };
             File.WriteAllText(Path.Combine(DataFolder, "playerprefs.json"), JsonSerializer.Serialize(prefs));
         }
+
+        /// <summary>Two tiles clicked one after the other.</summary>
+        public static string Match(string first, string second) => "click " + first + "; wait 0.1; click " + second + "; wait 0.5";
+
+        /// <summary>The n-th screen (from 0) of a run's output, with what the run logged after it.</summary>
+        public static string Screen(string output, int n) => output.Split("> screen")[n + 1];
+
+        /// <summary>What an object of a screen shows: "Steps [text=3]" gives "3" for ("Steps", "text").</summary>
+        public static string Shown(string screen, string name, string member = "text")
+        {
+            Match m = Regex.Match(screen, "^ *" + Regex.Escape(name) + " .*?\\[" + member + "=([^\\]]*)\\]", RegexOptions.Multiline);
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        /// <summary>Whether a screen shows an object of that name.</summary>
+        public static bool Has(string screen, string name) => Regex.IsMatch(screen, "^ *" + Regex.Escape(name) + "( |$)", RegexOptions.Multiline);
 
         public void Dispose()
         {

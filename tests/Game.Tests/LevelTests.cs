@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -20,21 +21,6 @@ namespace Game.Tests
 
         // The commands that click a marker of the map.
         static string Marker(int markerId) => "click Marker(Clone)#" + markerId;
-
-        // Two tiles clicked one after the other.
-        static string Match(string first, string second) => "click " + first + "; wait 0.1; click " + second + "; wait 0.5";
-
-        // The n-th screen (from 0) of a run's output.
-        static string Screen(string output, int n) => output.Split("> screen")[n + 1];
-
-        // What an object of a screen shows: "Steps [text=3]" gives "3" for ("Steps", "text").
-        static string Shown(string screen, string name, string member = "text")
-        {
-            Match m = Regex.Match(screen, "^ *" + Regex.Escape(name) + " .*?\\[" + member + "=([^\\]]*)\\]", RegexOptions.Multiline);
-            return m.Success ? m.Groups[1].Value : null;
-        }
-
-        static bool Has(string screen, string name) => Regex.IsMatch(screen, "^ *" + Regex.Escape(name) + "( |$)", RegexOptions.Multiline);
 
         [Fact]
         public void AMarkerWithLivesLoadsItsLevelSceneAndWithoutLivesOpensTheLivesWindow()

@@ -3,8 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -31,14 +31,6 @@ namespace Game.Tests
         }
 
         static string Screen(string output, int n) => output.Split("> screen")[n + 1].Split("\n> ")[0];
-
-        static string Shown(string screen, string name, string member = "text")
-        {
-            Match m = Regex.Match(screen, "^ *" + Regex.Escape(name) + " .*?\\[" + member + "=([^\\]]*)\\]", RegexOptions.Multiline);
-            return m.Success ? m.Groups[1].Value : null;
-        }
-
-        static bool Has(string screen, string name) => Regex.IsMatch(screen, "^ *" + Regex.Escape(name) + "( |$)", RegexOptions.Multiline);
 
         static string Saved(GameRun run, string key) => run.Saves.GetProperty(key).GetString();
 

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -20,17 +21,6 @@ namespace Game.Tests
             string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"level" + i + ":completed:\":\"True\",\"level" + i + ":stars:\":\"3\","));
             return "{" + levels + more + "\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"" + coins + "\"}";
         }
-
-        // The n-th screen (from 0) of a run's output.
-        static string Screen(string output, int n) => output.Split("> screen")[n + 1];
-
-        static string Shown(string screen, string name, string member = "text")
-        {
-            Match m = Regex.Match(screen, "^ *" + Regex.Escape(name) + " .*?\\[" + member + "=([^\\]]*)\\]", RegexOptions.Multiline);
-            return m.Success ? m.Groups[1].Value : null;
-        }
-
-        static bool Has(string screen, string name) => Regex.IsMatch(screen, "^ *" + Regex.Escape(name) + "( |$)", RegexOptions.Multiline);
 
         // The host run in this process (once per test run: the engine is static), so that the test's own
         // UnityPurchasing.TestApprovePurchase reaches the IAP stand-in the game buys through.

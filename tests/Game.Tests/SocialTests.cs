@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -40,14 +41,6 @@ namespace Game.Tests
         }
 
         static string Screen(string output, int n) => output.Split("> screen")[n + 1].Split("\n> ")[0];
-
-        static bool Has(string screen, string name) => Regex.IsMatch(screen, "^ *" + Regex.Escape(name) + "( |$)", RegexOptions.Multiline);
-
-        static string Shown(string screen, string name, string member = "text")
-        {
-            Match m = Regex.Match(screen, "^ *" + Regex.Escape(name) + " .*?\\[" + member + "=([^\\]]*)\\]", RegexOptions.Multiline);
-            return m.Success ? m.Groups[1].Value : null;
-        }
 
         static JsonElement Json(GameRun run, string file) => JsonDocument.Parse(File.ReadAllText(Path.Combine(run.DataFolder, file))).RootElement;
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -14,16 +15,6 @@ namespace Game.Tests
         const string Comic = "wait 8; click ComixNextButton; wait 2; click ComixNextButton; wait 2; click ComixNextButton; wait 2";
 
         static string Match(string first, string second) => "click " + first + "; wait 0.1; click " + second + "; wait 1.5";
-
-        static string Screen(string output, int n) => output.Split("> screen")[n + 1];
-
-        static string Shown(string screen, string name, string member = "text")
-        {
-            Match m = Regex.Match(screen, "^ *" + Regex.Escape(name) + " .*?\\[" + member + "=([^\\]]*)\\]", RegexOptions.Multiline);
-            return m.Success ? m.Groups[1].Value : null;
-        }
-
-        static bool Has(string screen, string name) => Regex.IsMatch(screen, "^ *" + Regex.Escape(name) + "( |$)", RegexOptions.Multiline);
 
         [Fact]
         public void TheComicsFourthPageGoesOnToTheTutorialLevelWithItsFirstHint()
