@@ -40,7 +40,7 @@ namespace Host
         };
 
         public static readonly Dictionary<string, Obj> Table = Merge(Common, MapPrefabs(), LevelPrefabs(), EditorPrefabs(),
-            ShopPrefabs(), DailyPrefabs(), SocialPrefabs(), BoostsPrefabs(), LivesPrefabs(), TutorialPrefabs(), DevicePrefabs());
+            ShopPrefabs(), DailyPrefabs(), SocialPrefabs(), BoostsPrefabs(), DevicePrefabs());
 
         static Dictionary<string, Obj> Merge(params Dictionary<string, Obj>[] parts)
         {

@@ -54,7 +54,9 @@ namespace Host
                         O("LivesCounter", "UILabel", "UIAnchor", "LivesLabel"),
                         O("LivesTimer", "UILabel", "LiveslLabelTimer"),
                         O("OpenShopButton", "UISprite", "openShopButton").Set("openShopButton", "ShopPrefab", "prefab:Prefabs/ShopWindow"),
-                        O("OptionsButton", "UISprite", "ShowOptionsButton").Set("ShowOptionsButton", "_options", null)),
+                        O("OptionsButton", "UISprite", "ShowOptionsButton").Set("ShowOptionsButton", "_options", null),
+                        // Play Games achievements, shown while signed in.
+                        O("AchievementsButton", "UITexture", "GpConnectButtonOnMap")),
                     // Daily bonus and deal (Prefabs.Daily.cs), started by MapResizer past level 1; the reward for a start from a notification.
                     Prefabs.DailyBonus(),
                     Prefabs.DailyDeal(),

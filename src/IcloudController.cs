@@ -17,14 +17,19 @@ public class IcloudController : MonoBehaviour {
 
     public void WriteSaves(string jsonString)
     {
+        ICloudKeyValueStore.SetString(SAVE_KEY, jsonString);
     }
 
     /// <summary>
-    /// Neither callback is ever invoked here, so callers waiting on one of them get no answer.
+    /// With no saves in iCloud yet, errorCallBack loads the local saves.
     /// </summary>
     public void CheckAndLoadSaves(Action<JSONObject> succesCallBack, Action errorCallBack)
     {
-       
+        string json = ICloudKeyValueStore.GetString(SAVE_KEY);
+        if (string.IsNullOrEmpty(json))
+            errorCallBack();
+        else
+            succesCallBack(new JSONObject(json));
     }
 	
 }

@@ -67,6 +67,7 @@ public static class SavesManager
 
 	private static void PreloadIosSaves()
 	{
+		IcloudController.CheckAndLoadSaves(SaveLoadedFromCloud, SaveLoadedError);
 	}
 
 	public static void GpConnectionCb(bool succes)
