@@ -29,7 +29,7 @@ namespace Host
                     .Set("ShopItemIAPController", "KeyNumber", kids.Count - 2)
                     .Set("UIButton", "onClick", "call:" + row + ".ClickButton"));
             }
-            return O("ShopWindow", "UIPanel", "newShopController")
+            return O("ShopWindow", "UIPanel", "newShopController", "FUEHelperUIRoot").Set("FUEHelperUIRoot", "_UIRootType", "UIRootShop")
                 .Set("newShopController", "userCoins", "find:UserCoins")
                 .Set("newShopController", "WaitForStorePanel", "find:WaitForStorePanel")
                 .Kids(kids.ToArray());

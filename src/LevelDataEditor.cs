@@ -197,7 +197,7 @@ public class LevelDataEditor : MonoBehaviour
         }
         WriteLevel(level);
         File.WriteAllText(path, json.ToString());
-        Debug.Log("level " + levelNumber + " saved to " + path);
+        Mlog.Log("level " + levelNumber + " saved to " + path);
     }
 
     private void WriteLevel(JSONClass level)

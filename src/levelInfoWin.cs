@@ -118,6 +118,7 @@ public class levelInfoWin : UIWindow
 	void Start()
 	{
 		CreateUiWindow( true );
+		FUEMANAGER.GetFuemanager().OpenLevelInfo(_MainController.ActualLevelData.markerId);
 	}
 
 	public override void CreateUiWindow(bool needAnimation = true)

@@ -47,6 +47,7 @@ public class newShopController : UIWindow
     {
         ObjectsManager.WaitForStorePanel = WaitForStorePanel;
         CreateUiWindow();
+        FUEMANAGER.GetFuemanager().OpenShopWindow();
 
         // Without Fuse the shop is replaced by the need-connection window right after opening.
         if (!FuseSDK.Connected())

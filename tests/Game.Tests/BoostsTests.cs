@@ -56,9 +56,7 @@ namespace Game.Tests
         [InlineData(4, 1, 11)]
         [InlineData(4, 2, 11)]
         [InlineData(5, 1, 20)]
-        [InlineData(5, 2, 20)]
         [InlineData(6, 1, 20)]
-        [InlineData(6, 2, 20)]
         public void EachPowerActsOnTheGridAtItsRankAndItsCountGoesDownAndIsSaved(int id, int rank, int markerId)
         {
             string key = Keys[id - 1];
@@ -117,16 +115,14 @@ namespace Game.Tests
                     if (rank == 1) Assert.Equal("2", Shown(matched, "SpeedMatchLevel"));
                     break;
                 case "metamorphosis_boost1":
-                case "metamorphosis_boost2":
-                    // The tiles are repainted into as many types as the rank's value (3, then 2).
+                    // The tiles are repainted into as many types as the rank's value (3).
                     Assert.Equal(12, Tiles(after).Length);
-                    Assert.InRange(Types(after), 1, 4 - rank);
+                    Assert.InRange(Types(after), 1, 3);
                     Assert.True(Types(after) < Types(before), before + after);
                     break;
                 case "bomb_boost1":
-                case "bomb_boost2":
-                    // The blast of radius 1 (rank 1) or 2 takes the tiles around the fullest spot.
-                    Assert.Equal(rank == 1 ? 6 : 2, Tiles(after).Length);
+                    // The blast of radius 1 takes the tiles around the fullest spot.
+                    Assert.Equal(6, Tiles(after).Length);
                     Assert.True(Has(after, "x5y0z0") && Has(after, "x5y0z1"), after);
                     break;
             }

@@ -86,7 +86,7 @@ namespace Game.Tests
         public void LaterHintsShowAtANewLevelOnTheMapAtALevelsStartAndForItsTasksEachOnce()
         {
             using var run = new GameRun();
-            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"fuealreadyshow5\":\"true\","
+            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"fuealreadyshow5\":\"true\",\"fuealreadyshow7\":\"true\","
                 + "\"level1:completed:\":\"True\",\"level1:stars:\":\"3\"}", 1);
             const string level2 = "click Marker(Clone)#2; wait 3; click levelInfoPlay; wait 5; screen";
             var output = run.Play("wait 8; screen; click OkButton; wait 1; " + level2 + "; wait 2; screen; "
@@ -115,6 +115,27 @@ namespace Game.Tests
             output = run.Play("wait 8; screen; " + level2 + "; wait 1");
             Assert.DoesNotContain("[exception]", output);
             Assert.False(Has(Screen(output, 0), "FUE(Clone)") || Has(Screen(output, 1), "FUE(Clone)"), output);
+        }
+
+        [Fact]
+        public void LevelOnesInfoAndTheCoinShopShowTheirHintsOnce()
+        {
+            using var run = new GameRun();
+            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"fuealreadyshow5\":\"true\"}", 1);
+            const string both = "wait 8; click Marker(Clone)#1; wait 3; screen; click TapButton; wait 3; screen; "
+                + "click levelInfoBack; wait 8; click OpenShopButton; wait 1; screen";
+            var output = run.Play(both + "; click FueController; wait 3; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            Assert.Equal("These are the tasks of the level. Tap Play to start.", Shown(Screen(output, 0), "DialogText"));
+            Assert.False(Has(Screen(output, 1), "FUE(Clone)"), Screen(output, 1));
+            Assert.Equal("Here you can buy coins.", Shown(Screen(output, 2), "DialogText"));
+            Assert.False(Has(Screen(output, 3), "FUE(Clone)"), Screen(output, 3));
+            Assert.All(new[] { 7, 8 }, id => Assert.Equal("true", run.Saves.GetProperty("fuealreadyshow" + id).GetString()));
+
+            output = run.Play(both);
+            Assert.DoesNotContain("[exception]", output);
+            Assert.All(new[] { 0, 1, 2 }, n => Assert.False(Has(Screen(output, n), "FUE(Clone)"), Screen(output, n)));
         }
     }
 }
