@@ -170,25 +170,9 @@ namespace Host
                                             Goal("UnlockNLocked", "unlockNTiles"), Goal("Chain", "ChainToN"), Goal("MultyMatch", "MultyMatch")),
                                     O("Pause", "UISprite", "Pause").Set("Pause", "_Sprite", "find:Pause"),
                                     BoostsPanel(),
-                                    O("SpeedMatchScale", "UISprite", "TweenAlpha", "BonusMatchScaleController")
-                                        .Set("BonusMatchScaleController", "isSpeedMatch", true)
-                                        .Set("BonusMatchScaleController", "TweenAlpha", "find:SpeedMatchScale")
-                                        .Set("BonusMatchScaleController", "ScalePanel", "find:SpeedMatchScale")
-                                        .Set("BonusMatchScaleController", "labelNumber", "find:SpeedMatchLevel")
-                                        .Set("BonusMatchScaleController", "_otheElements", new List<GameObject>())
-                                        .Kids(O("SpeedMatchLevel", "UILabel")),
-                                    O("MultiMatchScale", "UISprite", "TweenAlpha", "BonusMatchScaleController")
-                                        .Set("BonusMatchScaleController", "TweenAlpha", "find:MultiMatchScale")
-                                        .Set("BonusMatchScaleController", "ScalePanel", "find:MultiMatchScale")
-                                        .Set("BonusMatchScaleController", "labelNumber", "find:MultiMatchLevel")
-                                        .Set("BonusMatchScaleController", "_otheElements", new List<GameObject>())
-                                        .Kids(O("MultiMatchLevel", "UILabel")),
-                                    O("ChainScale", "UISprite", "TweenAlpha", "BonusMatchScaleController")
-                                        .Set("BonusMatchScaleController", "TweenAlpha", "find:ChainScale")
-                                        .Set("BonusMatchScaleController", "ScalePanel", "find:ChainScale")
-                                        .Set("BonusMatchScaleController", "labelNumber", "find:ChainLevel")
-                                        .Set("BonusMatchScaleController", "_otheElements", new List<GameObject>())
-                                        .Kids(O("ChainLevel", "UILabel")),
+                                    MatchScale("SpeedMatchScale", "SpeedMatchLevel").Set("BonusMatchScaleController", "isSpeedMatch", true),
+                                    MatchScale("MultiMatchScale", "MultiMatchLevel"),
+                                    MatchScale("ChainScale", "ChainLevel"),
                                     O("TwoMatchTime", "UISprite").Kids(O("FreezeTimer", "UILabel")))),
                             O("LevelEndPopups", "UIPanel"),
                             PausePanel(),
@@ -259,6 +243,17 @@ namespace Host
                 ["Prefabs/LevelFailedAdditivePrefab"] = LevelFailed("LevelFailedAdditive"),
                 ["FX_Prefabs/FinalPointsTrail"] = O("FinalPointsTrail", "TrailFXController").Set("TrailFXController", "NeedDestroyOnFinish", true),
             };
+        }
+
+        // A match counter's scale (speed-match, multi-match, chain) with its level label.
+        static Obj MatchScale(string name, string level)
+        {
+            return O(name, "UISprite", "TweenAlpha", "BonusMatchScaleController")
+                .Set("BonusMatchScaleController", "TweenAlpha", "find:" + name)
+                .Set("BonusMatchScaleController", "ScalePanel", "find:" + name)
+                .Set("BonusMatchScaleController", "labelNumber", "find:" + level)
+                .Set("BonusMatchScaleController", "_otheElements", new List<GameObject>())
+                .Kids(O(level, "UILabel"));
         }
     }
 }
