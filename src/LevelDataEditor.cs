@@ -190,7 +190,7 @@ public class LevelDataEditor : MonoBehaviour
         if (level == null)
         {
             level = new JSONClass();
-            level["name"] = "level" + levelNumber;
+            level["name"] = "Level " + levelNumber;
             level["id"] = levelNumber.ToString();
             level["markerId"] = new JSONData(levelNumber);
             levels.Add(level);

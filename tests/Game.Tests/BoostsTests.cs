@@ -22,7 +22,7 @@ namespace Game.Tests
         // Saves past the tutorial with levels 1..completed done (3 stars each), 300 coins and more.
         static string Progress(int completed, string more = "")
         {
-            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"level" + i + ":completed:\":\"True\",\"level" + i + ":stars:\":\"3\","));
+            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"Level " + i + ":completed:\":\"True\",\"Level " + i + ":stars:\":\"3\","));
             return "{" + levels + more + "\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"300\"}";
         }
 

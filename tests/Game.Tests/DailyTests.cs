@@ -19,7 +19,7 @@ namespace Game.Tests
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             return "{" + more + "\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"777\",\"lives\":\"3\"," +
                 "\"second\":\"True\",\"needTimer\":\"True\",\"isonline\":\"True\",\"livesforrecreate\":\"2\",\"timer\":\"600\",\"date\":\"" + now + "\"," +
-                "\"level1:completed:\":\"True\",\"level2:completed:\":\"True\",\"level3:completed:\":\"True\",\"KEY_FOR_LAST_NEW_LEVEL\":\"4\"}";
+                "\"Level 1:completed:\":\"True\",\"Level 2:completed:\":\"True\",\"Level 3:completed:\":\"True\",\"KEY_FOR_LAST_NEW_LEVEL\":\"4\"}";
         }
 
         // A date as the daily deal saves it.
@@ -158,7 +158,7 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             string levels = "";
-            for (int i = 4; i <= 11; i++) levels += "\"level" + i + ":completed:\":\"True\",";
+            for (int i = 4; i <= 11; i++) levels += "\"Level " + i + ":completed:\":\"True\",";
             run.Seed(Saves(levels + "\"KEY_FOR_SAVE_LAST_LEVEL_BEFORE_RATE\":\"11\",").Replace("\"lives\":\"3\"", "\"lives\":\"5\"").Replace("\"4\"}", "\"12\"}"), 1);
             // Level 12 has 40 seconds.
             var output = run.Play("wait 8; click Marker(Clone)#12; wait 3; click levelInfoPlay; wait 2; screen; " +

@@ -24,7 +24,7 @@ namespace Game.Tests
             var saves = new StringBuilder("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userStars\":\"24\"");
             for (int level = 1; level <= 8; level++)
             {
-                saves.Append(",\"level" + level + ":completed:\":\"True\",\"level" + level + ":stars:\":\"3\"");
+                saves.Append(",\"Level " + level + ":completed:\":\"True\",\"Level " + level + ":stars:\":\"3\"");
             }
             return saves.Append('}').ToString();
         }
@@ -94,7 +94,7 @@ namespace Game.Tests
             var saves = new StringBuilder("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"KEY_FOR_LAST_NEW_LEVEL\":\"11\"");
             for (int level = 1; level <= 10; level++)
             {
-                saves.Append(",\"level" + level + ":completed:\":\"True\",\"level" + level + ":stars:\":\"3\"");
+                saves.Append(",\"Level " + level + ":completed:\":\"True\",\"Level " + level + ":stars:\":\"3\"");
             }
             run.Seed(saves.Append('}').ToString(), 1);
             File.WriteAllText(Path.Combine(run.DataFolder, "googleplay.json"),
@@ -120,7 +120,7 @@ namespace Game.Tests
 
             var output = run.Play(WinLevel9, "--platform", Android);
 
-            int stars = int.Parse(run.Saves.GetProperty("level9:stars:").GetString());
+            int stars = int.Parse(run.Saves.GetProperty("Level 9:stars:").GetString());
             Assert.Contains("[GPG] ReportScore YOUR_ANDROID_STARS_LEADERBOARD_ID " + (24 + stars), output);
             var player = GooglePlay(run);
             Assert.Equal(24 + stars, player.GetProperty("scores").GetProperty("YOUR_ANDROID_STARS_LEADERBOARD_ID").GetInt64());
@@ -155,7 +155,7 @@ namespace Game.Tests
             var saves = new StringBuilder("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"freeze_boost\":\"2\"");
             for (int level = 1; level <= 10; level++)
             {
-                saves.Append(",\"level" + level + ":completed:\":\"True\",\"level" + level + ":stars:\":\"2\"");
+                saves.Append(",\"Level " + level + ":completed:\":\"True\",\"Level " + level + ":stars:\":\"2\"");
             }
             run.Seed(saves.Append('}').ToString(), 1);
             File.WriteAllText(Path.Combine(run.DataFolder, "googleplay.json"), "{\"achievements\":[\"ACHIEVEMENT_ID_UNLOCKING_THE_SECRET\"]}");
@@ -204,7 +204,7 @@ namespace Game.Tests
 
             var output = run.Play(WinLevel9, "--platform", IPhone);
 
-            int stars = int.Parse(run.Saves.GetProperty("level9:stars:").GetString());
+            int stars = int.Parse(run.Saves.GetProperty("Level 9:stars:").GetString());
             Assert.Contains("[GameCenter] LeaderboardSubmission YOUR_IOS_STARS_LEADERBOARD_ID " + (24 + stars), output);
             var player = Store(run, "gamecenter.json").GetProperty("players").GetProperty("player1");
             Assert.Equal(24 + stars, player.GetProperty("scores").GetProperty("YOUR_IOS_STARS_LEADERBOARD_ID").GetInt32());

@@ -78,7 +78,7 @@ namespace Game.Tests
         public void AnalyticsTotalsStayInTheSavesAcrossRestartsAndEventsReachTheStandIns()
         {
             using var run = new GameRun();
-            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"level1:completed:\":\"True\",\"level1:stars:\":\"2\"," +
+            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"Level 1:completed:\":\"True\",\"Level 1:stars:\":\"2\"," +
                 "\"Total Amount of Coins Spent\":\"40\",\"Total Sessions Played\":\"6\"}", 1);
 
             var first = run.Play("wait 8", "--platform", "Android");

@@ -15,7 +15,7 @@ namespace Game.Tests
         // Saves past the tutorial with levels 1..completed done, so the next marker is the new one.
         static string Progress(int completed, string more = "")
         {
-            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"level" + i + ":completed:\":\"True\",\"level" + i + ":stars:\":\"3\","));
+            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"Level " + i + ":completed:\":\"True\",\"Level " + i + ":stars:\":\"3\","));
             return "{" + levels + more + "\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"300\"}";
         }
 
@@ -45,7 +45,7 @@ namespace Game.Tests
         public void LevelInfoShowsTasksStarScoresAndBestStarsAndItsButtonsPlayOrGoBack()
         {
             using var run = new GameRun();
-            run.Seed(Progress(10).Replace("\"level10:stars:\":\"3\"", "\"level10:stars:\":\"2\""), 1);
+            run.Seed(Progress(10).Replace("\"Level 10:stars:\":\"3\"", "\"Level 10:stars:\":\"2\""), 1);
             var output = run.Play("wait 8; " + Marker(10) + "; wait 3; screen; click levelInfoBack; wait 3; screen; "
                 + Marker(10) + "; wait 3; click levelInfoPlay; wait 2; screen");
 
@@ -163,14 +163,14 @@ namespace Game.Tests
             // Then 1 for each tile of the next round left on the board and 2 for each of the 5
             // seconds played; stars at 150, 250 and 350 (params/LevelsStars), a coin for 10 points.
             var saves = run.Saves;
-            int score = int.Parse(saves.GetProperty("level9:score:").GetString());
+            int score = int.Parse(saves.GetProperty("Level 9:score:").GetString());
             int stars = 1 + (score >= 250 ? 1 : 0) + (score >= 350 ? 1 : 0);
             Assert.Equal(matched + 4 + 10, score);
             Assert.Equal(score.ToString(), Shown(won, "YourScore"));
             Assert.Equal((score / 10).ToString(), Shown(won, "Coins"));
             Assert.Equal(stars, Enumerable.Range(1, 3).Count(i => Has(won, "WonStar" + i)));
-            Assert.Equal(stars.ToString(), saves.GetProperty("level9:stars:").GetString());
-            Assert.Equal("True", saves.GetProperty("level9:completed:").GetString());
+            Assert.Equal(stars.ToString(), saves.GetProperty("Level 9:stars:").GetString());
+            Assert.Equal("True", saves.GetProperty("Level 9:completed:").GetString());
             Assert.Equal((300 + score / 10).ToString(), saves.GetProperty("userMoney").GetString());
             Assert.Equal("9", saves.GetProperty("lastCompletedLevelNumberKey44").GetString());
 

@@ -18,7 +18,7 @@ namespace Game.Tests
         // Saves past the tutorial with levels 1..completed done and 300 coins; lives: the lives saves.
         static string Progress(int completed, string lives)
         {
-            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"level" + i + ":completed:\":\"True\",\"level" + i + ":stars:\":\"3\","));
+            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"Level " + i + ":completed:\":\"True\",\"Level " + i + ":stars:\":\"3\","));
             return "{" + levels + lives + "\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"300\"}";
         }
 

@@ -32,8 +32,8 @@ namespace Game.Tests
             run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"777\",\"userStars\":\"6\"," +
                 "\"lives\":\"3\",\"second\":\"True\",\"needTimer\":\"True\",\"isonline\":\"True\",\"livesforrecreate\":\"2\"," +
                 "\"timer\":\"600\",\"date\":\"" + now + "\"," +
-                "\"level1:completed:\":\"True\",\"level1:stars:\":\"3\",\"level2:completed:\":\"True\",\"level2:stars:\":\"2\"," +
-                "\"level3:completed:\":\"True\",\"level3:stars:\":\"1\"}", 1);
+                "\"Level 1:completed:\":\"True\",\"Level 1:stars:\":\"3\",\"Level 2:completed:\":\"True\",\"Level 2:stars:\":\"2\"," +
+                "\"Level 3:completed:\":\"True\",\"Level 3:stars:\":\"1\"}", 1);
 
             var output = run.Play("wait 8; screen");
 

@@ -18,7 +18,7 @@ namespace Game.Tests
         // Saves past the tutorial with levels 1..completed done (3 stars each) and the coins.
         static string Progress(int completed, int coins, string more = "")
         {
-            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"level" + i + ":completed:\":\"True\",\"level" + i + ":stars:\":\"3\","));
+            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"Level " + i + ":completed:\":\"True\",\"Level " + i + ":stars:\":\"3\","));
             return "{" + levels + more + "\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"" + coins + "\"}";
         }
 
@@ -176,7 +176,7 @@ namespace Game.Tests
             Assert.Equal("5", saves.GetProperty("KEY_FOR_SAVE_LAST_LEVEL_BEFORE_RATE").GetString());
 
             // Four more levels are fewer than the five between prompts: no prompt.
-            string more = string.Concat(Enumerable.Range(6, 4).Select(i => "\"level" + i + ":completed:\":\"True\",\"level" + i + ":stars:\":\"3\","));
+            string more = string.Concat(Enumerable.Range(6, 4).Select(i => "\"Level " + i + ":completed:\":\"True\",\"Level " + i + ":stars:\":\"3\","));
             run.Seed("{" + more + saves.GetRawText().Substring(1), 1);
             output = run.Play("wait 8; screen");
 

@@ -32,7 +32,7 @@ namespace Game.Tests
         static GameRun Start(int completed, bool loggedIn, string moreSaves = "")
         {
             var run = new GameRun();
-            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"level" + i + ":completed:\":\"True\",\"level" + i + ":stars:\":\"3\","));
+            string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"Level " + i + ":completed:\":\"True\",\"Level " + i + ":stars:\":\"3\","));
             string saves = "{" + levels + moreSaves + "\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"300\"}";
             object strings = loggedIn ? new { AllSavesTitle = saves, IS_LOGIN_TO_FB_WITH_CONSEQUECE = "True" } : new { AllSavesTitle = saves };
             File.WriteAllText(Path.Combine(run.DataFolder, "playerprefs.json"), JsonSerializer.Serialize(new { ints = new { ZeroFueLevelIsCompleted = 1 }, strings }));
@@ -84,7 +84,7 @@ namespace Game.Tests
             var output = run.Play("wait 8; " + WinLevel9 + "; screen; click TodayFilter; wait 1; screen", "--platform", Android);
 
             Assert.DoesNotContain("[exception]", output);
-            string score = run.Saves.GetProperty("level9:score").GetString();
+            string score = run.Saves.GetProperty("Level 9:score").GetString();
             Assert.Equal(score, Json(run, "server.json").GetProperty("users").GetProperty("player1").GetProperty("scores").GetProperty("9").ToString());
             string won = Screen(output, 0);
             Assert.Equal(new[] { "Anna", "Boris" }, Regex.Matches(won, "LBName \\[text=(\\w+)\\]").Select(m => m.Groups[1].Value));

@@ -74,7 +74,7 @@ namespace Game.Tests
 
             Assert.Equal(1, run.Prefs.GetProperty("ints").GetProperty("ZeroFueLevelIsCompleted").GetInt32());
             var saves = run.Saves;
-            Assert.Equal("True", saves.GetProperty("level0:completed:").GetString());
+            Assert.Equal("True", saves.GetProperty("Level 0:completed:").GetString());
             Assert.All(new[] { 1, 2, 3, 4, 5 }, id => Assert.Equal("true", saves.GetProperty("fuealreadyshow" + id).GetString()));
             // The next start goes to the map, whose hint was shown once.
             output = run.Play("wait 8; screen");
@@ -87,7 +87,7 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"fuealreadyshow5\":\"true\",\"fuealreadyshow7\":\"true\","
-                + "\"level1:completed:\":\"True\",\"level1:stars:\":\"3\"}", 1);
+                + "\"Level 1:completed:\":\"True\",\"Level 1:stars:\":\"3\"}", 1);
             const string level2 = "click Marker(Clone)#2; wait 3; click levelInfoPlay; wait 5; screen";
             var output = run.Play("wait 8; screen; click OkButton; wait 1; " + level2 + "; wait 2; screen; "
                 + "click TapButton; wait 2.5; click TapButton; wait 3; screen; wait 90; click Quit; wait 4; screen; "
