@@ -211,7 +211,9 @@ namespace Host
                         O("StarScore2", "UILabel", "StarRequimentsController").Set("StarRequimentsController", "NumberOfStar", "Second"),
                         O("StarScore3", "UILabel", "StarRequimentsController").Set("StarRequimentsController", "NumberOfStar", "Third"),
                         O("levelInfoPlay", "UISprite", "playButton").Set("playButton", "parent", "find:levelInfoPlay"),
-                        O("levelInfoBack", "UISprite", "CloseLevelInfo")),
+                        O("levelInfoBack", "UISprite", "CloseLevelInfo"),
+                        // The friends' best scores on the level: the win screen's leaderboard, here asking only.
+                        LeaderBoardOnWin().Set("LeaderBoardController", "LBWhere", "inLevInfo")),
                 ["Prefabs/LevelCompletedWind"] = O("LevelCompletedWind", "UIPanel", "levelCompletedWinManager")
                     .Set("levelCompletedWinManager", "levelNumber", "find:CompletedLevelNumber")
                     .Set("levelCompletedWinManager", "actvStars", "find:WonStar1,WonStar2,WonStar3")

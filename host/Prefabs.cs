@@ -22,6 +22,10 @@ namespace Host
                 .Set("GameLoaderSceneController", "Panel", "find:LoaderAnimation")
                 .Set("GameLoaderSceneController", "Label", "find:Label")
                 .Kids(O("Background", "UISprite"), O("Label", "UILabel")),
+            // The no-connection window (UIManager.CreateNeedConnectionWindow): its text and close button.
+            ["UI/WindowInternetConnection"] = O("WindowInternetConnection", "UIPanel", "WindowInternetConnection").Kids(
+                O("ConnectionText", "UILabel").Set("UILabel", "text", "No internet connection"),
+                O("ConnectionCloseButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:WindowInternetConnection.CloseUiWindow")),
             ["SoundPrefabs/SoundAll/ButtonStandart"] = Sound("ButtonStandart", "All"),
             ["SoundPrefabs/SoundAll/PopUpOpen"] = Sound("PopUpOpen", "All"),
             ["SoundPrefabs/SoundAll/ClosePopUp"] = Sound("ClosePopUp", "All"),
@@ -32,7 +36,6 @@ namespace Host
             ["SoundPrefabs/SoundsInGame/Match"] = Sound("Match", "Game"),
             ["SoundPrefabs/SoundsInGame/ClickTile"] = Sound("ClickTile", "Game"),
             ["SoundPrefabs/SoundsInGame/ClickBoost"] = Sound("ClickBoost", "Game"),
-            ["SoundPrefabs/SoundsInGame/TilesAway"] = Sound("TilesAway", "Game"),
             ["SoundPrefabs/SoundsInGame/TimeEnd"] = Sound("TimeEnd", "Game"),
             ["SoundPrefabs/SoundsInGame/StepsEnd"] = Sound("StepsEnd", "Game"),
             ["SoundPrefabs/SoundsOnLevelComleted/StarSound"] = Sound("StarSound", "LevelCompleted"),

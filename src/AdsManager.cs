@@ -314,13 +314,12 @@ public class AdsManager : MonoBehaviour
 
 
 	/// <summary>
-	/// The key string itself is parsed, not a value fetched for it. Since these keys are not
-	/// numbers, the ref value keeps its default.
+	/// Parses the config's value for the key; with none (or no number) the ref value keeps its default.
 	/// </summary>
 	private void GetFuseValueBuKey(string key, ref int value)
 	{
 		int flagValue = 0;
-		if (int.TryParse(key, out flagValue))
+		if (int.TryParse(FuseSDK.GetGameConfigurationValue(key), out flagValue))
 		{
 			value = flagValue;
 		}

@@ -11,8 +11,6 @@ public class AheadFriendController : MonoBehaviour
 
     public class PassFriendInfo
     {
-        public string MyPictureUrl;
-        public string FriendPictureUrl;
         public string MyName;
         public string FriendName;
         public int MyScore;
@@ -32,8 +30,6 @@ public class AheadFriendController : MonoBehaviour
     public static void CreatePassFriendsPrefab(string myPictureUrl, string friendPictureUrl, string myName, string friendName, int myScore, int friendScore)
     {
         PassFriendInfo info = new PassFriendInfo();
-        info.MyPictureUrl = myPictureUrl;
-        info.FriendPictureUrl = friendPictureUrl;
         info.MyName = myName;
         info.FriendName = friendName;
         info.MyScore = myScore;

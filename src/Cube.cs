@@ -42,15 +42,6 @@ public class Cube : MonoBehaviour, ICube
     void Awake()
     {
         _renderer = GetComponent<Renderer>();
-        if (_renderer == null)
-        {
-            _renderer = gameObject.AddComponent<MeshRenderer>();
-        }
-        // Clicks reach a tile through a raycast, so it needs a collider.
-        if (GetComponent<Collider>() == null)
-        {
-            gameObject.AddComponent<BoxCollider>();
-        }
     }
 
     void OnEnable()

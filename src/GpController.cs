@@ -113,10 +113,13 @@ using GooglePlayGames.BasicApi;
 
             };
 
-            // The reopen is asynchronous. ss replaces _currentGameMetadata only on success, so the
-            // commit below uses the metadata held at this point.
+            // A commit closes the snapshot and its answer reopens it for the next save (ss keeps the reopened
+            // one); a save that finds it still closed reopens it and is committed once that reopen succeeds.
             if(!_currentGameMetadata.IsOpen)
-                ReadSavedGame(SAVE_GAME_FILE_NAME, ss);
+            {
+                ReadSavedGame(SAVE_GAME_FILE_NAME, (status, gameMetadata) => { ss(status, gameMetadata); if (_currentGameMetadata.IsOpen) WriteSavedGame(game, savedData, callback, time); });
+                return;
+            }
 
             SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
             SavedGameMetadataUpdate metadataUpdate = builder
@@ -128,7 +131,7 @@ using GooglePlayGames.BasicApi;
 
 
             ISavedGameClient savedGameClient = GooglePlayGames.PlayGamesPlatform.Instance.SavedGame;
-            savedGameClient.CommitUpdate(_currentGameMetadata, metadataUpdate, savedData, callback);
+            savedGameClient.CommitUpdate(_currentGameMetadata, metadataUpdate, savedData, (status, gameMetadata) => { callback(status, gameMetadata); ReadSavedGame(SAVE_GAME_FILE_NAME, ss); });
         }
 		
 		/// <summary>

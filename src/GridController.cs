@@ -1188,7 +1188,7 @@ public class GridController : MonoBehaviour
             _selectedCube = null;
             Messenger.Broadcast("match_complete");
 
-            if (levelSteps == 0)
+            if (levelSteps == 0 && ParamsManager.ActualLevelData.steps > 0)
             {
                 StartCoroutine(LevelFailWhenEndSteps());
             }
@@ -1365,7 +1365,7 @@ public class GridController : MonoBehaviour
                 _selectedCube = null;
                 Messenger.Broadcast("match_complete");
 
-                if (levelSteps == 0)
+                if (levelSteps == 0 && ParamsManager.ActualLevelData.steps > 0)
                 {
                     StartCoroutine(LevelFailWhenEndSteps());
                 }

@@ -1,14 +1,11 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Install attribution (HasOffers): reports registrations and purchases. No attribution SDK is
-/// linked, so each event is kept in TrackedEvents and written to the log.
+/// linked, so each event is written to the log.
 /// </summary>
 public class HasOffersController : MonoBehaviour
 {
-    public List<string> TrackedEvents = new List<string>();
-
     void Awake()
     {
         ObjectsManager.HasOffersController = this;
@@ -40,7 +37,6 @@ public class HasOffersController : MonoBehaviour
 
     private void Track(string eventName, string data)
     {
-        TrackedEvents.Add(eventName + " " + data);
         Debug.Log("[HasOffers] " + eventName + " " + data);
     }
 }

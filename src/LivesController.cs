@@ -106,9 +106,9 @@ public class LivesController : MonoBehaviour {
                         var lastSecondsTime = double.Parse(SavesManager.SelectParameter("date"));
                         var seconds = currentSecondstime - lastSecondsTime;
                         dt = seconds;
-                        // Total seconds that were left until every missing life was back. For
-                        // example, timer 600 with 2 lives pending at 1800 s each gives 4200 s.
-                        var timeFromLastLife = time + livesNeedRepair * RecreateLiveTimeInSeconds;
+                        // Total seconds that were left until every missing life was back, the saved timer
+                        // running for the first. For example, timer 600 with 2 lives pending gives 2400 s.
+                        var timeFromLastLife = time + (livesNeedRepair - 1) * RecreateLiveTimeInSeconds;
                         // Whatever is still pending after the time spent away. Zero or less means
                         // all pending lives were restored while the game was off.
                         var timerGamePlayTime = timeFromLastLife - seconds;
@@ -120,17 +120,12 @@ public class LivesController : MonoBehaviour {
                         }
                         else //если нет, то рассчитываем
                         {
-                            if (timerGamePlayTime >= RecreateLiveTimeInSeconds)
-                            {
-                                // Adds the whole refill periods that passed while away. For
-                                // example, 4000 s away at 1800 s each adds 2 lives.
-                                Lives = lives + (int)seconds / RecreateLiveTimeInSeconds;
-                                livesNeedRepair -= (int)seconds / RecreateLiveTimeInSeconds;
-                            }
-                            else
-                                Lives = lives;
-                            // The remaining fraction becomes the countdown to the next life.
-                            _timerTime = timerGamePlayTime % RecreateLiveTimeInSeconds;
+                            // The pending lives less those still to come (the next one included) came back.
+                            var livesToCome = (int)Math.Ceiling(timerGamePlayTime / RecreateLiveTimeInSeconds);
+                            Lives = lives + livesNeedRepair - livesToCome;
+                            livesNeedRepair = livesToCome;
+                            // What remains for the next life becomes its countdown.
+                            _timerTime = timerGamePlayTime - (livesToCome - 1) * RecreateLiveTimeInSeconds;
                             needTimer = true;
                         }
                     }

@@ -17,10 +17,6 @@ public class OneSound : MonoBehaviour
         {
             Audio = GetComponent<AudioSource>();
         }
-        if (Audio == null)
-        {
-            Audio = gameObject.AddComponent<AudioSource>();
-        }
     }
 
     void Start()

@@ -65,10 +65,10 @@ public class gridsEditorController : MonoBehaviour {
 		string filePath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 		string fileName = "mahjongGrids.txt";
 		string FullPath = Path.Combine(filePath, fileName);
-		// The file is created empty on first run so that ReadGridsFromFile can read it.
+		// The file is created on first run with no grids, so that ReadGridsFromFile can read it.
 		if (!File.Exists(FullPath))
 		{
-			File.Create(FullPath).Close();
+			File.WriteAllText(FullPath, "{\"grids\":[]}");
 		}
 
 		// Saved layouts are read before the grid is built.

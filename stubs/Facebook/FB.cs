@@ -43,14 +43,6 @@ namespace Facebook.Unity
 
     internal sealed class FbResult : ILoginResult, IGraphResult, IAppRequestResult, IShareResult
     {
-        public FbResult(JsonNode raw, bool cancelled = false)
-        {
-            RawResult = raw == null ? string.Empty : raw.ToJsonString();
-            Cancelled = cancelled;
-        }
-
-        public string RawResult { get; private set; }
-        public bool Cancelled { get; private set; }
     }
 
     public class AccessToken
@@ -103,22 +95,15 @@ namespace Facebook.Unity
             SdkRunner.Later(() =>
             {
                 string user = Engine.Setting("fb.user", "player1");
-                var raw = new JsonObject();
                 bool cancelled = string.IsNullOrEmpty(user);
                 if (!cancelled)
                 {
                     AccessToken.CurrentAccessToken = new AccessToken { UserId = user, TokenString = "fbtoken-" + user };
-                    raw["user_id"] = user;
-                    raw["access_token"] = AccessToken.CurrentAccessToken.TokenString;
-                }
-                else
-                {
-                    raw["cancelled"] = true;
                 }
                 Debug.Log("[FB] login " + (cancelled ? "cancelled" : "as " + user));
                 if (callback != null)
                 {
-                    callback(new FbResult(raw, cancelled));
+                    callback(new FbResult());
                 }
             });
         }
@@ -133,24 +118,16 @@ namespace Facebook.Unity
         {
             Debug.Log("[FB] API " + method + " " + query);
             string user = IsLoggedIn ? AccessToken.CurrentAccessToken.UserId : null;
-            var raw = new JsonObject();
-            string path = (query ?? string.Empty).Split('?')[0];
-            if (method == HttpMethod.GET && path == "/me" && user != null)
+            if (method == HttpMethod.POST)
             {
-                raw["id"] = user;
-                raw["name"] = user;
-            }
-            else if (method == HttpMethod.POST)
-            {
-                raw["id"] = NextId();
                 var form = new JsonObject();
                 foreach (var field in formData == null ? new KeyValuePair<string, string>[0] : formData.Fields)
                 {
                     form[field.Key] = field.Value;
                 }
-                SdkStore.Append(File, "posts", new JsonObject { ["from"] = user, ["path"] = query, ["id"] = raw["id"].GetValue<string>(), ["form"] = form });
+                SdkStore.Append(File, "posts", new JsonObject { ["from"] = user, ["path"] = query, ["id"] = NextId(), ["form"] = form });
             }
-            Answer(callback, raw);
+            Answer(callback);
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
@@ -177,7 +154,7 @@ namespace Facebook.Unity
                 ["data"] = data,
                 ["title"] = title
             });
-            Answer(callback, new JsonObject { ["request"] = id, ["to"] = SdkStore.Strings(to) });
+            Answer(callback);
         }
 
         public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "",
@@ -197,7 +174,7 @@ namespace Facebook.Unity
                 ["picture"] = picture == null ? null : picture.ToString(),
                 ["source"] = mediaSource
             });
-            Answer(callback, new JsonObject { ["postId"] = id });
+            Answer(callback);
         }
 
         private static string NextId()
@@ -205,13 +182,13 @@ namespace Facebook.Unity
             return (_nextId++).ToString();
         }
 
-        private static void Answer<T>(FacebookDelegate<T> callback, JsonObject raw) where T : IResult
+        private static void Answer<T>(FacebookDelegate<T> callback) where T : IResult
         {
             if (callback == null)
             {
                 return;
             }
-            var result = (T)(IResult)new FbResult(raw);
+            var result = (T)(IResult)new FbResult();
             SdkRunner.Later(() => callback(result));
         }
     }

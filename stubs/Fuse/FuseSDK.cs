@@ -1,10 +1,13 @@
 // Stand-in for the Fuse Powered SDK (FuseSDK, FuseMisc): sessions, ads, remote config and analytics.
 // It logs what it is asked ("[Fuse] ...") and calls back on later frames as the service would. Remote config
-// answers from fuse.json in the data folder ({"config":{"key":"value"}}); with none set ("") the game's
-// defaults apply. Setting "fuse.session" = ok (default) | error.
+// answers from fuse.json in the data folder ({"config":{"key":"value"}}), else from the game's own values on the
+// service in Fuse/defaults.json next to the build ({"key":"value"}); with neither ("") the code's defaults apply.
+// Setting "fuse.session" = ok (default) | error.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
 using FuseMisc;
 using SdkStandIns;
 using UnityEngine;
@@ -34,6 +37,7 @@ public static class FuseSDK
     // Frames an ad stays on screen before it closes (1 s at 30 frames a second).
     private const int AdFrames = 30;
     private static bool _connected;
+    private static readonly JsonNode Defaults = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Fuse", "defaults.json")));
 
     public static event Action SessionStartReceived;
     public static event Action<FuseError> SessionLoginError;
@@ -72,10 +76,10 @@ public static class FuseSDK
         return _connected;
     }
 
-    // The values set for the game on the service: "config" of fuse.json in the data folder (none by default).
+    // The values set for the game on the service: "config" of fuse.json in the data folder, else Fuse/defaults.json.
     public static string GetGameConfigurationValue(string key)
     {
-        string value = SdkStore.Load("fuse.json")["config"]?[key]?.ToString() ?? string.Empty;
+        string value = (SdkStore.Load("fuse.json")["config"]?[key] ?? Defaults[key])?.ToString() ?? string.Empty;
         Debug.Log("[Fuse] GetGameConfigurationValue " + key + " = " + (value.Length > 0 ? value : "(none)"));
         return value;
     }

@@ -15,7 +15,6 @@ public class SimpleGC
     public class GCAchievement
     {
         public string id;
-        public double percentComplete;
     }
 
     public static SimpleGC Instance
@@ -50,7 +49,7 @@ public class SimpleGC
         var list = new List<GCAchievement>();
         foreach (var pair in SdkStore.Child(Player(SdkStore.Load(File)), "achievements"))
         {
-            list.Add(new GCAchievement { id = pair.Key, percentComplete = pair.Value.GetValue<double>() });
+            list.Add(new GCAchievement { id = pair.Key });
         }
         SdkRunner.Later(() =>
         {

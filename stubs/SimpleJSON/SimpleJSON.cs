@@ -21,7 +21,7 @@ namespace SimpleJSON
 
         public virtual JSONNode this[string aKey] { get { return null; } set { } }
 
-        public virtual string Value { get { return ""; } set { } }
+        public virtual string Value { get { return ""; } }
 
         public virtual int Count { get { return 0; } }
 
@@ -39,7 +39,6 @@ namespace SimpleJSON
                 int v;
                 return int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : 0;
             }
-            set { Value = value.ToString(CultureInfo.InvariantCulture); }
         }
 
         public virtual float AsFloat
@@ -49,7 +48,6 @@ namespace SimpleJSON
                 float v;
                 return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0f;
             }
-            set { Value = value.ToString(CultureInfo.InvariantCulture); }
         }
 
         public virtual double AsDouble
@@ -59,7 +57,6 @@ namespace SimpleJSON
                 double v;
                 return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0.0;
             }
-            set { Value = value.ToString(CultureInfo.InvariantCulture); }
         }
 
         public virtual bool AsBool
@@ -69,7 +66,6 @@ namespace SimpleJSON
                 bool v;
                 return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value);
             }
-            set { Value = value ? "true" : "false"; }
         }
 
         public virtual JSONArray AsArray { get { return this as JSONArray; } }
@@ -210,74 +206,25 @@ namespace SimpleJSON
             m_Raw = raw;
         }
 
-        public JSONData(float aData)
+        public JSONData(float aData) : this(aData.ToString("R", CultureInfo.InvariantCulture), true)
         {
-            AsFloat = aData;
         }
 
-        public JSONData(double aData)
+        public JSONData(double aData) : this(aData.ToString("R", CultureInfo.InvariantCulture), true)
         {
-            AsDouble = aData;
         }
 
-        public JSONData(bool aData)
+        public JSONData(bool aData) : this(aData ? "true" : "false", true)
         {
-            AsBool = aData;
         }
 
-        public JSONData(int aData)
+        public JSONData(int aData) : this(aData.ToString(CultureInfo.InvariantCulture), true)
         {
-            AsInt = aData;
         }
 
         public override string Value
         {
             get { return m_Data; }
-            set
-            {
-                m_Data = value;
-                m_Raw = false;
-            }
-        }
-
-        public override int AsInt
-        {
-            get { return base.AsInt; }
-            set
-            {
-                m_Data = value.ToString(CultureInfo.InvariantCulture);
-                m_Raw = true;
-            }
-        }
-
-        public override float AsFloat
-        {
-            get { return base.AsFloat; }
-            set
-            {
-                m_Data = value.ToString("R", CultureInfo.InvariantCulture);
-                m_Raw = true;
-            }
-        }
-
-        public override double AsDouble
-        {
-            get { return base.AsDouble; }
-            set
-            {
-                m_Data = value.ToString("R", CultureInfo.InvariantCulture);
-                m_Raw = true;
-            }
-        }
-
-        public override bool AsBool
-        {
-            get { return base.AsBool; }
-            set
-            {
-                m_Data = value ? "true" : "false";
-                m_Raw = true;
-            }
         }
 
         internal override void Write(StringBuilder sb)
@@ -506,7 +453,6 @@ namespace SimpleJSON
         public override string Value
         {
             get { return ""; }
-            set { Set(new JSONData(value)); }
         }
 
         public override int AsInt
@@ -516,7 +462,6 @@ namespace SimpleJSON
                 Set(new JSONData(0));
                 return 0;
             }
-            set { Set(new JSONData(value)); }
         }
 
         public override float AsFloat
@@ -526,7 +471,6 @@ namespace SimpleJSON
                 Set(new JSONData(0.0f));
                 return 0.0f;
             }
-            set { Set(new JSONData(value)); }
         }
 
         public override double AsDouble
@@ -536,7 +480,6 @@ namespace SimpleJSON
                 Set(new JSONData(0.0));
                 return 0.0;
             }
-            set { Set(new JSONData(value)); }
         }
 
         public override bool AsBool
@@ -546,7 +489,6 @@ namespace SimpleJSON
                 Set(new JSONData(false));
                 return false;
             }
-            set { Set(new JSONData(value)); }
         }
 
         public override JSONArray AsArray

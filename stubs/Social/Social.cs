@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.Social: forwards to Social.Active, which is the Play Games platform once
 // PlayGamesPlatform.Activate() ran, else a local platform; both keep achievements and scores in googleplay.json,
-// whose "achievements" list names the game's achievements (LoadAchievements answers each, as the service does).
+// whose "achievements" list names the game's achievements (LoadAchievements answers each, as the service does);
+// else the game's own list, shipped next to the build in Social/defaults.json (its Play Games ids).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -92,6 +93,7 @@ namespace SdkStandIns
     internal static class SocialStore
     {
         public const string File = "googleplay.json";
+        private static readonly JsonArray Defaults = JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Social", "defaults.json"))).AsArray();
 
         public static JsonObject Player(JsonObject root, string user)
         {
@@ -134,11 +136,11 @@ namespace SdkStandIns
             var list = new List<IAchievement>();
             if (user.authenticated)
             {
-                // The game's achievements (the store's "achievements" list, as set up on the console), each with
-                // the player's progress, then any other the player has.
+                // The game's achievements (the store's "achievements" list, as set up on the console, else the
+                // shipped one), each with the player's progress, then any other the player has.
                 var root = SdkStore.Load(File);
                 var achievements = SdkStore.Child(Player(root, user.Id), "achievements");
-                foreach (var id in SdkStore.List(root, "achievements"))
+                foreach (var id in root["achievements"] as JsonArray ?? Defaults)
                 {
                     string key = id.GetValue<string>();
                     double progress = achievements[key] == null ? 0 : achievements[key].GetValue<double>();

@@ -40,8 +40,7 @@ namespace Game.Tests
         static string Saved(GameRun run, string key) => run.Saves.TryGetProperty(key, out JsonElement v) ? v.GetString() : null;
 
         // Each power at each rank of params/boosts, from its slot: screens before, 0.5 s and 4.5 s after the
-        // click, then after two matches (on the line: the ends, then the middle; none on the timed level 12)
-        // and 6 seconds later.
+        // click, then after two matches (on the line: the ends, then the middle) and 6 seconds later.
         [Theory]
         [InlineData(1, 1, 11)]
         [InlineData(2, 1, 12)]
@@ -63,7 +62,7 @@ namespace Game.Tests
             using var run = new GameRun();
             run.Seed(Progress(markerId - 1, TwoOfEach() + "\"" + key + "actualRangKey\":\"" + rank + "\","), 1);
             var output = run.Play(Play(markerId) + "; screen; click BoostSlot" + id + "; wait 0.5; screen; wait 4; screen; "
-                + (markerId == 12 ? "wait 1.2" : Match("x0y0z0", "x3y0z0") + "; " + Match("x1y0z0", "x2y0z0")) + "; screen; wait 6; screen");
+                + Match("x0y0z0", "x3y0z0") + "; " + Match("x1y0z0", "x2y0z0") + "; screen; wait 6; screen");
 
             Assert.DoesNotContain("[exception]", output);
             Assert.Equal("1", Saved(run, key));
@@ -81,6 +80,8 @@ namespace Game.Tests
                     Assert.False(Has(later, "FreezeTimer"), later);
                     if (markerId == 12) Assert.Equal(Shown(acting, "Timer"), Shown(after, "Timer"));
                     if (markerId == 12) Assert.NotEqual(Shown(after, "Timer"), Shown(later, "Timer"));
+                    // On the timed level (no moves counted) the matches clear the line for the next round's eight, and play goes on.
+                    if (markerId == 12) Assert.True(Tiles(matched).Length == 8 && !Has(later, "LevelFailedAdditive(Clone)"), matched + later);
                     if (markerId == 11) Assert.Equal("24", Shown(matched, "Steps"));
                     break;
                 case "freeze_boost2":

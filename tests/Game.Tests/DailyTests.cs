@@ -174,9 +174,10 @@ namespace Game.Tests
             string resumed = Screen(output, 2);
             Assert.Equal("00:36", Shown(resumed, "Timer"));
             Assert.False(Has(resumed, "PausePanel"));
-            // The back key pauses too (x3 would match the selected x0) and resumes.
+            // The back key pauses too (x3 would match the selected x0), the timer held (a second pause), and resumes.
             string backKey = Screen(output, 3);
             Assert.True(Has(backKey, "PausePanel") && Has(backKey, "Selected(Clone)") && Has(backKey, "x3y0z0"), backKey);
+            Assert.Equal("00:35", Shown(Screen(output, 4), "Timer"));
             Assert.False(Has(Screen(output, 4), "PausePanel"));
 
             string asked = Screen(output, 5);

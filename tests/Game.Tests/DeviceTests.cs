@@ -85,6 +85,46 @@ namespace Game.Tests
             Assert.Equal(money, written.GetProperty("userMoney").GetString());
         }
 
+        // Android: a win (level 1, three stars with random.seed 1) and then a quit reach the Play Games saved game, so a
+        // new device (fresh PlayerPrefs, the same googleplay.json) opens marker 2 with level 1's stars.
+        [Fact]
+        public void AWinAndAQuitAreInTheCloudSavesOfANewDevice()
+        {
+            using var run = new GameRun();
+            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"fuealreadyshow7\":\"true\",\"fuealreadyshow10\":\"true\","
+                + "\"fuealreadyshow11\":\"true\"}", 1);
+            run.Play("wait 8; click Marker(Clone)#1; wait 3; click levelInfoPlay; wait 3; " + Match("x0y0z0", "x0y1z0") + "; "
+                + Match("x1y0z0", "x1y1z0") + "; wait 1; " + Match("x0y0z0", "x0y2z0") + "; " + Match("x1y2z0", "x0y3z0") + "; "
+                + Match("x1y0z0", "x0y1z0") + "; " + Match("x1y1z0", "x1y3z0") + "; wait 20; click Continue; wait 5",
+                "--platform", Android, "--set", "random.seed=1");
+            File.Delete(Path.Combine(run.DataFolder, "playerprefs.json"));
+
+            var output = run.Play("wait 8; screen", "--platform", Android);
+
+            Assert.Contains("saves loaded from cloud", output);
+            Assert.Matches("Number \\[text=2\\]\\n *Stars\\n *Totem", Screen(output, 0));
+            Assert.Equal("3", run.Saves.GetProperty("Level 1:stars:").GetString());
+        }
+
+        // Android, fresh data folder: finishing the tutorial unlocks "compltd_tutor", reported to Play Games (whose
+        // list is the game's own by default).
+        [Fact]
+        public void FinishingTheTutorialOnAFreshDataFolderReportsItsAchievementToPlayGames()
+        {
+            using var run = new GameRun();
+            string Pair(string first, string second) => Match(first, second) + "; wait 1; ";
+
+            var output = run.Play("wait 8; click ComixNextButton; wait 2; click ComixNextButton; wait 2; click ComixNextButton; wait 2; "
+                + "click ComixNextButton; wait 4; " + Pair("x0y0z0", "x3y0z0") + Pair("x1y0z0", "x2y0z0") + "wait 2; click TapButton; "
+                + "wait 2.5; click TapButton; wait 2; " + Pair("x0y0z0", "x5y0z0") + Pair("x1y0z0", "x4y0z0") + Pair("x2y0z0", "x3y0z0")
+                + "wait 2; " + Pair("x0y0z0", "x0y0z3") + Pair("x0y0z1", "x0y0z2") + "wait 3; click BoostsShopButton; wait 3; "
+                + "click BoostsShopClose; wait 2; click BoostSlot1; wait 3; click TapButton; wait 2; " + Pair("x0y0z0", "x3y0z0")
+                + Pair("x1y0z0", "x2y0z0") + "wait 12", "--platform", Android);
+
+            Assert.Contains("[GPG] ReportProgress ACHIEVEMENT_ID_THE_BEGINNING 100", output);
+            Assert.Equal(100, GooglePlay(run).GetProperty("achievements").GetProperty("ACHIEVEMENT_ID_THE_BEGINNING").GetDouble());
+        }
+
         // Achievements: the map counts the levels with three stars; the tenth unlocks "get_3_stars_for_10_levels",
         // saved, and Play Games (whose list names the game's achievements) is told of it.
         [Fact]
@@ -97,8 +137,6 @@ namespace Game.Tests
                 saves.Append(",\"Level " + level + ":completed:\":\"True\",\"Level " + level + ":stars:\":\"3\"");
             }
             run.Seed(saves.Append('}').ToString(), 1);
-            File.WriteAllText(Path.Combine(run.DataFolder, "googleplay.json"),
-                "{\"achievements\":[\"ACHIEVEMENT_ID_THE_BEGINNING\",\"ACHIEVEMENT_ID_MAHJONG_TALENT\"]}");
 
             var output = run.Play("wait 8", "--platform", Android);
 
@@ -116,7 +154,6 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             run.Seed(EightLevelsDone(), 1);
-            File.WriteAllText(Path.Combine(run.DataFolder, "googleplay.json"), "{\"achievements\":[\"ACHIEVEMENT_ID_SPEEDMATCH_MASTER\"]}");
 
             var output = run.Play(WinLevel9, "--platform", Android);
 
@@ -158,7 +195,6 @@ namespace Game.Tests
                 saves.Append(",\"Level " + level + ":completed:\":\"True\",\"Level " + level + ":stars:\":\"2\"");
             }
             run.Seed(saves.Append('}').ToString(), 1);
-            File.WriteAllText(Path.Combine(run.DataFolder, "googleplay.json"), "{\"achievements\":[\"ACHIEVEMENT_ID_UNLOCKING_THE_SECRET\"]}");
 
             var output = run.Play("wait 8; click AchievementsButton; wait 1; click Marker(Clone)#11; wait 3; click levelInfoPlay; wait 2; "
                 + "click BoostSlot2; wait 1", "--platform", Android);

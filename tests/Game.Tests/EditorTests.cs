@@ -21,13 +21,11 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             string desktop = Folder(run, "Desktop"), documents = Folder(run, "Documents");
-            File.WriteAllText(Path.Combine(desktop, "mahjongGrids.txt"),
-                "{\"grids\":[{\"name\":\"seed\",\"data\":[{\"x\":1,\"y\":0,\"z\":0},{\"x\":0,\"y\":1,\"z\":0},{\"x\":2,\"y\":1,\"z\":2}]}]}");
 
-            // Load the seed grid, add the tile at (0,0,0) by clicking its cell, save it as "mine"; set level 1's steps
-            // (TextField4) to 25 and save; then clear the editor and load both back.
-            var output = run.Play("wait 0.5; " + Type("TextField2", "seed") + "click Load Grid; wait 0.1; " +
-                "click AxisCube(Clone); wait 0.1; click emptyCell(Clone); wait 0.1; " +
+            // The first start (no grids file): add the tiles at (0,0,0) and (0,0,1) by clicking their cells, save them
+            // as "mine"; set level 1's steps (TextField4) to 25 and save; then clear the editor and load both back.
+            var output = run.Play("wait 0.5; " +
+                "click AxisCube(Clone); wait 0.1; click emptyCell(Clone); wait 0.1; click emptyCell(Clone)#2; wait 0.1; " +
                 Type("TextField1", "\b\b\b\b\b\b\b\bmine") + "click Save grid; wait 0.1; " +
                 Type("TextField4", "\b\b25") + "click SaveData; wait 0.1; " +
                 "click Clear All; wait 0.5; " + Type("TextField2", "mine") + "click Load Grid; wait 0.1; screen",
@@ -35,13 +33,13 @@ namespace Game.Tests
 
             var grids = JsonDocument.Parse(File.ReadAllText(Path.Combine(desktop, "mahjongGrids.txt"))).RootElement.GetProperty("grids");
             var mine = grids.EnumerateArray().Single(g => g.GetProperty("name").GetString() == "mine").GetProperty("data");
-            Assert.Equal(4, mine.GetArrayLength());
+            Assert.Equal(2, mine.GetArrayLength());
             Assert.Contains(mine.EnumerateArray(), t => t.GetProperty("x").GetInt32() + t.GetProperty("y").GetInt32() + t.GetProperty("z").GetInt32() == 0);
             var level1 = JsonDocument.Parse(File.ReadAllText(Path.Combine(documents, "leveldata.txt"))).RootElement
                 .GetProperty("levels").EnumerateArray().Single(l => l.GetProperty("markerId").GetInt32() == 1);
             Assert.Equal(25, level1.GetProperty("steps").GetInt32());
             string reloaded = output.Substring(output.LastIndexOf("[scene] loading gridsEditor"));
-            Assert.Contains("Label [text=tiles: 4]", reloaded);
+            Assert.Contains("Label [text=tiles: 2]", reloaded);
             Assert.Contains("TextField4 [text=25]", reloaded);
 
             // The game in level-editor mode reads its data from the documents folder.

@@ -70,9 +70,9 @@ namespace Game.Tests
             Assert.Equal("4", Saved(run, "lives"));
             Assert.Equal("1", Saved(run, "livesforrecreate"));
 
-            // The game's own saves, their date set back a day: the last life is back too, and no more.
+            // The game's own saves, their date set back 2000 s, past the last life's timer: it is back too, and no more.
             var saves = JsonNode.Parse(run.Saves.GetRawText());
-            saves["date"] = (long.Parse(Saved(run, "date")) - 86400).ToString();
+            saves["date"] = (long.Parse(Saved(run, "date")) - 2000).ToString();
             run.Seed(saves.ToJsonString(), 1);
             output = run.Play("wait 8; screen");
 

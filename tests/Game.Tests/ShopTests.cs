@@ -65,6 +65,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithoutAConnectionTheShopGivesWayToTheNoConnectionWindowWhichItsButtonCloses()
+        {
+            using var run = new GameRun();
+            run.Seed(Progress(3, 0), 1);
+            var output = run.Play("wait 8; click OpenShopButton; wait 1; screen; click ConnectionCloseButton; wait 1; click Marker(Clone)#4; wait 2; screen",
+                "--set", "fuse.session=error");
+
+            Assert.DoesNotContain("[exception]", output);
+            string window = Screen(output, 0);
+            Assert.Equal("No internet connection", Shown(window, "ConnectionText"));
+            Assert.False(Has(window, "ShopWindow(Clone)"), window);
+            Assert.False(Has(Screen(output, 1), "WindowInternetConnection(Clone)"));
+            Assert.True(Has(Screen(output, 1), "levelInfoWin(Clone)"), Screen(output, 1));
+        }
+
+        [Fact]
         public void APurchaseTheTestApprovesAddsTheCoinsOrRemovesAdsAndIsRecordedForTheDailyDeal()
         {
             using var run = new GameRun();
@@ -108,6 +124,26 @@ namespace Game.Tests
             // The minute runs from the video's end (3 s before the quit, which saves the timer).
             Assert.Equal("True", run.Prefs.GetProperty("strings").GetProperty("needRewardedTimerKeyForSave12314").GetString());
             Assert.InRange(run.Prefs.GetProperty("floats").GetProperty("rewardedTimerKeyForSave").GetDouble(), 55, 59);
+        }
+
+        [Fact]
+        public void TheConfigsFirstAdLevelHoldsTheRemoveAdsWindowBackUntilThatLevel()
+        {
+            // The config puts the first ad at level 10 (the code's default is 3).
+            const string config = "{\"config\":{\"interstitial_firstad_levels\":\"10\"}}";
+            using var run = new GameRun();
+            File.WriteAllText(Path.Combine(run.DataFolder, "fuse.json"), config);
+            run.Seed(Progress(3, 777, "\"lastCompletedLevelNumberKey44\":\"3\","), 1);
+            var output = run.Play("wait 8; screen", "--platform", "Android");
+
+            Assert.DoesNotContain("[exception]", output);
+            Assert.False(Has(Screen(output, 0), "AdsSelectedWindowPrefab(Clone)"), Screen(output, 0));
+
+            using var later = new GameRun();
+            File.WriteAllText(Path.Combine(later.DataFolder, "fuse.json"), config);
+            later.Seed(Progress(3, 777, "\"lastCompletedLevelNumberKey44\":\"10\","), 1);
+            output = later.Play("wait 8; screen", "--platform", "Android");
+            Assert.True(Has(Screen(output, 0), "AdsSelectedWindowPrefab(Clone)"), Screen(output, 0));
         }
 
         [Fact]
@@ -165,11 +201,13 @@ namespace Game.Tests
             using var run = new GameRun();
             run.Seed(Progress(5, 777), 1);
             // The boost that unlocks at level 5 shows its window first.
-            var output = run.Play("wait 8; click OkButton; wait 1; screen; click RateButton; wait 1; screen");
+            var output = run.Play("wait 8; click OkButton; wait 1; screen; click RateButton; wait 1; screen", "--platform", "Android");
 
             Assert.DoesNotContain("[exception]", output);
             Assert.True(Has(Screen(output, 0), "RateAppWindow(Clone)"), Screen(output, 0));
-            Assert.Contains("[OpenURL] ", output.Substring(output.IndexOf("> click RateButton")));
+            Assert.Equal("Enjoying the game? Please rate it!", Shown(Screen(output, 0), "Description"));
+            Assert.Equal("Rate", Shown(Screen(output, 0), "LabelButtonRate"));
+            Assert.Contains("[OpenURL] https://play.google.com/store/apps/details?id=com.example.tiles", output.Substring(output.IndexOf("> click RateButton")));
             Assert.False(Has(Screen(output, 1), "RateAppWindow(Clone)"));
             var saves = run.Saves;
             Assert.Equal("1", saves.GetProperty("ATTEMS_FOR_RATE_APP_COUNTER_KEY").GetString());

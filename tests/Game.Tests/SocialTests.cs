@@ -27,6 +27,13 @@ namespace Game.Tests
             + "click x0y0z0; wait 0.1; click x5y0z0; wait 0.5; click x1y0z0; wait 0.1; click x4y0z0; wait 0.5; "
             + "click x2y0z0; wait 0.1; click x3y0z0; wait 20";
 
+        // The tile pairs that win level 10 as dealt with random.seed=1 (a bridge with locked tiles and associate pairs).
+        const string WinLevel10 = "click Marker(Clone)#10; wait 3; click levelInfoPlay; wait 2; "
+            + "click x5y0z0; wait 0.1; click x5y0z1; wait 1.5; click x4y0z0; wait 0.1; click x4y0z1; wait 1.5; "
+            + "click x3y0z0; wait 0.1; click x3y0z1; wait 1.5; click x2y0z0; wait 0.1; click x0y0z1; wait 1.5; "
+            + "click x0y0z0; wait 0.1; click x1y0z0; wait 1.5; click x1y0z1; wait 0.1; click x2y0z1; wait 1.5; "
+            + "click x0y0z0; wait 0.1; click x0y1z1; wait 1.5; click x1y1z0; wait 0.1; click x1y2z1; wait 20";
+
         // Saves past the tutorial with levels 1..completed done; loggedIn: logged in by hand before, so the
         // game logs in on its own at the start. The server's users are laid down beside them.
         static GameRun Start(int completed, bool loggedIn, string moreSaves = "")
@@ -98,6 +105,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLevelInfoListsTheFriendsBestScoresOnThatLevel()
+        {
+            using var run = Start(8, true);
+            var output = run.Play("wait 8; click Marker(Clone)#9; wait 3; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            // Boris has a best score on level 9; Clara has one on level 5 only.
+            string info = Screen(output, 0);
+            Assert.Equal(new[] { "Boris" }, Regex.Matches(info, "LBName \\[text=(\\w+)\\]").Select(m => m.Groups[1].Value));
+            Assert.Equal("150", Shown(info, "LBScore"));
+        }
+
+        [Fact]
+        public void AWinAboveTheServersLevelSendsTheEarlierLevelsSavedScores()
+        {
+            // Levels 1-9 were played logged out: their scores are only in the saves; the server has none of Anna's.
+            using var run = Start(9, true, string.Concat(Enumerable.Range(1, 9).Select(i => "\"Level " + i + ":score:\":\"" + (100 + i) + "\",")));
+            var output = run.Play("wait 8; " + WinLevel10, "--set", "random.seed=1");
+
+            Assert.DoesNotContain("[exception]", output);
+            var scores = Json(run, "server.json").GetProperty("users").GetProperty("player1").GetProperty("scores");
+            Assert.Equal(Enumerable.Range(1, 9).Select(i => 100 + i), Enumerable.Range(1, 9).Select(i => scores.GetProperty(i.ToString()).GetInt32()));
+            Assert.Equal(run.Saves.GetProperty("Level 10:score").GetString(), scores.GetProperty("10").ToString());
+        }
+
+        [Fact]
         public void AGiftAndAnAskForALifeReachTheFriendsInboxWhereAcceptingGrantsAndSavesThem()
         {
             // Boris (player2, no lives) sends Anna a boost and asks her for a life.
@@ -141,7 +174,6 @@ namespace Game.Tests
         {
             // Level 5 was won while logged out: its Open Graph story waits for a login.
             using var run = Start(8, false, "\"lastCompletedLevelForOpenGraphKey\":\"5\",\"lastCompletedLevelSendenToOGSKey\":\"0\",");
-            File.WriteAllText(Path.Combine(run.DataFolder, "fuse.json"), "{\"config\":{\"FB_share_image_url\":\"https://cdn.example/share.png\"}}");
             var output = run.Play("wait 8; " + WinLevel9 + "; screen; click ConnectButton; wait 1; click SignInButton; wait 5; screen; click FbButton; wait 1",
                 "--platform", Android);
 

@@ -137,5 +137,27 @@ namespace Game.Tests
             Assert.DoesNotContain("[exception]", output);
             Assert.All(new[] { 0, 1, 2 }, n => Assert.False(Has(Screen(output, n), "FUE(Clone)"), Screen(output, n)));
         }
+
+        [Fact]
+        public void LevelFifteensHintGivesTheTilesBackOnEveryStart()
+        {
+            using var run = new GameRun();
+            string saves = "{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"fuealreadyshow5\":\"true\",\"KEY_FOR_LAST_NEW_LEVEL\":\"15\"";
+            for (int i = 1; i <= 14; i++) saves += ",\"Level " + i + ":completed:\":\"True\"";
+            run.Seed(saves + "}", 1);
+            // Dealt with random.seed=2, the free ends x0y0z0 and x5y0z0 of level 15's grid are alike.
+            string level15 = "wait 8; click Marker(Clone)#15; wait 3; click levelInfoPlay; wait 5; screen; click TapButton; wait 3; "
+                + Match("x0y0z0", "x5y0z0") + "; screen";
+
+            foreach (int start in new[] { 1, 2 })
+            {
+                var output = run.Play(level15, "--set", "random.seed=2");
+                Assert.DoesNotContain("[exception]", output);
+                Assert.Equal("Well done! Keep going.", Shown(Screen(output, 0), "DialogText"));
+                string matched = Screen(output, 1);
+                Assert.False(Has(matched, "FUE(Clone)") || Has(matched, "x0y0z0") || Has(matched, "x5y0z0"), "start " + start + matched);
+                Assert.Equal("true", run.Saves.GetProperty("fuealreadyshow19").GetString());
+            }
+        }
     }
 }

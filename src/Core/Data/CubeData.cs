@@ -54,10 +54,5 @@ namespace Core.Data
         {
             return "x" + x + "y" + y + "z" + z;
         }
-
-        public override string ToString()
-        {
-            return ID + " type:" + type;
-        }
     }
 }

@@ -20,8 +20,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static readonly List<string> OpenedUrls = new List<string>();
-
         public static RuntimePlatform platform { get { return Engine.Platform; } }
 
         public static SystemLanguage systemLanguage
@@ -47,7 +45,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
-            OpenedUrls.Add(url);
             Engine.Log.WriteLine("[OpenURL] " + url);
         }
 

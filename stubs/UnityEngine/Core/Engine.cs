@@ -152,7 +152,8 @@ namespace UnityEngine
 
         static void ForEachEnabled(Action<MonoBehaviour> action, bool runStart)
         {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
+            // A behaviour enabled during the pass waits for the next one, as in Unity.
+            foreach (MonoBehaviour mb in behaviours.FindAll(b => b.enableCalled))
             {
                 if (mb.destroyed || !mb.enableCalled) continue;
                 if (!mb.started)
@@ -262,7 +263,6 @@ namespace UnityEngine
             foreach (GameObject root in RootObjects)
                 if (!root.keepOnLoad) DestroyNow(root);
             CurrentScene = name;
-            Time.timeSinceLevelLoad = 0f;
             Lifecycle.suspend++;
             try
             {

@@ -19,11 +19,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -97,7 +94,7 @@ namespace UnityEngine
 
         static Touch MakeTouch(TouchPhase phase)
         {
-            return new Touch { fingerId = 0, position = new Vector2(mousePosition.x, mousePosition.y), deltaPosition = Vector2.zero, deltaTime = Time.deltaTime, tapCount = 1, phase = phase };
+            return new Touch { position = new Vector2(mousePosition.x, mousePosition.y), deltaPosition = Vector2.zero, phase = phase };
         }
 
         static void SendMouse(string message)

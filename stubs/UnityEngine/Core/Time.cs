@@ -7,7 +7,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
@@ -18,7 +17,6 @@ namespace UnityEngine
             unscaledTime += step;
             deltaTime = step * timeScale;
             time += deltaTime;
-            timeSinceLevelLoad += deltaTime;
         }
     }
 }

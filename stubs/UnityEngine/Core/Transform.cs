@@ -16,8 +16,6 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public bool hasChanged { get; set; }
-
         public Transform parent
         {
             get { return parentT; }
@@ -57,7 +55,6 @@ namespace UnityEngine
                 Vector3 ps = newParent != null ? newParent.lossyScale : Vector3.one;
                 localScale = new Vector3(Div(scl.x, ps.x), Div(scl.y, ps.y), Div(scl.z, ps.z));
             }
-            hasChanged = true;
             if (newParent != null && newParent.owner.inScene && !owner.inScene) Engine.AddTreeToScene(owner);
             bool nowActive = owner.activeInHierarchy;
             if (!wasActive && nowActive) Lifecycle.Activate(owner);
@@ -69,19 +66,19 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get { return localPos; }
-            set { localPos = value; hasChanged = true; }
+            set { localPos = value; }
         }
 
         public Quaternion localRotation
         {
             get { return localRot; }
-            set { localRot = value; hasChanged = true; }
+            set { localRot = value; }
         }
 
         public Vector3 localScale
         {
             get { return localScl; }
-            set { localScl = value; hasChanged = true; }
+            set { localScl = value; }
         }
 
         public Vector3 position
