@@ -212,8 +212,8 @@ namespace Host
                         O("StarScore3", "UILabel", "StarRequimentsController").Set("StarRequimentsController", "NumberOfStar", "Third"),
                         O("levelInfoPlay", "UISprite", "playButton").Set("playButton", "parent", "find:levelInfoPlay"),
                         O("levelInfoBack", "UISprite", "CloseLevelInfo"),
-                        // The friends' best scores on the level: the win screen's leaderboard, here asking only.
-                        LeaderBoardOnWin().Set("LeaderBoardController", "LBWhere", "inLevInfo")),
+                        // The friends' best scores on the level.
+                        LeaderBoard().Set("LeaderBoardController", "LBWhere", "inLevInfo")),
                 ["Prefabs/LevelCompletedWind"] = O("LevelCompletedWind", "UIPanel", "levelCompletedWinManager")
                     .Set("levelCompletedWinManager", "levelNumber", "find:CompletedLevelNumber")
                     .Set("levelCompletedWinManager", "actvStars", "find:WonStar1,WonStar2,WonStar3")
@@ -237,7 +237,7 @@ namespace Host
                         Counter("YourScore"), Counter("BonusScore"), Counter("TotalScore"), Counter("Coins"),
                         Fx("CoinsFx").Inactive(), Fx("StarsFx", "ParticleSystem").Inactive(),
                         FbButtonOnWin().Inactive(),
-                        LeaderBoardOnWin().Inactive(),
+                        LeaderBoard().Inactive(),
                         O("Continue", "UISprite", "UIAnchor", "UIButton", "ChangeAllElementsDepth")
                             .Set("ChangeAllElementsDepth", "_otheElements", new List<GameObject>())
                             .Set("UIButton", "onClick", "call:LevelCompletedWind.ClickContinue")),

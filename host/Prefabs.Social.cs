@@ -63,9 +63,9 @@ namespace Host
                 .Kids(O("FbLabel", "UILabel"));
         }
 
-        // The win screen's friends leaderboard of the level (LevelCompletedWind): its filter tabs, the rows
+        // The friends leaderboard of the level (LevelCompletedWind, the level info): its filter tabs, the rows
         // (Prefabs/LBItem) in a scroll view, and the buttons to the first row and to the player's.
-        static Obj LeaderBoardOnWin()
+        static Obj LeaderBoard()
         {
             return O("LeaderBoard", "UIPanel", "LeaderBoardController")
                 .Set("LeaderBoardController", "LBWhere", "inLevCompleted")
@@ -97,7 +97,7 @@ namespace Host
                     Tap("CloseButton", "FBConsequences.CloseUiWindow")),
                 // A friend's picture on the marker of the friend's level (its first child shows the picture).
                 ["UI/map-avaPrefab"] = O("map-ava", "UISprite").Set("UISprite", "spriteName", "ava_frame").Kids(O("FriendPicture", "UITexture")),
-                // A row of the win screen's leaderboard: rank, picture, name and score.
+                // A row of the leaderboard: rank, picture, name and score.
                 ["Prefabs/LBItem"] = O("LBItem", "UISprite", "UIDragScrollView", "LBItemController")
                     .Set("LBItemController", "_avatar", "find:LBPicture")
                     .Set("LBItemController", "name", "find:LBName")
