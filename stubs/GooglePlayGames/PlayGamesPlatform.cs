@@ -9,14 +9,13 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
 {
-    public class PlayGamesPlatform : ISocialPlatform
+    public class PlayGamesPlatform : LocalSocialPlatform
     {
         internal const string Prefix = "[GPG]";
         private static PlayGamesPlatform _instance;
-        private readonly StoredLocalUser _user = new StoredLocalUser(Prefix);
         private readonly StoredSavedGameClient _savedGames;
 
-        private PlayGamesPlatform()
+        private PlayGamesPlatform() : base(Prefix)
         {
             _savedGames = new StoredSavedGameClient(_user);
         }
@@ -44,11 +43,6 @@ namespace GooglePlayGames
             return Instance;
         }
 
-        public ILocalUser localUser
-        {
-            get { return _user; }
-        }
-
         public ISavedGameClient SavedGame
         {
             get { return _savedGames; }
@@ -58,26 +52,6 @@ namespace GooglePlayGames
         {
             Debug.Log(Prefix + " SignOut");
             _user.SignOut();
-        }
-
-        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            SocialStore.ReportProgress(Prefix, _user, achievementID, progress, callback);
-        }
-
-        public void ReportScore(long score, string board, Action<bool> callback)
-        {
-            SocialStore.ReportScore(Prefix, _user, score, board, callback);
-        }
-
-        public void LoadAchievements(Action<IAchievement[]> callback)
-        {
-            SocialStore.LoadAchievements(Prefix, _user, callback);
-        }
-
-        public void ShowAchievementsUI()
-        {
-            Debug.Log(Prefix + " ShowAchievementsUI");
         }
     }
 }

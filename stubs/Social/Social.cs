@@ -169,11 +169,17 @@ namespace SdkStandIns
         }
     }
 
-    // What Social.Active is before Play Games is activated: the same store, its own sign-in.
-    internal sealed class LocalSocialPlatform : ISocialPlatform
+    // What Social.Active is before Play Games is activated, and what Play Games builds on: the same store, its own sign-in.
+    public class LocalSocialPlatform : ISocialPlatform
     {
-        private const string Prefix = "[Social]";
-        private readonly StoredLocalUser _user = new StoredLocalUser(Prefix);
+        private readonly string _prefix;
+        internal readonly StoredLocalUser _user;
+
+        internal LocalSocialPlatform(string prefix = "[Social]")
+        {
+            _prefix = prefix;
+            _user = new StoredLocalUser(prefix);
+        }
 
         public ILocalUser localUser
         {
@@ -182,22 +188,22 @@ namespace SdkStandIns
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            SocialStore.ReportProgress(Prefix, _user, achievementID, progress, callback);
+            SocialStore.ReportProgress(_prefix, _user, achievementID, progress, callback);
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            SocialStore.ReportScore(Prefix, _user, score, board, callback);
+            SocialStore.ReportScore(_prefix, _user, score, board, callback);
         }
 
         public void LoadAchievements(Action<IAchievement[]> callback)
         {
-            SocialStore.LoadAchievements(Prefix, _user, callback);
+            SocialStore.LoadAchievements(_prefix, _user, callback);
         }
 
         public void ShowAchievementsUI()
         {
-            Debug.Log(Prefix + " ShowAchievementsUI");
+            Debug.Log(_prefix + " ShowAchievementsUI");
         }
     }
 }
