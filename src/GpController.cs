@@ -117,7 +117,12 @@ using GooglePlayGames.BasicApi;
             // one); a save that finds it still closed reopens it and is committed once that reopen succeeds.
             if(!_currentGameMetadata.IsOpen)
             {
-                ReadSavedGame(SAVE_GAME_FILE_NAME, (status, gameMetadata) => { ss(status, gameMetadata); if (_currentGameMetadata.IsOpen) WriteSavedGame(game, savedData, callback, time); });
+                ReadSavedGame(SAVE_GAME_FILE_NAME, (status, gameMetadata) =>
+                {
+                    ss(status, gameMetadata);
+                    if (_currentGameMetadata.IsOpen)
+                        WriteSavedGame(game, savedData, callback, time);
+                });
                 return;
             }
 
@@ -131,7 +136,11 @@ using GooglePlayGames.BasicApi;
 
 
             ISavedGameClient savedGameClient = GooglePlayGames.PlayGamesPlatform.Instance.SavedGame;
-            savedGameClient.CommitUpdate(_currentGameMetadata, metadataUpdate, savedData, (status, gameMetadata) => { callback(status, gameMetadata); ReadSavedGame(SAVE_GAME_FILE_NAME, ss); });
+            savedGameClient.CommitUpdate(_currentGameMetadata, metadataUpdate, savedData, (status, gameMetadata) =>
+            {
+                callback(status, gameMetadata);
+                ReadSavedGame(SAVE_GAME_FILE_NAME, ss);
+            });
         }
 		
 		/// <summary>
