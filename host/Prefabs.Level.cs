@@ -24,13 +24,17 @@ namespace Host
             return O(name, components.ToArray()).Set("SmoothChangeLabelScore", "Label", "find:" + name);
         }
 
-        // A task icon of the in-game goals panel, with its progress label and check marks.
-        static Obj Goal(string name, string counterType = null)
+        // A task icon of the in-game goals panel, with its progress label and check marks; with a task id,
+        // the tutorial raises it with its label (Task_hightlightForFue).
+        static Obj Goal(string name, string counterType = null, int taskId = 0)
         {
-            Obj goal = O(name, "UISprite", "TaskAnimationController").Inactive()
+            string[] components = { "UISprite", "TaskAnimationController", "Task_hightlightForFue" };
+            Obj goal = O(name, taskId > 0 ? components : components[..2]).Inactive()
                 .Set("TaskAnimationController", "TypeOfAnimation", name)
                 .Set("TaskAnimationController", "CheckMark", "find:" + name + "Check")
                 .Set("TaskAnimationController", "CheckMarkFinal", "find:" + name + "Done")
+                .Set("Task_hightlightForFue", "taskID", taskId)
+                .Set("Task_hightlightForFue", "_otheElements", "find:" + name + "Count")
                 .Kids(O(name + "Check", "UISprite").Inactive(), O(name + "Done", "UISprite").Inactive());
             Obj count = O(name + "Count", "UILabel");
             if (counterType != null)
@@ -39,6 +43,21 @@ namespace Host
                     .Set("customTaskLabelController", "_TaskType", counterType)
                     .Set("customTaskLabelController", "checkMark", "find:" + name + "Check")
                     .Set("customTaskLabelController", "parent", "find:" + name);
+            }
+            else
+            {
+                // A timed goal (the first grid in N s, or N grids in M s with the grids still needed beside its countdown).
+                bool forOneGrid = name == "SolveFirstGridByNTime";
+                count = O(name + "Count", "UILabel", "labelInTasksGridsN")
+                    .Set("labelInTasksGridsN", "forOneGrid", forOneGrid)
+                    .Set("labelInTasksGridsN", "_Timer", "find:" + name + (forOneGrid ? "Count" : "Timer"))
+                    .Set("labelInTasksGridsN", "_gridsCounter", forOneGrid ? null : "find:" + name + "Count")
+                    .Set("labelInTasksGridsN", "checkmatch", "find:" + name + "Check")
+                    .Set("labelInTasksGridsN", "_GridController", "find:Grid");
+                if (!forOneGrid)
+                {
+                    goal.Kids(O(name + "Timer", "UILabel"));
+                }
             }
             return goal.Kids(count);
         }
@@ -94,7 +113,9 @@ namespace Host
                             .Set("GridController", "SmController", "find:SpeedMatchScale")
                             .Set("GridController", "MmController", "find:MultiMatchScale")
                             .Set("GridController", "CmController", "find:ChainScale")
-                            .Set("GridController", "EffectsController", "find:UIEffects"),
+                            .Set("GridController", "EffectsController", "find:UIEffects")
+                            .Set("GridController", "FueArrowForRotate", "prefab:Prefabs/FueArrowForRotate")
+                            .Set("GridController", "FueArrowForZoom", "prefab:Prefabs/FueArrowsForZoom"),
                         O("TilesPool", "TilesPoolManager").Set("TilesPoolManager", "TilePrefab", "prefab:Prefabs/Tile"),
                         O("CameraInGame", "Camera", "Controllers.CameraController")
                             .Set("CameraController", "target", "find:Grid")
@@ -124,7 +145,9 @@ namespace Host
                                     Counter("Scores", "scoreLabelSmooth", "startScoreFinishAnim")
                                         .Set("scoreLabelSmooth", "FxControllerScore", "find:ScoresFx")
                                         .Kids(Fx("ScoresFx").Inactive()),
-                                    O("TargetScore", "UILabel", "TaskAnimationController")
+                                    O("TargetScore", "UILabel", "TaskAnimationController", "Task_hightlightForFue")
+                                        .Set("Task_hightlightForFue", "taskID", 2)
+                                        .Set("Task_hightlightForFue", "_otheElements", new List<GameObject>())
                                         .Set("TaskAnimationController", "TypeOfAnimation", "GetScore")
                                         .Set("TaskAnimationController", "CheckMark", "find:TargetScoreCheck")
                                         .Set("TaskAnimationController", "CheckMarkFinal", "find:TargetScoreDone")
@@ -143,7 +166,7 @@ namespace Host
                                         .Set("taskPanelController", "targetScore", "find:TargetScore")
                                         .Set("taskPanelController", "taskElementPrefab", null)
                                         .Set("taskPanelController", "counterFirstGridSolvedTimer", "find:SolveFirstGridByNTimeCount")
-                                        .Set("taskPanelController", "counterNGridSolvedTimer", "find:SolveNGridsCount")
+                                        .Set("taskPanelController", "counterNGridSolvedTimer", "find:SolveNGridsTimer")
                                         .Set("taskPanelController", "counterNGridSolvedCounter", "find:SolveNGridsCount")
                                         .Set("taskPanelController", "counterNforUnlock", "find:UnlockNLockedCount")
                                         .Set("taskPanelController", "counterAllForUnlock", "find:AllLockedCount")
@@ -164,10 +187,10 @@ namespace Host
                                         .Set("taskPanelController", "goChainMatch", "find:Chain")
                                         .Set("taskPanelController", "goMultyMatch", "find:MultyMatch")
                                         .Set("taskPanelController", "TasksGlowAnimations", "find:SolveFirstGridByNTime,TargetScore,SpeedMatch,AllLocked,AllAssoc,SolveNGrids,RemoveNAssoc,ChainAssoc,UnlockNLocked,Chain,MultyMatch")
-                                        .Kids(Goal("SolveFirstGridByNTime"), Goal("SpeedMatch", "SpeedMatch"),
+                                        .Kids(Goal("SolveFirstGridByNTime", taskId: 1), Goal("SpeedMatch", "SpeedMatch", 3),
                                             Goal("AllLocked", "unlockAllTiles"), Goal("AllAssoc", "matchAllAssociate"), Goal("SolveNGrids"),
-                                            Goal("RemoveNAssoc", "matchNAssociate"), Goal("ChainAssoc", "ChainAssociateToN"),
-                                            Goal("UnlockNLocked", "unlockNTiles"), Goal("Chain", "ChainToN"), Goal("MultyMatch", "MultyMatch")),
+                                            Goal("RemoveNAssoc", "matchNAssociate"), Goal("ChainAssoc", "ChainAssociateToN", 8),
+                                            Goal("UnlockNLocked", "unlockNTiles"), Goal("Chain", "ChainToN", 10), Goal("MultyMatch", "MultyMatch", 11)),
                                     O("Pause", "UISprite", "Pause").Set("Pause", "_Sprite", "find:Pause"),
                                     BoostsPanel(),
                                     MatchScale("SpeedMatchScale", "SpeedMatchLevel").Set("BonusMatchScaleController", "isSpeedMatch", true),
@@ -188,6 +211,20 @@ namespace Host
                     .Set("Cube", "TapEffectPrefab", "prefab:Prefabs/TileHint"),
                 ["Prefabs/TileSelected"] = O("Selected", "UISprite"),
                 ["Prefabs/TileHint"] = O("Hint", "UISprite"),
+                // Level 4's tutorial arrows (GridController): turn the grid, zoom it.
+                ["Prefabs/FueArrowForRotate"] = O("FueArrowForRotate", "UIWidget", "arrowForRotateInFue")
+                    .Set("arrowForRotateInFue", "_SpriteAnimation", "find:RotateArrow")
+                    .Set("arrowForRotateInFue", "_Widget", "find:FueArrowForRotate")
+                    .Set("arrowForRotateInFue", "_UiAnchor", "find:RotateArrow")
+                    .Kids(O("RotateArrow", "UISprite", "UISpriteAnimation", "UIAnchor").Set("UISprite", "spriteName", "arrow_rotate")),
+                ["Prefabs/FueArrowsForZoom"] = O("FueArrowsForZoom", "UIWidget", "arrowsForZoomController")
+                    .Set("arrowsForZoomController", "_SpriteAnimation1", "find:ZoomArrow1")
+                    .Set("arrowsForZoomController", "_SpriteAnimation2", "find:ZoomArrow2")
+                    .Set("arrowsForZoomController", "_Widget", "find:FueArrowsForZoom")
+                    .Set("arrowsForZoomController", "_UiAnchor1", "find:ZoomArrow1")
+                    .Set("arrowsForZoomController", "_UiAnchor2", "find:ZoomArrow2")
+                    .Kids(O("ZoomArrow1", "UISprite", "UISpriteAnimation", "UIAnchor").Set("UISprite", "spriteName", "arrow_zoom"),
+                        O("ZoomArrow2", "UISprite", "UISpriteAnimation", "UIAnchor").Set("UISprite", "spriteName", "arrow_zoom")),
                 ["Location1"] = O("Location1", "LocationAmbientController"),
                 ["Location2"] = O("Location2", "LocationAmbientController"),
                 ["Prefabs/LevelInfoWindow"] = O("levelInfoWin", "UIPanel", "levelInfoWin")

@@ -88,6 +88,7 @@ namespace Host
                     .Set("openShopButton", "ShopPrefab", "prefab:Prefabs/ShopWindow").Kids(
                     O("ToShopButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:NotMoneyWindow.ClickBuyButton"),
                     O("CloseButton", "UISprite", "UIButton").Set("UIButton", "onClick", "call:NotMoneyWindow.CloseNoMoney")),
+                ["Prefabs/BirdBlood"] = O("BirdBlood", "UISprite"),
                 ["Prefabs/DarkBack"] = O("DarkBack", "UISprite").Set("UISprite", "spriteName", "dark"),
                 // A tutorial hint: the character fades in, then the dialog box with its text; a tap on
                 // the hint goes on to the next dialog.

@@ -13,6 +13,7 @@ namespace Host
                 O("UI Root", "UIPanel", "FUEHelperUIRoot").Set("FUEHelperUIRoot", "_UIRootType", "UIRootInGame").Kids(O("Camera", "Camera")),
                 O("UI Root Settings", "UIPanel"),
                 O("GameAssetLoader", "GameAssetLoader"),
+                O("FpsMeterOnTutorial", "FpsMeterOnTutorial"),
                 O("ShowFBLoginWindow", "ShowFBLoginWindowController")
                     .Set("ShowFBLoginWindowController", "needUIRoot", "find:UI Root")
                     .Set("ShowFBLoginWindowController", "prefab", "prefab:Prefabs/ConnectToFBWindow"),

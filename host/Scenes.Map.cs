@@ -18,6 +18,11 @@ namespace Host
                 O("Water").Inactive(),
                 O("Markers"),
                 O("MapCamera", "Camera", "UIDraggableCamera"),
+                // The bird: its seventh tap leaves a blot on the map and gives 5 coins.
+                O("Bird", "UISprite", "JokeBird")
+                    .Set("JokeBird", "Parent", "find:Bird")
+                    .Set("JokeBird", "BloodParent", "find:Map")
+                    .Set("JokeBird", "BloodPrefab", "prefab:Prefabs/BirdBlood"),
             };
             mapKids.AddRange(spots);
             return new[]

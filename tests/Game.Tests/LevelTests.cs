@@ -13,7 +13,7 @@ namespace Game.Tests
     public class LevelTests
     {
         // Saves past the tutorial with levels 1..completed done, so the next marker is the new one.
-        static string Progress(int completed, string more = "")
+        internal static string Progress(int completed, string more = "")
         {
             string levels = string.Concat(Enumerable.Range(1, completed).Select(i => "\"Level " + i + ":completed:\":\"True\",\"Level " + i + ":stars:\":\"3\","));
             return "{" + levels + more + "\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"300\"}";
@@ -140,6 +140,24 @@ namespace Game.Tests
             Assert.False(Has(unlocked, "LevelFailedAdditive(Clone)"), unlocked);
             Assert.Equal("00:00", Shown(end, "Timer"));
             Assert.True(Has(end, "LevelFailedAdditive(Clone)"), end);
+            Assert.Equal("4", run.Saves.GetProperty("lives").GetString());
+        }
+
+        [Fact]
+        public void AMissedTimedGoalEndsTheLevelAsFailedBeforeTheLevelsTime()
+        {
+            using var run = new GameRun();
+            // Level 2: the first grid in 60 s, in a level of 90 s; its hints and the freeze unlock already seen.
+            run.Seed(Progress(1, "\"fuealreadyshow5\":\"true\",\"fuealreadyshow6\":\"true\",\"fuealreadyshow7\":\"true\","
+                + "\"fuealreadyshow10\":\"true\",\"fuealreadyshow12\":\"true\",\"freeze_boostboostUnlockShow\":\"True\","), 1);
+            var output = run.Play("wait 8; " + Marker(2) + "; wait 3; click levelInfoPlay; wait 2; screen; wait 55; screen; wait 5; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            string start = Screen(output, 0), late = Screen(output, 1), end = Screen(output, 2);
+            Assert.StartsWith("00: 5", Shown(start, "SolveFirstGridByNTimeCount"));
+            Assert.False(Has(late, "LevelFailed(Clone)"), late);
+            Assert.True(Has(end, "LevelFailed(Clone)"), end);
+            Assert.StartsWith("00:2", Shown(end, "Timer"));
             Assert.Equal("4", run.Saves.GetProperty("lives").GetString());
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -61,6 +62,22 @@ namespace Game.Tests
             // 600 s plus two lives of 1800 s to refill, saved just now: 3 lives, the next one in under 10 minutes.
             Assert.Contains("LivesCounter [text=3]", output);
             Assert.Contains("LivesTimer [text=09:", output);
+        }
+
+        [Fact]
+        public void TheBirdGivesFiveCoinsOnItsSeventhTapAndGoes()
+        {
+            using var run = new GameRun();
+            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\",\"userMoney\":\"300\"}", 1);
+
+            var output = run.Play("wait 8; " + string.Concat(Enumerable.Repeat("click Bird; ", 6)) + "wait 1; screen; click Bird; wait 3; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            Assert.Equal("300", Shown(Screen(output, 0), "CoinsCounter"));
+            Assert.True(Has(Screen(output, 0), "Bird"));
+            Assert.Equal("305", Shown(Screen(output, 1), "CoinsCounter"));
+            Assert.False(Has(Screen(output, 1), "Bird"));
+            Assert.Equal("305", run.Saves.GetProperty("userMoney").GetString());
         }
 
         // Each map marker of the last screen with the lines of its children.

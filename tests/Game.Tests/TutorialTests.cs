@@ -73,6 +73,8 @@ namespace Game.Tests
             Assert.False(Has(Screen(output, 7), "FUE(Clone)"), Screen(output, 7));
 
             Assert.Equal(1, run.Prefs.GetProperty("ints").GetProperty("ZeroFueLevelIsCompleted").GetInt32());
+            // The frame rate measured while the tutorial level played (the host's 30 a second): the map keeps its water from 27.
+            Assert.InRange(run.Prefs.GetProperty("ints").GetProperty("KEY_FOR_SAVE_AVERAGE_FPS").GetInt32(), 27, 30);
             var saves = run.Saves;
             Assert.Equal("True", saves.GetProperty("Level 0:completed:").GetString());
             Assert.All(new[] { 1, 2, 3, 4, 5 }, id => Assert.Equal("true", saves.GetProperty("fuealreadyshow" + id).GetString()));
@@ -115,6 +117,44 @@ namespace Game.Tests
             output = run.Play("wait 8; screen; " + level2 + "; wait 1");
             Assert.DoesNotContain("[exception]", output);
             Assert.False(Has(Screen(output, 0), "FUE(Clone)") || Has(Screen(output, 1), "FUE(Clone)"), output);
+        }
+
+        [Fact]
+        public void LevelFoursThirdAndFifthRoundsShowTheRotateAndZoomHintsWithTheirArrowsForFiveSeconds()
+        {
+            using var run = new GameRun();
+            run.Seed(LevelTests.Progress(3, "\"fuealreadyshow5\":\"true\",\"fuealreadyshow14\":\"true\","), 1);
+            // Dealt with random.seed=1, round 1's window (with the related pair b35, b36) goes in these six matches;
+            // rounds 2 to 4 are lines, whose free ends always match.
+            string line = Match("x0y0z0", "x3y0z0") + "; " + Match("x1y0z0", "x2y0z0") + "; wait 2; ";
+            var output = run.Play("wait 8; click Marker(Clone)#4; wait 3; click levelInfoPlay; wait 5; "
+                + Match("x0y0z0", "x3y0z0") + "; " + Match("x0y2z0", "x2y0z0") + "; " + Match("x0y3z0", "x3y3z0") + "; "
+                + Match("x3y1z0", "x3y2z0") + "; " + Match("x0y1z0", "x1y3z0") + "; " + Match("x1y0z0", "x2y3z0") + "; wait 2; "
+                + line + "screen; wait 5; screen; " + line + line + "screen; wait 5; " + Match("x0y0z0", "x1y0z0") + "; screen",
+                "--set", "random.seed=1");
+
+            Assert.DoesNotContain("[exception]", output);
+            string rotate = Screen(output, 0), closed = Screen(output, 1), zoom = Screen(output, 2), after = Screen(output, 3);
+            Assert.Equal("Swipe to turn the grid and see its other sides.", Shown(rotate, "DialogText"));
+            Assert.Equal("arrow_rotate", Shown(rotate, "RotateArrow", "spriteName"));
+            Assert.False(Has(closed, "FUE(Clone)") || Has(closed, "RotateArrow"), closed);
+            Assert.Equal("Pinch to zoom the grid in and out.", Shown(zoom, "DialogText"));
+            Assert.Equal(2, Regex.Matches(zoom, "^ *ZoomArrow\\d \\[spriteName=arrow_zoom\\]", RegexOptions.Multiline).Count);
+            // Five seconds on, hint and arrows are gone and the tiles answer: a pair of round 5's tower goes.
+            Assert.False(Has(after, "FUE(Clone)") || Has(after, "ZoomArrow1") || Has(after, "x0y0z0") || Has(after, "x1y0z0"), after);
+        }
+
+        [Fact]
+        public void AGoalIconAsksForItsHintInRoundOneWhichATapCloses()
+        {
+            // Level 27's speed-match goal.
+            using var run = new GameRun();
+            run.Seed(LevelTests.Progress(26, "\"fuealreadyshow5\":\"true\","), 1);
+            var output = run.Play("wait 8; click Marker(Clone)#27; wait 3; click levelInfoPlay; wait 5; screen; click FueController; wait 3; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            Assert.Equal("This goal is a speed match: match pairs quickly one after another.", Shown(Screen(output, 0), "DialogText"));
+            Assert.False(Has(Screen(output, 1), "FUE(Clone)"), Screen(output, 1));
         }
 
         [Fact]
