@@ -28,8 +28,12 @@ namespace Host
         // the tutorial raises it with its label (Task_hightlightForFue).
         static Obj Goal(string name, string counterType = null, int taskId = 0)
         {
-            string[] components = { "UISprite", "TaskAnimationController", "Task_hightlightForFue" };
-            Obj goal = O(name, taskId > 0 ? components : components[..2]).Inactive()
+            var components = new List<string> { "UISprite", "TaskAnimationController" };
+            if (taskId > 0)
+            {
+                components.Add("Task_hightlightForFue");
+            }
+            Obj goal = O(name, components.ToArray()).Inactive()
                 .Set("TaskAnimationController", "TypeOfAnimation", name)
                 .Set("TaskAnimationController", "CheckMark", "find:" + name + "Check")
                 .Set("TaskAnimationController", "CheckMarkFinal", "find:" + name + "Done")
