@@ -190,8 +190,9 @@ public static class AchievementsManager {
                 {
                     achievementStep.StepUnlocked = true;
                 }
-                // ActualStep grows by the number of unlocked steps on every call, so repeated
-                // calls also count steps unlocked earlier.
+                // ActualStep is recounted from the unlocked steps on every call, so each step
+                // counts once.
+                achievementData.ActualStep = 0;
                 foreach (var achievementStep in achievementData.Steps.Where(o => o.StepUnlocked))
                 {
                     achievementData.ActualStep++;
