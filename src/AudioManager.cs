@@ -125,6 +125,7 @@ public class AudioManager : MonoBehaviour{
         // Clears both other areas before loading map sounds, so returning from a level does not
         // leave game or win sounds registered.
         UnloadSoundsByArea(SoundArea.LevelCompleted);
+        UnloadSoundsByArea(SoundArea.Map);
         AddSounds(Resources.LoadAll<GameObject>(PATH_MAP_SOUNDS));
     }
 
