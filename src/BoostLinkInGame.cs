@@ -164,6 +164,7 @@ public class BoostLinkInGame : MonoBehaviour
             {
                 // Overlay covers the unrecovered part: 30 percent recovered gives fill 0.7.
                 float _needFillAmount = 1 - _recoveryData.RecoveryPercent;
+                _forUnlockSetted = false;
                 LockedSprite.fillAmount = _needFillAmount;
                 BackLockedSprite.fillAmount = _needFillAmount;
             }
