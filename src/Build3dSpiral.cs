@@ -91,7 +91,7 @@ public class Build3dSpiral : MonoBehaviour
             float x2;
              
             float z2 = _CirclePoss[i].y;  
-            x2 = center.x - _CirclePoss[i].x;
+            x2 = 2 * center.x - _CirclePoss[i].x;
 
             temp2.Add(new Vector2(x2, z2)); 
         } 
