@@ -282,7 +282,8 @@ public class BuySingleBoostController : UIWindow
             GameObject go = Instantiate(BundleIconPrefab) as GameObject;
             go.transform.parent = BundleIconsParent;
             go.transform.localScale = Vector3.one;
-            go.transform.localPosition = PossForItems[bundlesCount][iter];
+            List<Vector3> poss;
+            go.transform.localPosition = PossForItems.TryGetValue(bundlesCount, out poss) ? poss[iter] : Vector3.zero;
             go.GetComponentInChildren<UILabel>().text = bundle.Value.ToString();
             foreach (Core.Data.BoostData boost in GameDataManager.GetInstance().boostData)
             {
