@@ -138,8 +138,8 @@ public class ByBoostsControllerInGame : UIWindow {
 		        _instantiatedItems[i].DeActivateEffects();
             }
 		}
-        // Three items per row here. For example, item 7 gives row 2, so yPos = first + 2*gap.
-        itemRow = itemId/3;
+        // Two items per row here. For example, item 7 gives row 3, so yPos = first + 3*gap.
+        itemRow = itemId/2;
 		float yPos = firstElemetnScrollViewYPos + ((float)itemRow)*gapElementsScrollViewYPos;
         Vector3 commonPos = new Vector3(_ScrollView.transform.localPosition.x, yPos, _ScrollView.transform.localPosition.z);
         SpringPanel.Begin(_ScrollView.gameObject, commonPos, 10f);
