@@ -41,7 +41,7 @@ public class ComixAnimateAlpha : MonoBehaviour {
             if (_widget)
                 _widget.alpha = 1;
             if (_texture)
-                _texture.alpha = 255;
+                _texture.alpha = 1;
         }
         _direction = dir;
         _needAnimation = true;
@@ -57,7 +57,7 @@ public class ComixAnimateAlpha : MonoBehaviour {
             if (_widget)
                 _widget.alpha = 1;
             if (_texture)
-                _texture.alpha = 255;
+                _texture.alpha = 1;
         }
         else
         {
