@@ -233,7 +233,10 @@ namespace Core.Data
               
               if (len % 2 != 0)
               {
-                  data.Remove(data[0]);
+                  CubeData leftover = outArr[len - 1];
+                  outArr.RemoveAt(len - 1);
+                  data.Remove(leftover);
+                  _gridDict.Remove(leftover.ID);
                   Mlog.Log("GRID LENGTH COUNT: " + len);
               }
               // Each step gives one random type to two tiles taken out of the pool, so every type
@@ -333,7 +336,7 @@ namespace Core.Data
             for (int j = count; j > 0; j--)
             {
                 newLength = j / needTypes;
-                if (newLength % 2 == 0)
+                if (j % needTypes == 0 && newLength % 2 == 0)
                 {
                     length = j;
                     break;
@@ -1007,6 +1010,7 @@ namespace Core.Data
                     }
                 }
                 //ищем pair для cube, что бы использовать его в замене
+                if (target == null) return;
                 int newType = 0;
                 CubeData forDynamicMove = new CubeData();
                 int newAssID = 0;
@@ -1206,7 +1210,7 @@ namespace Core.Data
         {
             // Drops pairs of equal type, then every type from NUM_CUBES up. What remains are
             // ordinary tiles whose partner was not removed.
-            for (int i = 0; i < list.Count - 2;)
+            for (int i = 0; i < list.Count - 1;)
             {
                 int type = list[i].type;
                 bool wasMatched = false;
