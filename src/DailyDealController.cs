@@ -1,6 +1,7 @@
 using SimpleJSON;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Core.Managers;
 using Core.Data;
@@ -83,8 +84,8 @@ public class DailyDealController : UIWindow
 
         if (string.IsNullOrEmpty(firstPlayDate))
         {
-            // Dates are stored as MM.dd.yyyy and later read back with Convert.ToDateTime, so
-            // reading depends on the current culture accepting that order.
+            // Dates are stored as MM.dd.yyyy in the current culture and read back with that exact
+            // format.
             SavesManager.SaveParameter(SAVE_KEY_FIRST_LAUNCH_DATE, DateTime.UtcNow.ToString("MM.dd.yyyy"));
             SavesManager.SaveParameter(SAVE_KEY_BEST_CADENCY_BETWEEN_SESSIONS, 1000);
         }
@@ -101,8 +102,8 @@ public class DailyDealController : UIWindow
             // in the same call, so both exist together.
             if (!string.IsNullOrEmpty(firstIapDate))
             {
-                _daysAfterLastIap = (int)(DateTime.UtcNow - Convert.ToDateTime(lastIapDate).ToUniversalTime()).TotalDays;
-                _daysBeforeFirstIap = (int)(Convert.ToDateTime(firstIapDate).ToUniversalTime() - Convert.ToDateTime(firstPlayDate).ToUniversalTime()).TotalDays;
+                _daysAfterLastIap = (int)(DateTime.UtcNow - DateTime.ParseExact(lastIapDate, "MM.dd.yyyy", CultureInfo.CurrentCulture).ToUniversalTime()).TotalDays;
+                _daysBeforeFirstIap = (int)(DateTime.ParseExact(firstIapDate, "MM.dd.yyyy", CultureInfo.CurrentCulture).ToUniversalTime() - DateTime.ParseExact(firstPlayDate, "MM.dd.yyyy", CultureInfo.CurrentCulture).ToUniversalTime()).TotalDays;
             }
 
             _bestCadensyBetweenSessions = SavesManager.LoadValueAsInt(SAVE_KEY_BEST_CADENCY_BETWEEN_SESSIONS);
@@ -373,7 +374,7 @@ public class DailyDealController : UIWindow
 
         if (!string.IsNullOrEmpty(lastPlayDay))
         {
-            DateTime lasPlayTime = Convert.ToDateTime(lastPlayDay);
+            DateTime lasPlayTime = DateTime.ParseExact(lastPlayDay, "MM.dd.yyyy", CultureInfo.CurrentCulture);
             // Whole days since the stored date; the stored value is date-only, so same-day
             // relaunches give 0.
             int daysAfterLastPlay = (int)(actualTime - lasPlayTime).TotalDays;
@@ -425,8 +426,8 @@ public class DailyDealController : UIWindow
     }
 
     /// <summary>
-    /// Call on each real-money purchase; the first date is written once and the last date every
-    /// time.
+    /// Call on each real-money purchase; the first date is written once, the last date every time,
+    /// and the count of days played in a row after it starts again.
     /// </summary>
     public static void TrackIap()
     {
@@ -438,6 +439,7 @@ public class DailyDealController : UIWindow
         }
 
         SavesManager.SaveParameter(SAVE_KEY_LAST_IAP_DATE, DateTime.UtcNow.ToString("MM.dd.yyyy"));
+        SavesManager.SaveParameter(SAVE_KEY_DAYS_AFTER_LAST_IAP_PLAY, 0);
     }
 
     public static void TrackPurchaiseByCoins()
@@ -476,8 +478,8 @@ public class DailyDealController : UIWindow
                         break;
                     case 3:
                         if (item["maxDaysAfterPurchase"].AsInt >= _daysAfterLastIap &&
-                        item["maxCadenceDaysBetweenSessions"].AsInt >= _lastDaysPlayAfterLastIap &&
-                        item["lastFewDays"].AsInt <= _bestCadensyBetweenSessions)
+                        item["maxCadenceDaysBetweenSessions"].AsInt >= _bestCadensyBetweenSessions &&
+                        item["lastFewDays"].AsInt <= _lastDaysPlayAfterLastIap)
                         {
                             spenderType = UserSpenderType.Spender;
                         }

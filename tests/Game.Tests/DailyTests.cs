@@ -64,9 +64,10 @@ namespace Game.Tests
         public void ASpenderIsOfferedTheSpenderDealWhichCoinsBuyUntilTheyRunShort()
         {
             using var run = new GameRun();
-            // Bought with money two days ago, played yesterday: the spender's deal (two lives) wins over the base one.
+            // Bought with money two days ago, played the next day: the spender's deal (two lives) wins over the base one.
             run.Seed(Saves("\"SAVEKEYFIRSTSTARTDATE\":\"" + Day(10) + "\",\"SAVEKEYLASTPLAYDATE\":\"" + Day(1) + "\"," +
-                "\"SAVEKEYBESTCADENCYBETWEENSESSIONS\":\"1000\",\"SAVE_KEY_FIRST_IAP\":\"" + Day(5) + "\",\"SAVEKEYLASTPLAYAFTERPURCHAISE\":\"" + Day(2) + "\",")
+                "\"SAVEKEYBESTCADENCYBETWEENSESSIONS\":\"1000\",\"SAVE_KEY_FIRST_IAP\":\"" + Day(5) + "\",\"SAVEKEYLASTPLAYAFTERPURCHAISE\":\"" + Day(2) + "\"," +
+                "\"SAVEKEYDAYSAFTERLASTIAPPLAY\":\"1\",")
                 .Replace("\"777\"", "\"250\""), 1);
             var config = new JsonObject
             {
