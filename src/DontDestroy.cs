@@ -30,7 +30,7 @@ public class DontDestroy : MonoBehaviour {
         if( res == null)
         {
             topPanelPrefab = Resources.Load("Prefabs/TopPanel") as GameObject;
-            Instantiate(topPanelPrefab);
+            res = _this = Instantiate(topPanelPrefab);
         }
         else
         {
