@@ -197,8 +197,8 @@ namespace FUE
         /// <summary>
         /// Sets up the speaker for the current dialog, then picks a transition. The first dialog
         /// spawns the character, a new speaker fades the old one out first, and the same speaker
-        /// only swaps the dialog box. Each animation's finish handler goes on to
-        /// ApplyDialogBoxData.
+        /// only swaps the dialog box. The fade-out's finish handler spawns the new speaker; the
+        /// others go on to ApplyDialogBoxData.
         /// </summary>
         public void ApplyCharacterData()
         {
@@ -519,8 +519,8 @@ namespace FUE
             }
             if (_FueData.AutoChangeComix)
             {
-                // Auto-advance calls ClickNextButton after the interval. If the player has already
-                // advanced, canClickNextButton is false and the call does nothing.
+                // Auto-advance calls ClickNextButton after the interval. If the player advances
+                // first, ClickNextButton stops the pending call.
                 StartCoroutine(ChangeComix());
             }
         }
@@ -596,6 +596,7 @@ namespace FUE
             if (canClickNextButton)
             {
                 canClickNextButton = false;
+                StopAllCoroutines();
                 Mlog.Log("click next button point7");
                 if (_FueData.taskID == 52)
                 {
@@ -695,15 +696,15 @@ namespace FUE
             if (CharacterAnimationPlayedBack)
             {
                 CharacterAnimationPlayedBack = false;
-                // Fade-out after the last dialog ends the tutorial. Otherwise the new speaker's
-                // dialog box is shown.
+                // Fade-out after the last dialog ends the tutorial. Otherwise the new speaker
+                // fades in.
                 if (dialogsIterator >= _FueData._Dialogs.Count)
                 {
                         DestroyFue();
                 }
                 if (dialogsIterator < _FueData._Dialogs.Count)
                 {
-                    ApplyDialogBoxData();
+                    PlaySpawnCharacterAnimation();
                 }
             }
         }
