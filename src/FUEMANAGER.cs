@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using fue;
@@ -255,14 +256,13 @@ using UnityEngine;
             scriptComponent._FueData = _fueEvent;
             scriptComponent._fuemanager = this;
 
-            // A delayed event only fills in character data when Invoke fires. Until then the
+            // A delayed event only fills in character data when the delay elapses. Until then the
             // controller exists without content.
             if (_fueEvent.Delay > 0f)
             {
-                // Only one pending delayed controller is held. A second delayed hint before the
-                // first fires overwrites it, and both Invoke calls then apply to the second.
-                _tempFueController = scriptComponent;
-                Invoke("ApplyDataForDelay", _fueEvent.Delay);
+                // Each delayed hint waits for its own controller and is skipped if that
+                // controller has been destroyed in the meantime.
+                StartCoroutine(ApplyDataAfterDelay(scriptComponent, _fueEvent.Delay));
             }
             else
             {
@@ -270,11 +270,13 @@ using UnityEngine;
             }
         }
 
-        private FUEController _tempFueController;
-
-        private void ApplyDataForDelay()
+        private IEnumerator ApplyDataAfterDelay(FUEController controller, float delay)
         {
-            _tempFueController.ApplyCharacterData();
+            yield return new WaitForSeconds(delay);
+            if (controller != null)
+            {
+                controller.ApplyCharacterData();
+            }
         }
 
         /// <summary>
