@@ -838,7 +838,7 @@ public class GridController : MonoBehaviour
                     }
                 }
             }
-            string MaxCube = namesOfCubes.Keys.Max();
+            string MaxCube = namesOfCubes.OrderByDescending(p => p.Value).Select(p => p.Key).FirstOrDefault();
             foreach(Cube c in findCubes)
             {
                 if (c.name == MaxCube)
@@ -3138,7 +3138,7 @@ public class GridController : MonoBehaviour
             }
             _nowCubesCountInBoostAction++;
         }
-        Vector3 tmpPosForScore = _dictOfCubes[tmpDataList[tmpDataList.Count - 1]].Position - _dictOfCubes[tmpDataList[0]].Position;
+        Vector3 tmpPosForScore = (_dictOfCubes[tmpDataList[tmpDataList.Count - 1]].Position + _dictOfCubes[tmpDataList[0]].Position) / 2f;
         _gridData.RemoveCubesAndRepair(tmpDataList);
         if (_needCubesCountForBoostAction == _nowCubesCountInBoostAction || afterResidue)
         {
@@ -3216,11 +3216,14 @@ public class GridController : MonoBehaviour
                     break;
                 }
             }
-            Mlog.Log("finded for remove: " + needRemoveData.ID);
-            score += _ParamsData._ValuesForScoreMatch.customMatchValue;
-            uiManager.AddScore(score);
-            UnlockedCubsBesideMatch(needRemoveData);
-            _gridData.RemoveCube(needRemoveData);
+            if (needRemoveData != null)
+            {
+                Mlog.Log("finded for remove: " + needRemoveData.ID);
+                score += _ParamsData._ValuesForScoreMatch.customMatchValue;
+                uiManager.AddScore(score);
+                UnlockedCubsBesideMatch(needRemoveData);
+                _gridData.RemoveCube(needRemoveData);
+            }
             Mlog.Log("count after destruction: " + _gridData.data.Count);
         }
 
