@@ -128,7 +128,7 @@ public class LevelInfoPopUpController : MonoBehaviour {
         foreach (var task in _MainController.ActualLevelTasks)
         {
             // Assumes the tasks array has at least as many slots as the level has tasks. Slots
-            // that are not used stay in whatever state they were already in.
+            // that are not used are hidden after the loop.
             tasks[taskCounter].SetActive(true);
             tasks[taskCounter].GetComponentInChildren<UILabel>().text = SelectTaskText(task.id, task.values);
             if (_levelIsCompleted)
@@ -145,6 +145,8 @@ public class LevelInfoPopUpController : MonoBehaviour {
             }
             taskCounter++;
         }
+        for (int i = taskCounter; i < tasks.Length; i++)
+            tasks[i].SetActive(false);
         
         PointsLabel.text = pointsValue.ToString();
         foreach (var x in starsFromLevel)
