@@ -224,6 +224,10 @@ public class LevelPointPositionReader : MonoBehaviour
 
 		LoadSaves();
 
+		// With no NewOpen marker, the last marker is used.
+		if (markers.Count > 0)
+			LastLevel = markers[markers.Count - 1].level.markerId;
+
 		// With several NewOpen markers, LastLevel ends on the last one in list order.
 		foreach(levelPointerController lpc in markers)
 		{
