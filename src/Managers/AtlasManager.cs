@@ -148,7 +148,7 @@ namespace Managers
                 // Frame values are floored, e.g. a frame at 12.7 with width 64.9 reads pixels 12
                 // to 75.
                 var x = Mathf.FloorToInt(rect.x);
-                var y = Mathf.FloorToInt(rect.y);
+                var y = _texture.height - Mathf.FloorToInt(rect.y) - Mathf.FloorToInt(rect.height);
                 var width = Mathf.FloorToInt(rect.width);
                 var height = Mathf.FloorToInt(rect.height);
                 var colors = _texture.GetPixels(x, y, width, height);
