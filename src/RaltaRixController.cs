@@ -47,6 +47,8 @@ public class RaltaRixController : MonoBehaviour
 	private string  adsErrors;
 
     private GameObject InstantiatedFuseGO;
+
+	private static RaltaRixController activeController;
 			
 	 
 	private const string RemoveAdsItemKey = "Remove Ads";
@@ -200,10 +202,11 @@ public class RaltaRixController : MonoBehaviour
 	public void InstantiateFusePrefab()
 	{
 			// Matching on the clone's name means the prefab is created and the SDK handlers are
-			// subscribed only once. A second controller subscribes nothing, but it still registers
-			// itself in ObjectsManager below.
+			// subscribed only once. A second controller subscribes nothing, and ObjectsManager below
+			// keeps pointing at the controller that owns the subscriptions.
 			if(GameObject.Find("FuseSDK(Clone)") == null)
 			{
+				activeController = this;
 				this.InstantiatedFuseGO = Instantiate(this.fuseApiPrefab, transform.position,Quaternion.identity) as GameObject;
 
 				FuseSDK.SessionStartReceived += this.SessionStarted;
@@ -214,7 +217,7 @@ public class RaltaRixController : MonoBehaviour
 				FuseSDK.StartSession();
 			}
 	
-		ObjectsManager.RaltaRixController = this;
+		ObjectsManager.RaltaRixController = activeController != null ? activeController : this;
 		
 	}
 	

@@ -59,7 +59,7 @@ public class livespopp : UIWindow
 		// OnDestroy.
 		Messenger.AddListener(KEY_FOR_MESSAGE_FOR_ASK_AFTER_LOGIN, InstantiateAskPrefab);
 
-		_raltaRixController = FindObjectOfType<RaltaRixController>();
+		_raltaRixController = ObjectsManager.RaltaRixController;
 		_dataManager = GameDataManager.GetInstance();
 		_mainController = MainController.GetMainController();
 		_livesController = LivesController.GetLivesController();
