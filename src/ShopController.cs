@@ -257,7 +257,9 @@ public class ShopController : MonoBehaviour
                 }
         }
 
-        // If no item matches the category, tempList is empty and index -1 throws here.
+        // If no item matches the category, there is nothing to lay out.
+        if (tempList.Count == 0)
+            return;
         float resultx = ElementPositions[tempList.Count - 1].x;
         float firstx = ElementPositions[0].x;
 
