@@ -38,7 +38,7 @@ public class ShowFBLoginWindowController : MonoBehaviour {
 
 		// Timers stay paused until the window calls DestroyPrefabCB; that resets this flag so the
 		// window can open again.
-		if(!prefabInstantiated){
+		if(!prefabInstantiated && CheckNeedShow()){
 
 			ParamsManager.NeedTimers = false;
 			GameObject go = (GameObject) Instantiate(prefab);
