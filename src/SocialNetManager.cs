@@ -395,7 +395,7 @@ public class SocialNetManager : MonoBehaviour {
 		StartCoroutine( Request(PATH_ASK, json, (resp, error) => 
 		                       {
 		JSONNode rr = JSON.Parse(resp);
-				if(rr["status"] == "ok")
+				if(rr != null && rr["status"] == "ok")
 					SendNotificationAboutGift(to.ToList());
 			
 			callBack();
