@@ -11,7 +11,7 @@ using System.Security.Policy;
 public class SocialServicesController : MonoBehaviour
 {
     private const string TEST_TOKEN_PRIMARY = "YOUR_FACEBOOK_ACCESS_TOKEN";
-    private const string BASE_URL = "http://social.example/";
+    private const string BASE_URL = "https://social.example/";
     private const string TEST_TOKEN_SECONDARY = "YOUR_SECOND_FACEBOOK_ACCESS_TOKEN";
 
     private const string PATH_AUTH = "auth";
