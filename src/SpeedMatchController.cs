@@ -79,9 +79,8 @@ public class SpeedMatchController : MonoBehaviour
         }
         else
         {
-            // When the target is at or below the current value, the lerp starts from 0, so the bar
-            // drops to 0.3 × _to at once.
-            progressBar.value = Mathf.Lerp(0, _to, 0.3f);
+            // When the target is at or below the current value, the bar is set to _to at once.
+            progressBar.value = _to;
             _from = _to;
         }
     }
