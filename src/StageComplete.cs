@@ -8,6 +8,7 @@ public class StageComplete : MonoBehaviour
 {
     public UILabel label;
     private int score = 100;
+    private int targetScore;
     public ParticleSystem FX;
     public ParticleSystem ScoreFX;
     public GameObject explosionFX;
@@ -23,6 +24,7 @@ public class StageComplete : MonoBehaviour
     {
         FX.Play();
         ScoreFX.Play();
+        targetScore = score;
         // Sorted highest first so clearing runs top to bottom; the list is replaced by the sorted
         // copy.
         Cubes = Cubes.OrderByDescending(o => o.transform.position.y).ToList();
@@ -42,7 +44,8 @@ public class StageComplete : MonoBehaviour
         {
             ScoreFX.Stop();
         }
-        iTween.ValueTo(this.gameObject, iTween.Hash("from", score, "to", (score+50), "time", 0.5f, "onupdate", "changeText"));
+        targetScore += 50;
+        iTween.ValueTo(this.gameObject, iTween.Hash("from", score, "to", targetScore, "time", 0.5f, "onupdate", "changeText"));
     }
 
     /// <summary>
