@@ -22,7 +22,7 @@ public abstract class UIWindow : MonoBehaviour
 	public bool ItIsSpecialNotificationWindow;
 
 	/// <summary>
-	/// UiManager is assigned only in CreateUiWindow, so that method must run before any close.
+	/// UiManager is assigned only in CreateUiWindow; a close without it skips the queue removal.
 	/// </summary>
 	public virtual void CloseUiWindow()
 	{
@@ -47,7 +47,8 @@ public abstract class UIWindow : MonoBehaviour
 
 	    Mlog.Log("call close uiwindow: "+gameObject.name);
 	    
-	    UiManager.RemoveWindowFromQueue(this);
+	    if(UiManager != null)
+		   UiManager.RemoveWindowFromQueue(this);
 		
 	   ObjectsManager.AudioManager.InstanceSound(AudioManager.SoundsType.ClosePopUp);
 	}
