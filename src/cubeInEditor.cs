@@ -39,6 +39,7 @@ public class cubeInEditor : MonoBehaviour
             {
                 item.InstantiatedCube = null;
                 item.cessIsFull = false;
+                item.CubeInstantiated = false;
             }
         }
         Destroy(this.gameObject);

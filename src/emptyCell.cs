@@ -20,7 +20,7 @@ public class emptyCell : MonoBehaviour
     private bool needDrawUI;
     public int _Type;
     public bool _isLocked;
-    private bool CubeInstantiated;
+    internal bool CubeInstantiated;
 
     // Use this for initialization
     private void Start()
