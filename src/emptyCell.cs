@@ -108,6 +108,7 @@ public class emptyCell : MonoBehaviour
             this.cessIsFull = false;
             UnityEngine.Object.Destroy((UnityEngine.Object)this.InstantiatedCube);
             _EditorController.tilesCount--;
+            CubeInstantiated = false;
         }
     }
 
