@@ -297,8 +297,8 @@ public class flyingEffectsController : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the first free trail from the pool for the trail type. If none is free, FirstOrDefault
-    /// returns null and the next line throws.
+    /// Takes the first free trail from the pool for the trail type. If none is free, no trail is
+    /// started.
     /// </summary>
     public void StartTrailEffect(Vector3 from, TrailTilesType trailType)
     {
@@ -308,16 +308,19 @@ public class flyingEffectsController : MonoBehaviour
             case TrailTilesType.ToSpeedMatch:
                 freeTrail =
                     SpeedMatchTrailsPool.FirstOrDefault(trailFxController => trailFxController.isFree);
+                if (freeTrail == null) return;
                 freeTrail.targetObj = smTarger.gameObject;
                 break;
             case TrailTilesType.ToMultyMatch:
                 freeTrail =
                     MultyMatchTrailsPool.FirstOrDefault(trailFxController => trailFxController.isFree);
+                if (freeTrail == null) return;
                 freeTrail.targetObj = mmTarget.gameObject;
                 break;
             default:
                 freeTrail =
                     SpeedMatchTrailsPool.FirstOrDefault(trailFxController => trailFxController.isFree);
+                if (freeTrail == null) return;
                 freeTrail.targetObj = smTarger.gameObject;
                 break;
         }
