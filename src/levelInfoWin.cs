@@ -141,6 +141,10 @@ public class levelInfoWin : UIWindow
 		// Each task gets one slot in tasks, so a level with more tasks than slots overflows the
 		// array; only counts 1 to 4 get positioned.
 		_GameController._tasksText = new List<string> ();
+		foreach (GameObject task in tasks)
+		{
+			task.SetActive(false);
+		}
 		int counter = 0;
 		foreach (var item in _MainController.ActualLevelTasks)
 		{
@@ -182,6 +186,10 @@ public class levelInfoWin : UIWindow
 		}
 		// oldLevelStars must not exceed enbldStars.Count, which limits saved star values to the
 		// number of star objects.
+		foreach (GameObject star in enbldStars)
+		{
+			star.SetActive(false);
+		}
 		for(int i = 0; i < oldLevelStars; i++)
 		{
 			enbldStars[i].SetActive(true);
