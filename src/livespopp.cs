@@ -3,8 +3,8 @@ using Core.Managers;
 using ui;
 
 /// <summary>
-/// Popup for buying extra lives with coins, a rewarded video or a request to friends; in the menu
-/// it destroys Parent when it closes.
+/// Popup for buying extra lives with coins, a rewarded video or a request to friends; it destroys
+/// Parent when it closes.
 /// </summary>
 public class livespopp : UIWindow
 {
@@ -53,6 +53,8 @@ public class livespopp : UIWindow
 
 	private bool _byComleted;
 
+	private UIWindow _hiddenLevelFailed;
+
 	private void Awake()
 	{
 		// Lets a login started by the ask button reopen the ask flow; the listener is removed in
@@ -94,6 +96,7 @@ public class livespopp : UIWindow
 	{
 		// Reset on every open so a reopened window accepts one more purchase.
 		_byComleted = false;
+		_hiddenLevelFailed = null;
 		// During a level the pause panel and level-failed window are hidden so they do not stack
 		// under this popup.
 		if (ObjectsManager.UiManager.GameStateNow != UIManager.GameState.InMainMap)
@@ -106,6 +109,7 @@ public class livespopp : UIWindow
 			UIWindow levelFailed = LevelFailedController.Instance;
 			if (levelFailed != null)
 			{
+				_hiddenLevelFailed = levelFailed.gameObject.activeSelf ? levelFailed : null;
 				ObjectsManager.UiManager.JustRemoveWindowFromQueue(levelFailed);
 				levelFailed.gameObject.SetActive(false);
 			}
@@ -146,6 +150,11 @@ public class livespopp : UIWindow
 				ObjectsManager.UiManager.JustRemoveWindowFromQueue(lvlFailedController);
 				lvlFailedController.gameObject.SetActive(false);
 			}
+			if (_hiddenLevelFailed != null && !GettedLiveFromRew)
+			{
+				_hiddenLevelFailed.gameObject.SetActive(true);
+				_hiddenLevelFailed.CreateUiWindow();
+			}
 		}
 		base.CloseUiWindow();
 
@@ -170,10 +179,7 @@ public class livespopp : UIWindow
 			// Static flag, so it must be reset here or the next close would reload again.
 			GettedLiveFromRew = false;
 		}
-		if(ObjectsManager.UiManager.GameStateNow == UIManager.GameState.InMainMap)
-		{
-			Destroy(Parent);
-		}
+		Destroy(Parent);
 
 	}
 
