@@ -107,7 +107,7 @@ public class mapScrolling : MonoBehaviour
                         timer = 0;
                         mapInercia = false;
                     }
-                    if (touch.phase == TouchPhase.Ended)
+                    if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                     {
                         endPos = touch.position;
                         // Fling speed is distance over frames held; timer zero gives an infinite
