@@ -16,6 +16,7 @@ public class taskPanelScript : MonoBehaviour {
     List<string> TextForTasks = new List<string>();
     // Use this for initialization
 	void Start () {
+        tweenOffset = GetComponent<TweenOffset>();
         // Fills three placeholder texts, "task 0" to "task 2", on start.
         for(int i = 0; i < 3; i++)
         {
@@ -31,7 +32,7 @@ public class taskPanelScript : MonoBehaviour {
 
     public void ChangePositions()
     {
-        // tweenOffset is never assigned in this class, so either branch throws on its first call.
+        // tweenOffset is taken from this object in Start.
         if(show == true)
         {
             TweenAlpha tweenAlpha = alphaWidget.GetComponent<TweenAlpha>();
