@@ -72,9 +72,9 @@ public class CollectionsController : MonoBehaviour {
 			fullCollectionItem.color=Color.white;
 		}
 		
-		// The loop stops one short of the item count, and each label array must hold at least that
+		// The loop covers every item, and each label array must hold at least that
 		// many slots.
-		for(int i=0;i<MyCollections[actualCollectionNumber].data.Items.Count-1;i++)
+		for(int i=0;i<MyCollections[actualCollectionNumber].data.Items.Count;i++)
 		{
 			MyItem it = new MyItem();
 			it.itemName=MyCollections[actualCollectionNumber].data.Items[i].name;
