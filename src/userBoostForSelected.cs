@@ -137,12 +137,21 @@ public class userBoostForSelected : MonoBehaviour {
         Messenger.Broadcast("UpdateBoughtBoost");
     }
 
+    private bool _unlocking;
+
+    // Hiding the slot stops the wait, so taps are taken again.
+    private void OnDisable()
+    {
+        _unlocking = false;
+    }
+
     public void OpenSlotForBoost()
     {
-        // Stars are taken straight away, but the slot only opens after the 1.2 s animation; a
-        // second tap in that time pays again.
-        if (prise <= _uiManager.stars)
+        // Stars are taken straight away, but the slot only opens after the 1.2 s animation; taps
+        // during that time are ignored.
+        if (!_unlocking && prise <= _uiManager.stars)
         {
+            _unlocking = true;
             _uiManager.stars = (_uiManager.stars - prise);
             StartCoroutine(WaitAnimationEnd(1.2f));
         }
@@ -153,6 +162,7 @@ public class userBoostForSelected : MonoBehaviour {
         animation.SetActive(true);
         yield return new WaitForSeconds(waitTime);
         elementStatus = BoostStatus.open;
+        _unlocking = false;
         ChangeStatus();
         animation.SetActive(false);
     }
