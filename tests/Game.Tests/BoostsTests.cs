@@ -154,12 +154,14 @@ namespace Game.Tests
             Assert.Equal("2", Saved(run, "metamorphosis_boost"));
         }
 
-        // The Fuse config's offer for each power: one at its price, three at 10% off, and a bundle at 20% off.
-        static string Offers() => new JsonObject
+        // The Fuse config's offer for each power: one at its price, three at 10% off, and a bundle at 20% off
+        // (two hints and one of the power, or with onePower three of the power alone).
+        static string Offers(bool onePower = false) => new JsonObject
         {
             ["config"] = new JsonObject(Enumerable.Range(1, 6).Select(id => new KeyValuePair<string, JsonNode>(
                 "sales_data_power" + id, "{\"powerUid\":" + id + ",\"packs\":[{\"count\":1,\"sale\":0},{\"count\":3,\"sale\":10}]," +
-                "\"SpecialBundle\":{\"name\":{\"EN\":\"Power pack\"},\"sale\":20,\"powers\":[{\"uid\":1,\"count\":2},{\"uid\":" + (id == 1 ? 3 : id) + ",\"count\":1}]}}")))
+                "\"SpecialBundle\":{\"name\":{\"EN\":\"Power pack\"},\"sale\":20,\"powers\":" + (onePower ? "[{\"uid\":" + id + ",\"count\":3}]"
+                    : "[{\"uid\":1,\"count\":2},{\"uid\":" + (id == 1 ? 3 : id) + ",\"count\":1}]") + "}}")))
         }.ToJsonString();
 
         [Fact]
@@ -213,6 +215,36 @@ namespace Game.Tests
             output = offer.Play(Play(11) + "; click BoostsShopButton; wait 1; screen");
             Assert.Equal("84", Shown(Screen(output, 0), "BoostsShopCoins"));
             Assert.Equal("2", Shown(Screen(output, 0).Split("BoostItem(Clone)").Single(item => item.Contains("[text=Freeze I]")), "BoostCount"));
+        }
+
+        [Fact]
+        public void AnOfferWhoseBundleHoldsOnePowerShowsItAndItsPacksCanBeBought()
+        {
+            using var run = new GameRun();
+            run.Seed(Progress(10, "\"freeze_boostboostUnlockShow\":\"True\","), 1);
+            File.WriteAllText(Path.Combine(run.DataFolder, "fuse.json"), Offers(onePower: true));
+            var output = run.Play(Play(11) + "; click BoostSlot2; wait 1; click BoostItem(Clone)#2; wait 1; screen; click Pack(Clone)#2; wait 1; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            Assert.Equal("3", Shown(Screen(output, 0), "BundleBoostCount"));
+            Assert.Equal("00:09", Shown(Screen(output, 1), "FreezeTimer"));
+            Assert.Equal("84", Saved(run, "userMoney"));
+            Assert.Equal("2", Saved(run, "freeze_boost"));
+        }
+
+        [Fact]
+        public void MetamorphosisLeavesAnEvenNumberOfTilesOfEachType()
+        {
+            // Pyramid10 (marker 22) dealt with random.seed=2.
+            using var run = new GameRun();
+            run.Seed(Progress(21, TwoOfEach()), 1);
+            var output = run.Play(Play(22) + "; click BoostSlot5; wait 4.5; screen", "--set", "random.seed=2");
+
+            Assert.DoesNotContain("[exception]", output);
+            var counts = Regex.Matches(Screen(output, 0), "^ *x\\dy\\dz\\d \\[texture=([^\\]]*)\\]", RegexOptions.Multiline)
+                .GroupBy(m => m.Groups[1].Value).ToDictionary(g => g.Key, g => g.Count());
+            Assert.NotEmpty(counts);
+            Assert.All(counts, c => Assert.True(c.Value % 2 == 0, string.Join(", ", counts.Select(t => t.Key + "x" + t.Value))));
         }
 
         [Fact]
