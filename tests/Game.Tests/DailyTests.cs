@@ -23,7 +23,7 @@ namespace Game.Tests
         }
 
         // A date as the daily deal saves it.
-        static string Day(int daysAgo) => DateTime.UtcNow.AddDays(-daysAgo).ToString("MM.dd.yyyy");
+        static string Day(int daysAgo, CultureInfo culture = null) => DateTime.UtcNow.AddDays(-daysAgo).ToString("MM.dd.yyyy", culture);
 
         // Sets PlayerPrefs keys in the data folder (an int or a string), as the game left them.
         static void SetPrefs(GameRun run, string kind, string key, JsonNode value)
@@ -92,6 +92,29 @@ namespace Game.Tests
             Assert.Equal("50", Shown(Screen(output, 2), "CoinsCounter"));
             Assert.Equal("50", run.Saves.GetProperty("userMoney").GetString());
             Assert.Equal("5", run.Saves.GetProperty("lives").GetString());
+            Assert.Equal("1", run.Saves.GetProperty("SAVEKEYBESTCADENCYBETWEENSESSIONS").GetString());
+        }
+
+        [Fact]
+        public void UnderADayFirstCultureTheDealReadsItsSavedDatesAndOffersTheSpenderDeal()
+        {
+            using var run = new GameRun { Culture = "de_DE.UTF-8" };
+            var de = new CultureInfo("de-DE");
+            // Started two weeks ago, played yesterday: on any day one of the two is past the 12th of its month.
+            run.Seed(Saves("\"SAVEKEYFIRSTSTARTDATE\":\"" + Day(14, de) + "\",\"SAVEKEYLASTPLAYDATE\":\"" + Day(1, de) + "\"," +
+                "\"SAVEKEYBESTCADENCYBETWEENSESSIONS\":\"1000\",\"SAVE_KEY_FIRST_IAP\":\"" + Day(5, de) + "\",\"SAVEKEYLASTPLAYAFTERPURCHAISE\":\"" + Day(2, de) + "\"," +
+                "\"SAVEKEYDAYSAFTERLASTIAPPLAY\":\"1\","), 1);
+            var config = new JsonObject
+            {
+                ["spender_daily_deal_data"] = "{\"level\":2,\"expiryDate\":\"2099-12-31\",\"name\":{\"EN\":\"Lives\"},\"description\":{\"EN\":\"Two lives\"},\"sale\":0," +
+                    "\"maxDaysAfterPurchase\":7,\"maxCadenceDaysBetweenSessions\":3,\"lastFewDays\":1,\"powers\":[{\"boostUid\":50,\"count\":2}]}",
+            };
+            File.WriteAllText(Path.Combine(run.DataFolder, "fuse.json"), new JsonObject { ["config"] = config }.ToJsonString());
+
+            var output = run.Play("wait 8; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            Assert.Equal("Lives", Shown(Screen(output, 0), "DealName"));
             Assert.Equal("1", run.Saves.GetProperty("SAVEKEYBESTCADENCYBETWEENSESSIONS").GetString());
         }
 

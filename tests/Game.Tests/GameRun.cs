@@ -14,6 +14,8 @@ namespace Game.Tests
     {
         public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         public string Output = "";
+        /// <summary>The culture the host runs under (a locale name such as "de_DE.UTF-8"), or null for the inherited one.</summary>
+        public string Culture;
 
         public GameRun()
         {
@@ -56,6 +58,11 @@ namespace Game.Tests
                 info.ArgumentList.Add(option);
             }
             info.Environment["HOME"] = DataFolder;
+            if (Culture != null)
+            {
+                info.Environment["LC_ALL"] = info.Environment["LANG"] = Culture;
+                info.Environment.Remove("DOTNET_SYSTEM_GLOBALIZATION_INVARIANT");
+            }
             using var process = Process.Start(info);
             var stderr = process.StandardError.ReadToEndAsync();
             process.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
