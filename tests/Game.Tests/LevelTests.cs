@@ -122,6 +122,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThreeQuickMatchesInARowEachRaiseTheSpeedMatchLevelAndScore()
+        {
+            using var run = new GameRun();
+            run.Seed(Progress(13), 1);
+            var output = run.Play("wait 8; " + Marker(14) + "; wait 3; click levelInfoPlay; wait 2; "
+                + "click x0y0z0; wait 0.1; click x5y0z0; wait 0.1; click x1y0z0; wait 0.1; click x4y0z0; wait 0.1; "
+                + "click x2y0z0; wait 0.1; click x3y0z0; wait 0.5; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            // Three matches within a second: 20 x 1, 20 x 2 and 20 x 3, with the speed-match trails still flying.
+            string done = Screen(output, 0);
+            Assert.Equal("120", Shown(done, "Scores"));
+            Assert.Equal("3", Shown(done, "SpeedMatchLevel"));
+        }
+
+        [Fact]
         public void TasksAreCheckedAsTheyAreMetAndTheTimerEndsTheLevel()
         {
             using var run = new GameRun();
