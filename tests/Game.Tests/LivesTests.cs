@@ -92,15 +92,20 @@ namespace Game.Tests
                 + "click x2y0z0; wait 0.1; click x3y0z0; wait 2.5";
             using var run = new GameRun();
             run.Seed(Progress(13, "\"second\":\"True\",\"lives\":\"1\","), 1);
-            var output = run.Play("wait 8; click Marker(Clone)#14; wait 3; " + lose + "; click Retry; wait 2; screen; click BuyButton; wait 3; screen");
+            var output = run.Play("wait 8; click Marker(Clone)#14; wait 3; " + lose + "; click Retry; wait 2; screen; "
+                + "click CloseButton; wait 2; screen; click Retry; wait 2; screen; click BuyButton; wait 3; screen");
 
             Assert.DoesNotContain("[exception]", output);
             string window = Screen(output, 0);
             Assert.True(Has(window, "AddLiveWindow(Clone)"), window);
             Assert.Equal("100", Shown(window, "Price"));
+            // Closed without buying, the level-failed window is back and its Retry opens the lives window again.
+            string closed = Screen(output, 1);
+            Assert.True(Has(closed, "LevelFailedAdditive(Clone)") && !Has(closed, "AddLiveWindow(Clone)"), closed);
+            Assert.True(Has(Screen(output, 2), "AddLiveWindow(Clone)"), Screen(output, 2));
             string bought = output.Substring(output.IndexOf("> click BuyButton"));
             Assert.Contains("[scene] loading loc1", bought);
-            string replay = Screen(output, 1);
+            string replay = Screen(output, 3);
             Assert.False(Has(replay, "AddLiveWindow(Clone)"), replay);
             Assert.Equal("Level 14", Shown(replay, "LevelNumber"));
             // Five lives for 100 coins.
