@@ -170,6 +170,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAskForALifeThatTheServerFailsStillClosesTheAskWindow()
+        {
+            // Nothing listens on port 9 here: the ask's request fails with no answer.
+            using var run = Start(3, true, "\"lives\":\"0\",\"second\":\"True\",\"isonline\":\"True\",\"needTimer\":\"True\",\"livesforrecreate\":\"5\",\"timer\":\"600\",\"date\":\""
+                + System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "\",");
+            var output = run.Play("wait 8; click Marker(Clone)#4; wait 1; click AskButton; wait 1; screen; click AskGiftButton; wait 1; screen",
+                "--set", "server.url=http://127.0.0.1:9", "--platform", Android);
+
+            Assert.DoesNotContain("[exception]", output);
+            Assert.True(Has(Screen(output, 0), "AskGiftWindow(Clone)"), Screen(output, 0));
+            Assert.False(Has(Screen(output, 1), "AskGiftWindow(Clone)"), Screen(output, 1));
+        }
+
+        [Fact]
         public void LoginOnTheWinScreenPostsTheOpenGraphStoryAndItsButtonThenSharesTheLevel()
         {
             // Level 5 was won while logged out: its Open Graph story waits for a login.
