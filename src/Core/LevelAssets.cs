@@ -54,10 +54,9 @@ namespace Core
 
 		public static GridData LoadGridLevel(string fileName, int maxDim)
 		{
-			object obj = _grids;
-			if (obj == null)
+			if (_grids == null)
 			{
-				obj = (_grids = new Dictionary<string, GridData>());
+				_grids = new Dictionary<string, GridData>();
 			}
 			return getGeneratedShapeGrid(fileName, maxDim);
 		}
@@ -79,10 +78,9 @@ namespace Core
 				"composite_3_orientY",
 				"composite_3_orientZ_orientY"
 			};
-			int index = (int)Mathf.Floor(UnityEngine.Random.value * (float)list.Count);
+			int index = (int)Mathf.Floor(UnityEngine.Random.value * list.Count);
 			string shapeType = list[index];
-			GridData generatedShapeGrid = getGeneratedShapeGrid(shapeType, Convert.ToInt32(maxDim));
-			return generatedShapeGrid;
+			return getGeneratedShapeGrid(shapeType, maxDim);
 		}
 
 		public static GridData getGeneratedShapeGrid(string shapeType, int maxDim)
@@ -93,14 +91,14 @@ namespace Core
 			{
 				return GridData.Clone(GameController.LoadGridbyNameGridData(shapeType));
 			}
-			int num = shapeType.IndexOf("_dim-");
-			float num2 = 1f;
-			bool flag = shapeType.IndexOf("_orientX") != -1;
-			bool flag2 = shapeType.IndexOf("_orientZ") != -1;
-			bool flag3 = shapeType.IndexOf("_orientY") != -1;
+			int dimIndex = shapeType.IndexOf(DIMENSION);
+			float gridFactor = 1f;
+			bool orientX = shapeType.IndexOf(X_ORIENT_TYPE) != -1;
+			bool orientZ = shapeType.IndexOf(Z_ORIENT_TYPE) != -1;
+			bool orientY = shapeType.IndexOf(Y_ORIENT_TYPE) != -1;
 			// A "_dim-N" suffix overrides maxDim, and everything after it must parse as an int, so
 			// it has to come last; e.g. "line_dim-4" gives 4.
-			maxDim = ((num != -1) ? int.Parse(shapeType.Substring(num + "_dim-".Length)) : maxDim);
+			maxDim = ((dimIndex != -1) ? int.Parse(shapeType.Substring(dimIndex + DIMENSION.Length)) : maxDim);
 			// maxDim³ is odd only when maxDim is odd, so 3 becomes 4 (27 → 64 cells).
 			if (maxDim * maxDim * maxDim % 2 != 0)
 			{
@@ -114,47 +112,47 @@ namespace Core
 			// An unknown name matches no case and yields an empty grid, with the factor left at 1.
 			switch (shapeType)
 			{
-			case "cube":
-			case "random_box":
-				num2 = ((shapeType == "random_box" && maxDim <= 3) ? 0.7f : 0.7f);
-				arrayList = createBoxShape(maxDim, shapeType == "cube");
+			case CUBE_SHAPE:
+			case BOX_SHAPE:
+				gridFactor = ((shapeType == BOX_SHAPE && maxDim <= 3) ? 0.7f : 0.7f);
+				arrayList = createBoxShape(maxDim, shapeType == CUBE_SHAPE);
 				break;
-			case "plate":
-			case "window":
+			case PLATE_SHAPE:
+			case WINDOW_SHAPE:
 			{
-				num2 = ((maxDim > 5) ? 1.2f : 1f);
-				bool orientZ = shapeType == "plate";
-				bool window = !orientZ && shapeType == "window";
-				arrayList = createPlateShape(maxDim, flag2, window);
+				gridFactor = ((maxDim > 5) ? 1.2f : 1f);
+				bool plate = shapeType == PLATE_SHAPE;
+				bool window = !plate && shapeType == WINDOW_SHAPE;
+				arrayList = createPlateShape(maxDim, orientZ, window);
 				break;
 			}
-			case "plate_or_window":
+			case PLATE_OR_WINDOW_SHAPE:
 				// The plate or window choice and the orientation are two independent coin flips.
 				arrayList = createPlateShape(maxDim, UnityEngine.Random.value > 0.5, UnityEngine.Random.value > 0.5);
 				break;
-			case "ladders":
-				num2 = ((!flag2) ? 1f : 0.8f);
+			case LADDERS_SHAPE:
+				gridFactor = ((!orientZ) ? 1f : 0.8f);
 				// The random sign decides whether the steps climb or descend in y.
-				arrayList = createLadder(maxDim, flag2, (UnityEngine.Random.value > 0.5) ? 1 : (-1));
+				arrayList = createLadder(maxDim, orientZ, (UnityEngine.Random.value > 0.5) ? 1 : (-1));
 				break;
-			case "line":
-				arrayList = createLine(maxDim, flag, flag3, flag2);
+			case LINE_SHAPE:
+				arrayList = createLine(maxDim, orientX, orientY, orientZ);
 				break;
-			case "composite_1":
-				num2 = ((maxDim > 6) ? 2f : 1.5f);
-				arrayList = createComposite1(maxDim, flag2, UnityEngine.Random.value > 0.5);
+			case COMPOSITE_1_SHAPE:
+				gridFactor = ((maxDim > 6) ? 2f : 1.5f);
+				arrayList = createComposite1(maxDim, orientZ, UnityEngine.Random.value > 0.5);
 				break;
-			case "composite_2":
-				num2 = ((!flag2) ? 1.1f : 1f);
+			case COMPOSITE_2_SHAPE:
+				gridFactor = ((!orientZ) ? 1.1f : 1f);
 				arrayList = createComposite2(maxDim, UnityEngine.Random.value > 0.5);
 				break;
-			case "composite_3":
-				num2 = ((maxDim > 6) ? 1.8f : 1.3f);
-				arrayList = createComposite3(maxDim, flag2, flag3);
+			case COMPOSITE_3_SHAPE:
+				gridFactor = ((maxDim > 6) ? 1.8f : 1.3f);
+				arrayList = createComposite3(maxDim, orientZ, orientY);
 				break;
 			}
 			List<CubeData> cubes = arrayList.Cast<CubeData>().ToList();
-			return GridData.Create(shapeType, cubes, num2);
+			return GridData.Create(shapeType, cubes, gridFactor);
 		}
 
 		/// <summary>
@@ -164,25 +162,25 @@ namespace Core
 		/// </summary>
 		private static ArrayList createLine(int maxDim, bool orientX = true, bool orientY = false, bool orientZ = false, int shiftY = 0, int shiftZ = 0, int shiftX = 0)
 		{
-			int num;
+			int stepX;
 			if (orientX)
 			{
-				num = 1;
+				stepX = 1;
 			}
 			else if (!orientY && !orientZ)
 			{
-				num = 1;
+				stepX = 1;
 			}
 			else
 			{
-				num = 0;
+				stepX = 0;
 			}
-			int num2 = orientY ? 1 : 0;
-			int num3 = orientZ ? 1 : 0;
+			int stepY = orientY ? 1 : 0;
+			int stepZ = orientZ ? 1 : 0;
 			ArrayList arrayList = new ArrayList();
 			for (int i = 0; i < maxDim; i++)
 			{
-				arrayList.Add(buildCubeData(i * num + shiftX, i * num2 + shiftY, i * num3 + shiftZ));
+				arrayList.Add(buildCubeData(i * stepX + shiftX, i * stepY + shiftY, i * stepZ + shiftZ));
 			}
 			return arrayList;
 		}
@@ -291,7 +289,7 @@ namespace Core
 			// 1 keeps every cell, giving a solid plate; maxDim-1 keeps only the edge rows and
 			// columns, giving a frame (12 of 16 cells at 4). A window needs maxDim ≥ 2, or the
 			// modulo divides by zero.
-			int num = (!window) ? 1 : (maxDim - 1);
+			int stride = (!window) ? 1 : (maxDim - 1);
 			for (int i = 0; i < maxDim; i++)
 			{
 				for (int j = 0; j < maxDim; j++)
@@ -300,12 +298,12 @@ namespace Core
 					// height shiftY.
 					if (!orientZ)
 					{
-						if (i % num == 0 || j % num == 0)
+						if (i % stride == 0 || j % stride == 0)
 						{
 							arrayList.Add(buildCubeData(i + shiftX, j + shiftY, 0));
 						}
 					}
-					else if (i % num == 0 || j % num == 0)
+					else if (i % stride == 0 || j % stride == 0)
 					{
 						arrayList.Add(buildCubeData(i + shiftX, shiftY, j));
 					}
@@ -319,30 +317,30 @@ namespace Core
 			ArrayList arrayList = new ArrayList();
 			// A cube uses stride 1 on every axis, so the box is solid; otherwise each stride is
 			// random in [-maxDim, maxDim).
-			int num = (!cube) ? UnityEngine.Random.Range(-maxDim, maxDim) : 1;
-			int num2 = (!cube) ? UnityEngine.Random.Range(-maxDim, maxDim) : 1;
-			int num3 = (!cube) ? UnityEngine.Random.Range(-maxDim, maxDim) : 1;
-			num = Mathf.Min(num, maxDim);
-			num2 = Mathf.Min(num2, maxDim);
-			num3 = Mathf.Min(num3, maxDim);
-			int num4 = Mathf.Abs(num) + Mathf.Abs(num2) + Mathf.Abs(num3);
-			if (num4 % 2 != 0)
+			int strideX = (!cube) ? UnityEngine.Random.Range(-maxDim, maxDim) : 1;
+			int strideZ = (!cube) ? UnityEngine.Random.Range(-maxDim, maxDim) : 1;
+			int strideY = (!cube) ? UnityEngine.Random.Range(-maxDim, maxDim) : 1;
+			strideX = Mathf.Min(strideX, maxDim);
+			strideZ = Mathf.Min(strideZ, maxDim);
+			strideY = Mathf.Min(strideY, maxDim);
+			int strideSum = Mathf.Abs(strideX) + Mathf.Abs(strideZ) + Mathf.Abs(strideY);
+			if (strideSum % 2 != 0)
 			{
-				num++;
+				strideX++;
 			}
 			// This runs after the parity bump, which can turn -1 into 0, so that no modulo below
 			// divides by zero.
-			if (num == 0)
+			if (strideX == 0)
 			{
-				num = 1;
+				strideX = 1;
 			}
-			if (num2 == 0)
+			if (strideZ == 0)
 			{
-				num2 = 1;
+				strideZ = 1;
 			}
-			if (num3 == 0)
+			if (strideY == 0)
 			{
-				num3 = 1;
+				strideY = 1;
 			}
 			for (int i = 0; i < maxDim; i++)
 			{
@@ -353,7 +351,7 @@ namespace Core
 						// A cell is kept if any coordinate hits its stride. Since i, j and k are ≥
 						// 0 and C# % takes the dividend's sign, a negative stride acts like its
 						// magnitude.
-						if (i % num == 0 || k % num2 == 0 || j % num3 == 0)
+						if (i % strideX == 0 || k % strideZ == 0 || j % strideY == 0)
 						{
 							arrayList.Add(buildCubeData(i, j, k));
 						}
