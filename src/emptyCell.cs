@@ -34,18 +34,18 @@ public class emptyCell : MonoBehaviour
 
     private Texture2D GetCubeTextureByType(int type)
     {
-        return Resources.Load("Cubes/b" + (object)(type + 1)) as Texture2D;
+        return Resources.Load("Cubes/b" + (type + 1)) as Texture2D;
     }
 
     private Texture2D GetLockedTextureByType(int type)
     {
-        return Resources.Load("locedCubs/" + (object)(type + 1)) as Texture2D;
+        return Resources.Load("locedCubs/" + (type + 1)) as Texture2D;
     }
 
     private Texture2D GetAssociateTextureByType(int type)
     {
         // Associate textures are offset by 5 from the base index.
-        return Resources.Load("Cubes/b" + (object)(type + 5)) as Texture2D;
+        return Resources.Load("Cubes/b" + (type + 5)) as Texture2D;
     }
 
     public void ApplyDataFromMenu(int type, bool isLocked)
@@ -64,16 +64,16 @@ public class emptyCell : MonoBehaviour
             // "Cubes/b31".
             if (type < 30)
             {
-                this.InstantiatedCube.GetComponent<Renderer>().material.mainTexture = (Texture)this.GetCubeTextureByType(type);
+                this.InstantiatedCube.GetComponent<Renderer>().material.mainTexture = this.GetCubeTextureByType(type);
             }
             else
             {
-                this.InstantiatedCube.GetComponent<Renderer>().material.mainTexture = (Texture)this.GetCubeTextureByType(type + 4);
+                this.InstantiatedCube.GetComponent<Renderer>().material.mainTexture = this.GetCubeTextureByType(type + 4);
             }
         }
         else
         {
-            this.InstantiatedCube.GetComponent<Renderer>().material.mainTexture = (Texture)this.GetLockedTextureByType(type);
+            this.InstantiatedCube.GetComponent<Renderer>().material.mainTexture = this.GetLockedTextureByType(type);
         }
         _EditorController.menuIsEnable = false;
     }
@@ -106,7 +106,7 @@ public class emptyCell : MonoBehaviour
         else
         {
             this.cessIsFull = false;
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.InstantiatedCube);
+            UnityEngine.Object.Destroy(this.InstantiatedCube);
             _EditorController.tilesCount--;
             CubeInstantiated = false;
         }
@@ -138,7 +138,7 @@ public class emptyCell : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        if ((UnityEngine.Object)this.InstantiatedCube != (UnityEngine.Object)null)
+        if (this.InstantiatedCube != null)
         {
             this.InstantiatedCube.GetComponent<Collider>().enabled = false;
         }
@@ -146,7 +146,7 @@ public class emptyCell : MonoBehaviour
 
     private void OnDisable()
     {
-        if ((UnityEngine.Object)this.InstantiatedCube != (UnityEngine.Object)null)
+        if (this.InstantiatedCube != null)
         {
             this.InstantiatedCube.GetComponent<Collider>().enabled = true;
         }
@@ -158,7 +158,7 @@ public class emptyCell : MonoBehaviour
     /// </summary>
     public void FixEmptyCell()
     {
-        if ((UnityEngine.Object)InstantiatedCube == (UnityEngine.Object)null && CubeInstantiated)
+        if (InstantiatedCube == null && CubeInstantiated)
         {
             this.cessIsFull = false;
             _EditorController.tilesCount--;
