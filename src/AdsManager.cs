@@ -583,7 +583,7 @@ public class AdsManager : MonoBehaviour
 
 		// Stored as a string because PlayerPrefs has no long setter; ReadParameters parses it back
 		// to work out time spent away.
-		long unixTime = (long)System.DateTime.Now.DateTimeToUnixTimeStamp();
+		long unixTime = System.DateTime.Now.DateTimeToUnixTimeStamp();
 		PlayerPrefs.SetString(dateTimeSavedKey, unixTime.ToString());
 	}
 
@@ -598,7 +598,7 @@ public class AdsManager : MonoBehaviour
 			oldTime = long.Parse(PlayerPrefs.GetString(dateTimeSavedKey));
 		}
 
-		long currentTime = (long)System.DateTime.Now.DateTimeToUnixTimeStamp();
+		long currentTime = System.DateTime.Now.DateTimeToUnixTimeStamp();
 
 		long deltaTimeStamp = currentTime - oldTime;
 

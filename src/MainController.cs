@@ -180,7 +180,7 @@ public class MainController : MonoBehaviour {
             if (AllUserMoney >= price * boostsCount) {
                 AllUserMoney -= (price * boostsCount);
                 DailyDealController.TrackPurchaiseByCoins();
-                FuseAnaliticsTrackController.TotalAmountOfCoinsSpend += (int)(price * boostsCount);
+                FuseAnaliticsTrackController.TotalAmountOfCoinsSpend += price * boostsCount;
                 FuseAnaliticsTrackController.SaveVariables();
             } else {
                 _uiManager.InstantiateNotMoneyPrefab();
@@ -209,7 +209,7 @@ public class MainController : MonoBehaviour {
         if (valute == "coins") {
             if (AllUserMoney >= price) {
                 AllUserMoney -= (price * 1);
-                FuseAnaliticsTrackController.TotalAmountOfCoinsSpend += (int)(price * 1);
+                FuseAnaliticsTrackController.TotalAmountOfCoinsSpend += price * 1;
                 FuseAnaliticsTrackController.SaveVariables();
             } else {
                 _uiManager.InstantiateNotMoneyPrefab();
