@@ -22,7 +22,7 @@ using GooglePlayGames.BasicApi;
 		public static bool Connected = false;
 
 			private static Action<SavedGameRequestStatus, ISavedGameMetadata> sr;
-			private static Action<SavedGameRequestStatus, ISavedGameMetadata> ss;
+			private static Action<SavedGameRequestStatus, ISavedGameMetadata> _onSavedGameRead;
 			
         public static void InitAndConnect(Action<bool> callBack = null)
         {
@@ -99,7 +99,7 @@ using GooglePlayGames.BasicApi;
 
         public static void WriteSavedGame(ISavedGameMetadata game, byte[] savedData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback, TimeSpan time)
         {
-            ss = (status, gameMetadata) =>
+            _onSavedGameRead = (status, gameMetadata) =>
             {
                 Mlog.Log("Saved Game Read: " + status);
                 if (status == GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.Success)
@@ -113,13 +113,14 @@ using GooglePlayGames.BasicApi;
 
             };
 
-            // A commit closes the snapshot and its answer reopens it for the next save (ss keeps the reopened
-            // one); a save that finds it still closed reopens it and is committed once that reopen succeeds.
+            // A commit closes the snapshot and its answer reopens it for the next save (_onSavedGameRead keeps
+            // the reopened one); a save that finds it still closed reopens it and is committed once that
+            // reopen succeeds.
             if(!_currentGameMetadata.IsOpen)
             {
                 ReadSavedGame(SAVE_GAME_FILE_NAME, (status, gameMetadata) =>
                 {
-                    ss(status, gameMetadata);
+                    _onSavedGameRead(status, gameMetadata);
                     if (_currentGameMetadata.IsOpen)
                         WriteSavedGame(game, savedData, callback, time);
                 });
@@ -139,7 +140,7 @@ using GooglePlayGames.BasicApi;
             savedGameClient.CommitUpdate(_currentGameMetadata, metadataUpdate, savedData, (status, gameMetadata) =>
             {
                 callback(status, gameMetadata);
-                ReadSavedGame(SAVE_GAME_FILE_NAME, ss);
+                ReadSavedGame(SAVE_GAME_FILE_NAME, _onSavedGameRead);
             });
         }
 		
