@@ -3399,16 +3399,16 @@ public class GridController : MonoBehaviour
         float tempScaleForX = _locationBounds.size.x / heroesBounds.size.x;
         float tempScaleForY = _locationBounds.size.y / heroesBounds.size.y;
         float tempScaleForZ = _locationBounds.size.z / heroesBounds.size.z;
-        int xum = (int)heroesBounds.size.x;
-        int yum = (int)heroesBounds.size.y;
-        int zum = (int)heroesBounds.size.z;
+        int sizeX = (int)heroesBounds.size.x;
+        int sizeY = (int)heroesBounds.size.y;
+        int sizeZ = (int)heroesBounds.size.z;
         Size = Mathf.Min(tempScaleForX, tempScaleForY);
         Size = Mathf.Min(Size, tempScaleForZ);
-        if (xum == yum && xum == zum && _gridData.data.Count <= 8)
+        if (sizeX == sizeY && sizeX == sizeZ && _gridData.data.Count <= 8)
         {
             Size *= 0.75f;
         }
-        if (xum == yum || xum == zum)
+        if (sizeX == sizeY || sizeX == sizeZ)
         {
             if (_gridData.data.Count <= 4)
             {
@@ -3446,16 +3446,16 @@ public class GridController : MonoBehaviour
         float tempScaleForX = _locationBounds.size.x / heroesBounds.size.x;
         float tempScaleForY = _locationBounds.size.y / heroesBounds.size.y;
         float tempScaleForZ = _locationBounds.size.z / heroesBounds.size.z;
-        int xum = (int)heroesBounds.size.x;
-        int yum = (int)heroesBounds.size.y;
-        int zum = (int)heroesBounds.size.z;
+        int sizeX = (int)heroesBounds.size.x;
+        int sizeY = (int)heroesBounds.size.y;
+        int sizeZ = (int)heroesBounds.size.z;
         Size = Mathf.Min(tempScaleForX, tempScaleForY);
         Size = Mathf.Min(Size, tempScaleForZ);
-        if (xum == yum && xum == zum && _gridData.data.Count <= 8)
+        if (sizeX == sizeY && sizeX == sizeZ && _gridData.data.Count <= 8)
         {
             Size *= 0.75f;
         }
-        if (xum == yum || xum == zum)
+        if (sizeX == sizeY || sizeX == sizeZ)
         {
             if (_gridData.data.Count <= 4)
             {
