@@ -402,12 +402,12 @@ namespace ui
         /// </summary>
         public void ShowUnlockedBoost(bool fue = false)
         {
-            GameDataManager golo = GameDataManager.GetInstance();
+            GameDataManager gameDataManager = GameDataManager.GetInstance();
 
 
             Core.Data.BoostData _boostData = new Core.Data.BoostData();
 
-            foreach (var _boost in golo.boostData)
+            foreach (var _boost in gameDataManager.boostData)
             {
                 if (_boost.UnlockLevel == ParamsManager.ActualLevelData.markerId)
                 {
@@ -481,11 +481,11 @@ namespace ui
             Mlog.Log("call instantiate unlock");
             _unlockPowerActions = null;
 
-            GameDataManager golo = GameDataManager.GetInstance();
+            GameDataManager gameDataManager = GameDataManager.GetInstance();
 
             Core.Data.BoostData _boostData = new Core.Data.BoostData();
 
-            foreach (var _boost in golo.boostData)
+            foreach (var _boost in gameDataManager.boostData)
             {
                 if (_boost.UnlockLevel == _level)
                 {
