@@ -94,8 +94,8 @@ namespace FUE
             Messenger.AddListener(NextButtonMessage, ClickNextButton);
             _dataManager = GameDataManager.GetInstance();
             _uiAnchor = GetComponent<UIAnchor>();
-			// Pause and the boost menu stay disabled while the tutorial is up. DestroyFue turns
-			// them back on.
+			// Pause and the boost menu stay disabled while the tutorial is up. DestroyFue or
+			// OnDestroy turns them back on.
 			Messenger.Broadcast(Pause.MessageDeActivatePauseBtn);
 			Messenger.Broadcast(OpenBoostsMenuButton.CanDeActivateBoostMenuKey);
         }
@@ -103,6 +103,16 @@ namespace FUE
         private void OnDestroy()
         {
             Messenger.RemoveListener(NextButtonMessage, ClickNextButton);
+            // A hint closed with its window, not by DestroyFue, gives pause and the boost menu back
+            // too, unless a newer hint has already taken them.
+            if (ObjectsManager.FueController == this)
+            {
+                Messenger.Broadcast(Pause.MessageActivatePauseBtn);
+                if (ObjectsManager.MainController.ActualLevelData != null && ObjectsManager.MainController.ActualLevelData.markerId > 0)
+                {
+                    Messenger.Broadcast(OpenBoostsMenuButton.CanActivateBoostMenuKey);
+                }
+            }
             // Map particles come back only when no other in-game window is still open.
             if (ObjectsManager.UiManager.ActiveWindowsInGame.Count == 0)
             {
@@ -652,11 +662,13 @@ namespace FUE
         /// </summary>
         public void DestroyFue()
         {
-            ObjectsManager.CameraController.ControllEnabled = true;
-            // GridController is used here before the null check that follows.
-            ObjectsManager.GridController.EnableControl = true;
+            if (ObjectsManager.CameraController != null)
+            {
+                ObjectsManager.CameraController.ControllEnabled = true;
+            }
             if (ObjectsManager.GridController != null)
             {
+                ObjectsManager.GridController.EnableControl = true;
                 ObjectsManager.GridController.needTimerForGrids = true;
                 UIManager.GetUiManager().needTimer = true;
             }
@@ -672,7 +684,7 @@ namespace FUE
                 UIManager.GetUiManager().needTimer = true;
             }
 		    Messenger.Broadcast(Pause.MessageActivatePauseBtn);
-            if (ObjectsManager.MainController.ActualLevelData.markerId > 0)
+            if (ObjectsManager.MainController.ActualLevelData != null && ObjectsManager.MainController.ActualLevelData.markerId > 0)
             {
                Messenger.Broadcast(OpenBoostsMenuButton.CanActivateBoostMenuKey);
             }
@@ -759,7 +771,7 @@ namespace FUE
         {
             // Board input comes back when the fade-out closes the tutorial, not when it is only
             // swapping speakers.
-            if (dialogsIterator == _FueData._Dialogs.Count)
+            if (dialogsIterator == _FueData._Dialogs.Count && ObjectsManager.GridController != null)
             {
                 ObjectsManager.GridController.EnableControl = true;
             }

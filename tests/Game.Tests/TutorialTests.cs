@@ -179,6 +179,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMapsHintOnAStartBeforeAnyLevelClosesOnATapAndIsSavedAsShown()
+        {
+            using var run = new GameRun();
+            run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\"}", 1);
+            var output = run.Play("wait 8; screen; click FueController; wait 3; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            Assert.Equal("This is the map. Tap a level to play it.", Shown(Screen(output, 0), "DialogText"));
+            Assert.False(Has(Screen(output, 1), "FUE(Clone)"), Screen(output, 1));
+            Assert.Equal("true", run.Saves.GetProperty("fuealreadyshow5").GetString());
+        }
+
+        [Fact]
+        public void TheCoinShopsHintClosedWithTheShopInALevelGivesThePauseBack()
+        {
+            using var run = new GameRun();
+            run.Seed(LevelTests.Progress(10, "\"freeze_boostboostUnlockShow\":\"True\",").Replace("\"300\"", "\"100\""), 1);
+            // The bomb (150 coins) is more than the 100 there are: the no-money window goes on to the coin shop.
+            var output = run.Play("wait 8; click Marker(Clone)#11; wait 3; click levelInfoPlay; wait 2; click BoostsShopButton; wait 1; "
+                + "click BoostItem(Clone)#6; wait 1; click ToShopButton; wait 1; screen; click CloseShopButton; wait 1; click Pause; wait 1; screen");
+
+            Assert.DoesNotContain("[exception]", output);
+            Assert.Equal("Here you can buy coins.", Shown(Screen(output, 0), "DialogText"));
+            Assert.True(Has(Screen(output, 1), "PausePanel"), Screen(output, 1));
+        }
+
+        [Fact]
         public void LevelFifteensHintGivesTheTilesBackOnEveryStart()
         {
             using var run = new GameRun();
