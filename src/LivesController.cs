@@ -2,6 +2,7 @@ using System.Collections;
 using SimpleJSON;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class LivesController : MonoBehaviour {
     private const string _infinitySymbol = "∞";
@@ -97,7 +98,7 @@ public class LivesController : MonoBehaviour {
                     onlineNow = bool.Parse(SavesManager.SelectParameter("isonline"));
                     //подгружаем данные из сейвов
                     livesNeedRepair = SavesManager.LoadValueAsInt("livesforrecreate");
-                    var time = double.Parse(SavesManager.SelectParameter("timer"));
+                    var time = double.Parse(SavesManager.SelectParameter("timer").Replace(',', '.'), CultureInfo.InvariantCulture);
                     //если сейчас онлайн И раньше сохранилось - то восстанавливаем все параметры
                     if (_IsOnline && onlineNow)
                     {
@@ -362,7 +363,7 @@ public class LivesController : MonoBehaviour {
         SavesManager.SaveParameter("lives",Lives);
         SavesManager.SaveParameter("livesforrecreate", livesNeedRepair);
         SavesManager.SaveParameter("needTimer", needTimer.ToString());
-        SavesManager.SaveParameter("timer", _timerTime.ToString());
+        SavesManager.SaveParameter("timer", _timerTime.ToString(CultureInfo.InvariantCulture));
         SavesManager.SaveParameter("date", _serverTime.ToString());
         SavesManager.SaveParameter("isonline", _IsOnline.ToString());
         // Marks that a save exists. The next launch then restores from it instead of using the

@@ -84,6 +84,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATimerSavedUnderACommaCultureCountsOnUnderAnother()
+        {
+            using var run = new GameRun();
+            // 600.5 s to the next life, as a German device wrote it.
+            run.Seed(Progress(3, Timer(3, 2, 600, 0).Replace("\"600\"", "\"600,5\"")), 1);
+            var output = run.Play("wait 8; screen");
+
+            Assert.Equal("3", Shown(Screen(output, 0), "LivesCounter"));
+            Assert.StartsWith("09:5", Shown(Screen(output, 0), "LivesTimer"));
+            Assert.Equal("2", Saved(run, "livesforrecreate"));
+
+            run.Culture = "de_DE.UTF-8";
+            run.Play("wait 8");
+            Assert.DoesNotContain(",", Saved(run, "timer"));
+        }
+
+        [Fact]
         public void BuyingLivesInTheWindowOfRetryWithoutLivesTakesCoinsSavesTheLivesAndReplaysTheLevel()
         {
             // Level 14 is lost in three moves for a chain of three (see LevelTests).
