@@ -205,6 +205,7 @@ public class SettingMenu : UIWindow
             LogOutButton.SetActive(false);
             LogInButton.SetActive(true);
         }
+        UpdateGpButtonStatus();
 
         // Makes this window the target of the back action.
         ui.UIManager.GetUiManager().anyWindowForBack = gameObject;

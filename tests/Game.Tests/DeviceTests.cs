@@ -172,15 +172,17 @@ namespace Game.Tests
             using var run = new GameRun();
             run.Seed("{\"ZeroFueLevelIsCompleted\":\"1\",\"isfirstload\":\"false\"}", 1);
 
-            var output = run.Play("wait 8; click OptionsButton; wait 1; click GpButton; wait 1; screen; "
+            var output = run.Play("wait 8; click OptionsButton; wait 1; screen; click GpButton; wait 1; screen; "
                 + "click GpButton; wait 1; click GpSignInButton; wait 2; screen", "--platform", Android);
 
             string[] screens = output.Split("> screen");
             int signOut = output.IndexOf("[GPG] SignOut");
+            // Signed in at the start, the settings open on the sign-out label.
+            Assert.Matches("GpButton\\n *GpSignOut\\n", screens[1]);
             Assert.True(signOut > output.IndexOf("> click GpButton"), output);
-            Assert.Matches("GpButton\\n *GpSignIn\\n", screens[1]);
+            Assert.Matches("GpButton\\n *GpSignIn\\n", screens[2]);
             Assert.True(output.IndexOf("[GPG] signed in as player1", signOut) > output.IndexOf("> click GpSignInButton"), output);
-            Assert.Matches("GpButton\\n *GpSignOut\\n", screens[2]);
+            Assert.Matches("GpButton\\n *GpSignOut\\n", screens[3]);
         }
 
         // The map's achievements button (shown while signed in to Play Games) opens the service's list; a power
