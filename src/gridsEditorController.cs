@@ -339,7 +339,7 @@ public class gridsEditorController : MonoBehaviour {
 			_GridsData[_hasThisNameAtIndex] = _newData;
 		}
 		// Every layout is written again, and the file is overwritten as
-		// {"grids":[{"name":...,"data":[{"x","y","z","type"}]}]}.
+		// {"grids":[{"name":...,"data":[{"x","y","z","type","isLock"}]}]}.
 		JSONObject jsonAll = new JSONObject(JSONObject.Type.OBJECT);
 
 		JSONObject jsonGrids = new JSONObject(JSONObject.Type.ARRAY);
@@ -353,7 +353,8 @@ public class gridsEditorController : MonoBehaviour {
 				jsonTile.AddField("x", _tile.position.x);
 				jsonTile.AddField("y", _tile.position.y);
 				jsonTile.AddField("z", _tile.position.z);
-				jsonTile.AddField("type", 0);
+				jsonTile.AddField("type", _tile.Type);
+				jsonTile.AddField("isLock", _tile.lockedValue);
 				jsonGridData.Add(jsonTile);
 			}
 			jsonGrid.AddField("name", _data.gridName);
@@ -425,6 +426,7 @@ public class gridsEditorController : MonoBehaviour {
 			cell.cessIsFull = false;
 			Destroy(cell.InstantiatedCube);
 		}
+		tilesCount = 0;
 		OneGridData _data = new OneGridData();
 		foreach (OneGridData data in _GridsData) 
 		{
@@ -441,7 +443,6 @@ public class gridsEditorController : MonoBehaviour {
 			errorString = "фигуры с таким именем не существует";
 			return;
 		}
-		tilesCount = 0;
 		foreach (OneGridData.TileData _tile in _data._TilesData) {
 			foreach (emptyCell _c in cellsList) 
 			{
@@ -454,7 +455,7 @@ public class gridsEditorController : MonoBehaviour {
 					{
 						isLocked=true;
 					}
-					_c.ApplyDataFromMenu(0, false);
+					_c.ApplyDataFromMenu(_tile.Type, isLocked);
 				}
 			}
 		}

@@ -53,6 +53,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LevelEditorLoadsAndSavesEachTilesTypeAndLock()
+        {
+            using var run = new GameRun();
+            string grids = Path.Combine(Folder(run, "Desktop"), "mahjongGrids.txt");
+            File.WriteAllText(grids, "{\"grids\":[{\"name\":\"kept\",\"data\":[{\"x\":0,\"y\":0,\"z\":0,\"type\":3,\"isLock\":1},"
+                + "{\"x\":1,\"y\":0,\"z\":0,\"type\":5,\"isLock\":0}]}]}");
+
+            // A tile placed, then a name that isn't saved: the editor is cleared and counts no tiles.
+            var output = run.Play("wait 0.5; click AxisCube(Clone); wait 0.1; click emptyCell(Clone); wait 0.1; "
+                + Type("TextField2", "kep") + "click Load Grid; wait 0.1; screen; " + Type("TextField2", "t") + "click Load Grid; wait 0.1; screen; "
+                + Type("TextField1", "\b\b\b\b\b\b\b\bcopy") + "click Save grid; wait 0.1", "--scene", "gridsEditor");
+
+            Assert.Contains("Label [text=tiles: 0]", output.Split("> screen")[1]);
+            // Type 3 locked shows the locked texture 4, type 5 the tile b6.
+            Assert.Contains("cubeInEditor(Clone) [texture=4]", output);
+            Assert.Contains("cubeInEditor(Clone) [texture=b6]", output);
+            var saved = JsonDocument.Parse(File.ReadAllText(grids)).RootElement.GetProperty("grids");
+            Assert.Equal(2, saved.GetArrayLength());
+            Assert.All(saved.EnumerateArray(), g => Assert.Equal("3 1 5 0", string.Join(" ", g.GetProperty("data").EnumerateArray()
+                .Select(t => t.GetProperty("type").GetInt32() + " " + t.GetProperty("isLock").GetInt32()))));
+        }
+
+        [Fact]
         public void GridViewerShowsTheDocumentsGridsAndTheShapeTheLabelsName()
         {
             using var run = new GameRun();
